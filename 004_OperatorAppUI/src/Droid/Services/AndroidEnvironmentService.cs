@@ -1,0 +1,35 @@
+using OperatorApp.Core.Interfaces;
+
+namespace OperatorApp.UI.Droid.Services
+{
+    public class AndroidEnvironmentService : IEnvironmentService
+    {
+        public string GetDatabasePath()
+        {
+            var externalStoragePath = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DataDirectory.Name).Path;
+            // The database file lives in the same external folder as the other files, under the
+            // name ESMain.db3.
+            return GetFilePath("ESMain.db3");
+        }
+        /// <summary>
+        /// Files go to the app's external files directory, in the subfolder named after
+        /// DataDirectory; the MyDocuments path is not used.
+        /// </summary>
+        public string GetFilePath(string fileName)
+        {
+            var desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            var androidPath = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DataDirectory.Name).Path;
+            return Path.Combine(androidPath, fileName);
+        }
+        public string AppVersion
+        {
+            get
+            {
+                var context = Android.App.Application.Context;
+                return context.PackageManager.GetPackageInfo(context.PackageName, 0).VersionName;
+            }
+        }
+
+        public string OsVersion => "Android " + Android.OS.Build.VERSION.Release;
+    }
+}

@@ -1,0 +1,652 @@
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Mvvm.Messaging;
+using FluentValidation;
+using FluentValidation.Results;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Graphics;
+using OperatorApp.Core.Entities;
+using OperatorApp.Core.Enums;
+using OperatorApp.Core.Events;
+using OperatorApp.Core.Interfaces;
+using OperatorApp.Core.Models;
+using OperatorApp.UI.Services.Dialog;
+using OperatorApp.UI.Validation;
+using Operator.Infrastructure.Models;
+using Operator.Infrastructure.Models.Enums;
+using System.ComponentModel.DataAnnotations;
+using System.Windows.Input;
+using CommunityToolkit.Mvvm.Messaging.Messages;
+
+namespace OperatorApp.UI.ViewModels
+{
+    /// <summary>
+    /// View model for installing or replacing a meter within a task: it validates the readings,
+    /// manages communication settings, saves the result and can submit it and start polling for
+    /// current readings.
+    /// </summary>
+    public class MeterInstallPageViewModel : MeterPageWithPhotosViewModel
+    {
+        private readonly IClock _clock;
+        private readonly IExceptionHandler _exceptionHandler;
+        private readonly IDataProvider _dataProvider; 
+        private readonly IValidator<MeterInstallPageViewModel> _validator;
+        private readonly ISyncService _syncService;
+        private readonly IRequestService _requestService;
+
+        private TrackMeterReplace _meterReplace;
+        public TrackMeterReplace MeterReplace
+        {
+            get => _meterReplace;
+            set
+            {
+                SetProperty(ref _meterReplace, value);
+            }
+        }
+
+        private bool _canComplete = true;
+        public bool CanComplete
+        {
+            get => _canComplete;
+            set
+            {
+                SetProperty(ref _canComplete, value);
+            }
+        }
+
+        private bool _canSave;
+        public bool CanSave
+        {
+            get => _canSave;
+            set
+            {
+                SetProperty(ref _canSave, value);
+            }
+        }
+
+        private string _meterTitle;
+        private TrackTask _currentTask;
+
+        private DateTime _synchronizedTime;
+        private string _warning;
+        private string _correctWarning;
+        private bool _hasErrors;
+        private bool _hasTrySave;
+        private List<string> _warningsList;
+        private bool _isEntered;
+        private bool _commVisibleView;
+        private bool _commVisibleEdit;
+        private bool _isSending;
+        private ICollection<TrackProperty> _meterProperties;
+        private bool _accessdeviedVisible;
+        private bool requestDataVisible;
+        private bool _isAccepted;
+        private bool _accessDenied;
+        private string _completeButtonText;
+        private string _fullTitle;
+
+        public bool IsEntered
+        {
+            get => _isEntered;
+            set 
+            { 
+                SetProperty(ref _isEntered, value);
+            }
+        }
+
+        public bool IsAccepted
+        {
+            get => _isAccepted;
+            set
+            {
+                SetProperty(ref _isAccepted, value);
+            }
+        }
+
+        public bool AccessDenied
+        {
+            get => _accessDenied;
+            set
+            {
+                SetProperty(ref _accessDenied, value);
+            }
+        }
+
+        private MeterCommunication _communication;
+        private string NextPage;
+        private NavigationParameters currentPrameters;
+        public string CorrectWarning 
+        { 
+            get => _correctWarning; 
+            set
+            {
+                SetProperty(ref _correctWarning, value);
+                OnPropertyChanged(nameof(HasWarnings));
+            }
+        }
+        public List<string> WarningsList 
+        { 
+            get => _warningsList;
+            set
+            {
+                SetProperty(ref _warningsList, value);
+                OnPropertyChanged(nameof(HasWarnings));
+            }
+        }
+
+        private bool isCommunicationVisible;
+        public bool IsCommunicationVisible
+        {
+            get => isCommunicationVisible;
+            set
+            {
+                SetProperty(ref isCommunicationVisible, value);
+            }
+        }
+
+        public bool HasErrors
+        {
+            get => _hasErrors;
+            set
+            {
+                SetProperty(ref _hasErrors, value);
+            }
+        }
+
+        /// <summary>
+        /// WarningsList is null before the first validation that has parameter values, so this
+        /// check must tolerate null.
+        /// </summary>
+        public bool HasWarnings => !WarningsList.IsNullOrEmpty();
+        /// <summary>
+        /// This is true only when there are no warnings and no errors, despite its name.
+        /// </summary>
+        public bool HasOnlyWarnings => WarningsList.IsNullOrEmpty() && !_hasErrors;
+        public ICommand MeterFilterCommand { get; }
+
+        public ICommand CompleteInstallCommand { get; set; }
+        public ICommand EditCommunicationCommand { get; set; }
+        public ICommand CompleteCommunicationCommand { get; set; }
+
+        public bool CommVisibleView
+        {
+            get => _commVisibleView;
+            set
+            {
+                SetProperty(ref _commVisibleView, value);
+            }
+        }
+        public bool CommVisibleEdit
+        {
+            get => _commVisibleEdit;
+            set
+            {
+                SetProperty(ref _commVisibleEdit, value);
+            }
+        }
+
+        private int _commIndex = -1;
+        public int CommIndex
+        {
+            get => _commIndex;
+            set
+            {
+                SetProperty(ref _commIndex, value);
+                // The index selects the entry in CommunicationsList by position, so it must stay
+                // between 0 and 2. Setting it also overwrites the name of the meter's own
+                // communication type, so setting the index changes the model, not only the view.
+                this.Meter.Communication.CommunicationType.Name = this.CommunicationsList[value].Name;
+            }
+        }
+        public MeterCommunication Communication
+        {
+            get => _communication;
+            set
+            {
+                SetProperty(ref _communication, value);
+            }
+        }
+        public List<TypeCommunication> CommunicationsList { get; set; }
+        public string ConnectionString => Communication is null ? "" :
+                                  Communication.CommunicationType.Name == "HTTP" ?
+                                    $"{Communication.IPAddress}" :
+                                    $"{Communication.IPAddress}:{Communication.IPPort}";
+
+        public string FullTitle
+        {
+            get => _fullTitle;
+            set
+            {
+                SetProperty(ref _fullTitle, value);
+            }
+        }
+        public string MeterTitle
+        {
+            get => _meterTitle;
+            set
+            {
+                SetProperty(ref _meterTitle, value);
+            }
+        }
+
+        public string CompleteButtonText
+        {
+            get => _completeButtonText;
+            set
+            {
+                SetProperty(ref _completeButtonText, value);
+            }
+        }
+
+        public ICollection<TrackProperty> MeterProperties
+        {
+            get => _meterProperties;
+            set
+            {
+                SetProperty(ref _meterProperties, value);
+            }
+        }
+
+        public TrackTask CurrentTask
+        {
+            get => _currentTask;
+            set
+            { 
+                SetProperty(ref _currentTask, value);
+            }
+        }
+
+        public DbPoint CurrentObject { get; set; }
+
+        public DateTime SynchronizedTime
+        {
+            get => _synchronizedTime;
+            set
+            {
+                SetProperty(ref _synchronizedTime, value);
+            }
+        }
+
+        public bool IsSending
+        {
+            get => _isSending;
+            set
+            {
+                SetProperty(ref _isSending, value);
+            }
+        }
+
+        public bool AccessDeniedVisible
+        {
+            get => _accessdeviedVisible;
+            set
+            {
+                SetProperty(ref _accessdeviedVisible, value);
+            }
+        }
+        public bool RequestDataVisible
+        {
+            get => requestDataVisible;
+            set
+            {
+                SetProperty(ref requestDataVisible, value);
+            }
+        }
+
+        private List<ParamValue> _paramValues;
+
+        private Dictionary<int, string> ParamTypeListInit = new Dictionary<int, string>()
+        {
+            {2, "Активная энергия отдача"},
+            {4, "Активная энергия прием"},
+            {6, "Реактивная энергия отдача"},
+            {8, "Реактивная энергия прием"}
+        };
+
+        public List<ParamValue> ParamValues
+        {
+            get => _paramValues;
+            set
+            {
+                SetProperty(ref _paramValues, value);
+            }
+        }
+
+        public ICommand CompleteAndReadCurrentCommand { get; set; }
+        public ICommand OpenVectorDiagramCommand { get; set; }
+
+        public MeterInstallPageViewModel(
+            INavigationService navigationService,
+            IMessenger eventAggregator,
+            IPopupService popupService,
+            IValidator<MeterInstallPageViewModel> validator,
+            IDialogService dialogService,
+            IMediaService mediaService,
+            ITasksDataService tasksDataService,
+            IDataProvider dataProvider,
+            ISyncService syncService,
+            IRequestService requestService
+        ) : base(
+            navigationService,
+            eventAggregator,
+            mediaService,
+            tasksDataService,
+            dialogService,
+            popupService
+        )
+        {
+            this._validator = validator;
+            this._dataProvider = dataProvider;
+            this._syncService = syncService;
+            this._requestService = requestService;
+
+            this.Title = $"Замена прибора";
+
+            this.CommunicationsList = new List<TypeCommunication>() { new TypeCommunication() { Id = 1, Name = "HTTP" },
+                                                               new TypeCommunication() { Id = 2, Name = "Raw TCP" },
+                                                               new TypeCommunication() { Id = 3, Name = "Raw TCP Сервер" } };
+
+            this.CompleteCommunicationCommand = new Command(this.CompleteCommunication);
+            this.CompleteInstallCommand = new Command(this.CompleteInstallMeter);
+
+            this.CompleteAndReadCurrentCommand = new Command(this.CompleteAndReadCurrent);
+            this.OpenVectorDiagramCommand = new Command(OpenVectorDiagramPage);
+
+            // Messages for other meters are ignored in UpdateReadState, so this registration can
+            // stay active while any meter's readings are being polled.
+            EventAggregator.Register<FoundCurrentData>(this, (obj, id) => this.UpdateReadState(id.Value.IntValue1, id.Value.IntValue2));
+        }
+
+        protected override async Task ReloadData(bool forceUpdate = false)
+        {
+            // Both the meter and its replacement record come from the shared current replacement.
+            // Every later step reads these two properties, so they must be assigned first.
+            Meter = _tasksDataService.CurrentMeterReplace.MeterInstall;
+            MeterReplace = _tasksDataService.CurrentMeterReplace;
+
+            MeterReplace.InitDismounDT();
+            MeterReplace.InitMountDT();
+            AccessDeniedVisible = MeterReplace.ParentObject.Task.TypeOfTask == TaskType.Acceptance;
+            CompleteButtonText = MeterReplace.Sended ? "Закрыть" : "Завершить";
+            // The object name may be a backslash-separated path. Only the last segment goes into
+            // the short title, while the full title keeps the whole path. For example, "A\B\C"
+            // gives "C".
+            var lastIndex = _tasksDataService.CurrentObject.Name.LastIndexOf("\\");
+            var objectName = lastIndex >= 0 ? _tasksDataService.CurrentObject.Name.Substring(lastIndex + 1) : _tasksDataService.CurrentObject.Name;
+            var typeTask = _tasksDataService.CurrentTask.TypeOfTask == TaskType.Replacement ? "Замена прибора; " : "Монтаж прибора; ";
+            FullTitle = typeTask + _tasksDataService.CurrentObject.Name + " " + Meter.Name;
+            Title = $"{objectName} {Meter.Name}";
+
+            MeterTitle = $"{Meter.ModelName} №{Meter.SerialNum}";
+
+            MeterProperties = MeterReplace.Properties;
+
+            ParamValues = MeterReplace.ParamValues;
+            // A meter with no communication settings gets a placeholder whose type name matches no
+            // entry in CommunicationsList. InitCommunication then finds no match and CommIndex
+            // stays -1, so the type name is never overwritten.
+            if (Meter.Communication is null)
+            {
+                Meter.Communication = new OperatorApp.Core.Models.MeterCommunication() { CommunicationType = new OperatorApp.Core.Models.TypeCommunication() { Id = 1, Name = "NONE" }, IPAddress = "" };
+            }
+            Communication = Meter.Communication;
+            // ConnectionString is a computed property, so it has to be raised by hand after
+            // Communication changes.
+            OnPropertyChanged("ConnectionString");
+            IsCommunicationVisible = _tasksDataService.CurrentObject.IsMeterCommunication;
+            InitCommunication();
+
+            // Images load on the main thread without being awaited, so validation and the status
+            // check below do not wait for them.
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                await LoadImagesFromDb(Meter.DbMeterId);
+            });
+            await Validate();
+
+            // The server is asked for the read state only for a completed meter whose current
+            // readings can be read. The local state is moved forward only when the server reports
+            // a state above zero.
+            if (MeterReplace.Completed && MeterReplace.CanReadCurrents == 1)
+            {
+                var requestStatus = await _dataProvider.GetRequestCurrentStatus(MeterReplace.MeterId);
+                if (requestStatus.Success && requestStatus.Value.ReadCurrentState > 0)
+                {
+                    MeterReplace.ReadDataStep = requestStatus.Value.ReadCurrentState;
+                    _tasksDataService.UpdateReadState(MeterReplace);
+                    await _tasksDataService.SaveChangesAsync();
+                }
+                UpdateServerAccessStatus(requestStatus.ConnectionResult);
+            }
+        }
+
+        /// <summary>
+        /// Saving happens without navigation so the screen stays open while the details are sent.
+        /// Polling starts, and the meter is marked as sent, only when the server answers OK. On any
+        /// other status the save is kept, but nothing is marked as sent.
+        /// </summary>
+        private async void CompleteAndReadCurrent()
+        {
+            if (CanSave)
+            {
+                IsSending = true;
+                await this.DoCompleteMeter(false);
+                var pointResult = await _syncService.SendMountDetail(await _tasksDataService.GetDbMeter(MeterReplace) as DbMeterReplace);
+                UpdateServerAccessStatus(pointResult);
+                IsSending = false;
+                if (pointResult.Status == ConnectionStatus.OK)
+                {
+                    MeterReplace.ReadDataStep = 1;
+                    _tasksDataService.UpdateReadState(MeterReplace);
+                    await _tasksDataService.SaveChangesAsync();
+                    _requestService.StartLoop(MeterReplace.MeterId);
+                    CompleteButtonText = "Закрыть";
+                    MeterReplace.Sended = true;
+                }
+            }
+        }
+        /// <summary>
+        /// This runs for every FoundCurrentData message and only applies updates for this screen's
+        /// meter. It does not save, so the new state is persisted by the next SaveChangesAsync.
+        /// </summary>
+        private void UpdateReadState(int meterId, int readState)
+        {
+            if (MeterReplace.MeterId == meterId)
+            {
+                MeterReplace.ReadDataStep = readState;
+                _tasksDataService.UpdateReadState(MeterReplace);
+            }
+        }
+
+        private async void CompleteInstallMeter()
+        {
+            await DoCompleteMeter();
+        }
+
+        /// <summary>
+        /// When CanSave is false, nothing is stored. Instead, the failed attempt is remembered and
+        /// empty values are underscored, so the next validation lists every validator message as a
+        /// warning.
+        /// </summary>
+        public async Task DoCompleteMeter(bool doNavigate = true)
+        {
+            if (CanSave)
+            {
+                // Correct data completes the meter. Otherwise the meter is marked as passed, not
+                // completed, and both records are written to the database either way.
+                if (Meter.IsDataCorrect)
+                {
+                    Meter.Completed = true;
+                    MeterReplace.Completed = true;
+                }
+                else
+                {
+                    Meter.Completed = false;
+                    Meter.Passed = true;
+
+                    MeterReplace.Completed = false;
+                    MeterReplace.Passed = true;
+                }
+                await _tasksDataService.UpdateDbMeter(_tasksDataService.CurrentMeterReplace);
+                await _tasksDataService.UpdateDbMeterInstall(_tasksDataService.CurrentMeterReplace);
+                await _tasksDataService.SaveChangesAsync();
+
+                if (doNavigate)
+                {
+                    await NavigateAfterComplete();
+                }
+            }
+            else
+            {
+                _hasTrySave = true;
+                Meter.UnderScoreNullValues();
+                await Validate();
+                OnPropertyChanged("HasWarnings");
+            }
+        }
+
+        /// <summary>
+        /// When the whole task is finished, the user returns to the root list. Otherwise the user
+        /// returns to the task page.
+        /// </summary>
+        private async Task NavigateAfterComplete()
+        {
+            if (_tasksDataService.isTaskComplete(_tasksDataService.CurrentTask))
+            {
+                await NavigationService.NavigateAsync("//TrackManPage");
+            }
+            else
+            {
+                await NavigationService.NavigateAsync("//TrackManPage/TrackTaskPage");
+            }
+        }
+
+        private void OpenVectorDiagramPage()
+        {
+            _tasksDataService.UpdateReadState(MeterReplace);
+            this.NavigationService.NavigateAsync("NetworkSettingsPage");
+        }
+
+        public void EntryValueCompleted(TariffValue value)
+        {
+            OnEnteredValue();
+
+            if(Meter.OnSetValue != null)
+            {
+                Meter.OnSetValue();
+            }
+
+            // This is not awaited, so warnings and CanSave may update after the method has already
+            // returned.
+            Validate();
+        }
+
+        private void OnEnteredValue()
+        {
+            IsEntered = true;
+        }
+
+        /// <summary>
+        /// Access flags and the button text are always refreshed. Warnings and CanSave are
+        /// recomputed only when the meter has parameter values, and otherwise keep their last
+        /// values.
+        /// </summary>
+        public async Task Validate()
+        {
+            HasErrors = false;
+
+            AccessDenied = Meter.AccessDeniedCustomer || Meter.AccessDeniedObjective;
+            IsAccepted = !_accessDenied && Meter.IsDataCorrect;
+
+            if(!MeterReplace.Sended)
+            {
+                CompleteButtonText = IsAccepted ? "Завершить" : "Завершить работу с прибором";
+            }
+
+            RequestDataVisible = MeterReplace.CanReadCurrents == 1 && IsAccepted;
+
+            if (Meter.ParamValues != null)
+            {
+                var validateResult = await _validator.ValidateAsync(this);
+                // Only messages whose CustomState carries the Warning flag are shown, until a save
+                // has been attempted. After that, every message with any CustomState is shown.
+                WarningsList = validateResult.Errors.Where(b => b.CustomState != null && (((ValidationState)b.CustomState).HasFlag(ValidationState.Warning) || _hasTrySave)).Select(b => b.ErrorMessage).ToList();
+
+                CorrectWarning = validateResult.Errors.FirstOrDefault(b => b.PropertyName == "DataNotCorrect")?.ErrorMessage;
+                // Saving is blocked only by messages flagged as Error. Failures flagged only as
+                // warnings still allow saving.
+                if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
+                {
+                    CanSave = false;
+                }
+                else
+                {
+                    CanSave = true;
+                    // When validation is fully valid, this returns early and HasOnlyWarnings is
+                    // not raised.
+                    if (validateResult.IsValid)
+                    {
+                        return;
+                    }
+                }
+
+                OnPropertyChanged("HasOnlyWarnings");
+            }
+        }
+
+        private void NavigateToPage(BasicMeterInfoViewModel meterInfo)
+        {
+            if (meterInfo.DoesHasHightPriorityCommand)
+            {
+                meterInfo.HighPriorityCommand.Execute("");
+                return;
+            }
+        }
+
+        private async Task OnBack(NavigationParameters navParams = null)
+        {
+        }
+
+        protected override async Task DoConcreteNavigatedTo(NavigationParameters parameters)
+        {
+            currentPrameters = parameters;
+            await ReloadData();
+        }
+
+        protected override async Task DoConcreteNavigatedFrom(NavigationParameters parameters)
+        {
+            // This tells the page being returned to that a meter was set.
+            parameters.Add("SetMeter", true);
+            await Task.CompletedTask;
+        }
+
+        private void InitCommunication()
+        {
+            var currentCommunication = CommunicationsList.FirstOrDefault(c => c.Name == Meter.Communication.CommunicationType.Name);
+            if (currentCommunication != null)
+            {
+                CommIndex = CommunicationsList.IndexOf(currentCommunication);
+            }
+        }
+
+        private void CompleteCommunication()
+        {
+            CommVisibleView = true;
+            CommVisibleEdit = false;
+            // ElementAt fails if CommIndex is still -1, that is, when no communication type was
+            // ever selected.
+            this.Meter.Communication.CommunicationType.Name = this.CommunicationsList.ElementAt(CommIndex).Name;
+            try
+            {
+                Communication = this.Meter.Communication;
+                // This raises the change notification under the name
+                // "Communication.ConnectionString".
+                OnPropertyChanged(nameof(Communication.ConnectionString).Insert(0, nameof(Communication) + "."));
+                OnPropertyChanged(nameof(ConnectionString));
+            }
+            catch (Exception e)
+            {
+                e.ToString();
+            }
+        }
+    }
+}
