@@ -221,7 +221,7 @@ namespace Operator.Infrastructure.Connectivity
         {
             // Tasks always come from the built-in sample JSON, and no profile or address is
             // involved. The method has no await, so it completes synchronously.
-            var testJson = TestJson.Data;
+            var testJson = JsonResource.TasksData;
 
             // If the sample text is the JSON literal null, DeserializeObject returns null. The
             // result still reports success.

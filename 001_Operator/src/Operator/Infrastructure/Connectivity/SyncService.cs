@@ -133,9 +133,9 @@ public class SyncService : ISyncService
       }
       catch (Exception ex)
       {
-        // Any exception becomes an Other status carrying only the message, so callers never see it
-        // thrown.
-        return new ConnectionResult { Status = ConnectionStatus.Other, Message = ex.Message };
+        // Any exception becomes a GeneralFailure status carrying only the message, so callers never
+        // see it thrown.
+        return new ConnectionResult { Status = OperatorApp.Core.Enums.ConnectionStatus.GeneralFailure, Message = ex.Message };
       }
     }
 

@@ -1,6 +1,5 @@
 using Operator.Infrastructure.Dto;
 using Operator.Infrastructure.Enums;
-using Operator.Infrastructure.Extensions;
 using Operator.Infrastructure.Interfaces;
 using OperatorApp.Core.Dto;
 using OperatorApp.Core.Dto.TrackTypes;

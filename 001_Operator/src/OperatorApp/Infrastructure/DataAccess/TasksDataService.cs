@@ -5,7 +5,7 @@ using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Entities;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
-using OperatorApp.Infrastructure.Serializer;
+using OperatorApp.Core;
 using OperatorApp.Resources;
 using System;
 using System.Collections.Generic;
@@ -155,7 +155,7 @@ public class TasksDataService : ITasksDataService
 
     public IList<TrackMeterBase> GetMeters(TrackPoint parent)
     {
-        var list = _operatorDb.Meters.Where(meter => meter.Point.Id == parent.ObjectId)
+        var list = _operatorDb.Meters.Where(meter => meter.Point.ObjectId == parent.ObjectId)
             .Select(meter => (TrackMeterBase)new TrackMeter(meter))
             .ToList();
         list.ForEach(m =>

@@ -1,4 +1,4 @@
-using OperatorApp.Core.Utils;
+using Operator.Infrastructure.Utils;
 
 namespace OperatorApp.Core.Enums
 {

@@ -79,4 +79,11 @@ internal static class DateTimeExtensions
     /// <returns></returns>
     public static string DayOfTheWeekLocalized(this DateTime dt) =>
         new CultureInfo("ru-RU").DateTimeFormat.GetDayName(dt.DayOfWeek);
+
+    public static DateTime BeginningOfDay(this DateTime dt) => dt.Date;
+    public static DateTime EndOfDay(this DateTime dt) => dt.Date.AddDays(1).AddTicks(-1);
+    public static DateTime BeginningOfMonth(this DateTime dt) => new(dt.Year, dt.Month, 1);
+    public static DateTime EndOfMonth(this DateTime dt) => dt.BeginningOfMonth().AddMonths(1).AddTicks(-1);
+    public static DateTime BeginningOfYear(this DateTime dt) => new(dt.Year, 1, 1);
+    public static DateTime EndOfYear(this DateTime dt) => dt.BeginningOfYear().AddYears(1).AddTicks(-1);
 }

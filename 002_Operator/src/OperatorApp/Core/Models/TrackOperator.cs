@@ -1,6 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using OperatorApp.Core.Helpers;
-using OperatorApp.Core.Services;
 
 namespace OperatorApp.Core.Models
 {

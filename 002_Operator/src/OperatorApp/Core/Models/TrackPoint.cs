@@ -1,5 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using OperatorApp.Core.Entities;
+using Operator.Infrastructure.Models.Enums;
 using System.ComponentModel;
 
 namespace OperatorApp.Core.Models
@@ -69,7 +70,7 @@ namespace OperatorApp.Core.Models
             Name = point.Name;
             Address = point.Address;
 
-            if(task.TypeOfTask == TaskType.MeterAdd)
+            if(task.TypeOfTask == TaskType.GetValues)
             {
                 // Only meters whose point id matches this point are kept, and each gets this
                 // instance as parent.
@@ -115,7 +116,7 @@ namespace OperatorApp.Core.Models
         /// </summary>
         public void UpdateReadDataStep()
         {
-            if(Task != null && Task.TypeOfTask != TaskType.MeterAdd)
+            if(Task != null && Task.TypeOfTask != TaskType.GetValues)
             {
                 if(Meters.Any(m => ((TrackMeterReplace)m).ReadDataStep < 4))
                     ReadDataStep = Meters.Where(m => ((TrackMeterReplace)m).ReadDataStep <= 3).Max(m => ((TrackMeterReplace)m).ReadDataStep);

@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using DorroVik.Core.Models.EnumModels;
-using DorroVik.Core.Models;
-using DorroVik.Core.Models.Responses;
+using OperatorApp.Core;
 using OperatorApp.Core.Interfaces;
 using System.Drawing;
 using System.ComponentModel;

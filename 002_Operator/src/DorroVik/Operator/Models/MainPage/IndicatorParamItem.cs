@@ -9,7 +9,7 @@ using System.Windows.Input;
 namespace DorroVik.Operator.Models.MainPage;
 
 [INotifyPropertyChanged]
-public partial class IndicatorParamItem : INotifyPropertyChanged {
+public partial class IndicatorParamItem {
     private bool _consumptionExpanded;
     private bool _prevConsumptionExpanded;
     private bool _consumptionButtonVisible;

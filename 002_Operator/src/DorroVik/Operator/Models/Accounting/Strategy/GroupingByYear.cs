@@ -1,3 +1,4 @@
+using OperatorApp.Core;
 using OperatorApp.Core.Extensions;
 using OperatorApp.Core.Models.Accounting;
 using OperatorApp.Core.Models.Accounting.Strategy;
