@@ -170,8 +170,13 @@ app.MapPost("/Account/LogOn", async (HttpContext ctx) =>
         Note(ctx, "not a form");
         return Results.Text("Expected a form post.", statusCode: 400);
     }
-    var form = await ctx.Request.ReadFormAsync();
-    string login = form["Login"], password = form["Password"], token = form["__RequestVerificationToken"];
+    // Read by hand: the app's CaptchaToken (placeholder keys) is all NUL characters, which
+    // ReadFormAsync refuses; the token is not checked here.
+    var body = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
+    var form = body.Split('&', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=', 2))
+        .GroupBy(kv => Uri.UnescapeDataString(kv[0].Replace('+', ' ')))
+        .ToDictionary(g => g.Key, g => new Microsoft.Extensions.Primitives.StringValues(g.Select(kv => kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "").ToArray()));
+    string login = form.GetValueOrDefault("Login"), password = form.GetValueOrDefault("Password"), token = form.GetValueOrDefault("__RequestVerificationToken");
     bool tokenOk;
     lock (state) tokenOk = token != null && state.Tokens.Contains(token);
     if (!tokenOk)
@@ -193,7 +198,7 @@ app.MapPost("/Account/LogOn", async (HttpContext ctx) =>
         return Results.Content(LoginPage(Issue(), login, "Неверное имя пользователя или пароль.", returnUrl), "text/html; charset=utf-8");
     }
     ctx.Items["op"] = op;
-    var remember = form["RememberMe"].Any(v => string.Equals(v, "true", StringComparison.OrdinalIgnoreCase));
+    var remember = form.GetValueOrDefault("RememberMe").Any(v => string.Equals(v, "true", StringComparison.OrdinalIgnoreCase));
     ctx.Response.Cookies.Append(AuthCookie, sid, new CookieOptions
     {
         HttpOnly = true, Path = "/", Expires = remember ? DateTimeOffset.UtcNow.AddDays(30) : null
