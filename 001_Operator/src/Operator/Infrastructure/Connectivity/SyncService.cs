@@ -201,6 +201,7 @@ public class SyncService : ISyncService
             };
 
             var res = await _dataProvider.PostMeterPhoto(photoDto);
+            photoDto.Document.Dispose();
 
             if (res is { Success: true, Value.Result: 0 })
             {
@@ -239,9 +240,7 @@ public class SyncService : ISyncService
     /// <returns></returns>
     private async Task processNotify(OperatorDto operatorDto)
     {
-      // ForEach with an async lambda is not awaited, so state posts can still be running when this
-      // method returns.
-      operatorDto.Tasks.ForEach(async t =>
+      foreach (var t in operatorDto.Tasks)
       {
         if (t.TaskType > 0)
         {
@@ -262,9 +261,7 @@ public class SyncService : ISyncService
 
           }
         }
-      });
-
-      await Task.CompletedTask;
+      }
     }
 
     /// <summary>

@@ -10,8 +10,6 @@ public class DbMeter : DbMeterBase
 {
     public int DbMeterId { get; set; }
 
-    public int MeterId { get; set; }
-
     public string ModelName { get; set; }
 
     public string SerialNum { get; set; }
