@@ -20,9 +20,26 @@ public partial class App : Microsoft.Maui.Controls.Application
          
         InitializeComponent();
 
-        
+        // The grid templates (the period filter among them) read the app's label styles while they
+        // load, so they are merged once the XAML resources above exist.
+        Resources.MergedDictionaries.Add(new OperatorApp.UI.ResourceDictionaries.GridControlTemplates());
+    }
 
-        MainPage = new AppShell();
+    protected override Microsoft.Maui.Controls.Window CreateWindow(Microsoft.Maui.IActivationState? activationState)
+    {
+        try
+        {
+            Console.WriteLine("[APP] Создание AppShell...");
+            var window = new Microsoft.Maui.Controls.Window(new AppShell());
+            Console.WriteLine("[APP] AppShell создан успешно");
+            return window;
+        }
+        catch (global::System.Exception ex)
+        {
+            Console.WriteLine($"[APP] Критическая ошибка создания AppShell: {ex}");
+            // Rethrown because no window can be returned without a shell.
+            throw;
+        }
     }
 
     /// <summary>

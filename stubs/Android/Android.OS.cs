@@ -55,6 +55,9 @@ namespace Android.OS
     {
         /// <summary>"/data" on a device; here the folder "data" under the app-data root (LogManager, AndroidEnvironmentService use its Name).</summary>
         public static Java.IO.File DataDirectory => new Java.IO.File(System.IO.Path.Combine(AppData.Root, "data"));
+
+        /// <summary>The type name of the pictures folder, for Context.GetExternalFilesDir (MediaServiceImplementation).</summary>
+        public const string DirectoryPictures = "Pictures";
     }
 
     /// <summary>Flags for PowerManager.NewWakeLock (BackgroundReceiver).</summary>

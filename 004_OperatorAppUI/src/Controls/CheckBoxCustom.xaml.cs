@@ -9,7 +9,7 @@ namespace OperatorApp.UI.Controls;
 public partial class CheckBoxCustom : ContentView
 {
     public static readonly BindableProperty NotificationTypeProperty =
-        BindableProperty.Create(nameof(NotificationType), typeof(NotificationType), typeof(CheckBoxCustom), NotificationType.Info, BindingMode.OneWay, null, NotificationTypePropertyChanged);
+        BindableProperty.Create(nameof(NotificationType), typeof(NotificationType), typeof(CheckBoxCustom), NotificationType.Information, BindingMode.OneWay, null, NotificationTypePropertyChanged);
 
     public static readonly BindableProperty TextProperty =
         BindableProperty.Create("Text", typeof(string), typeof(CheckBoxCustom), "", BindingMode.OneWay, propertyChanged: TextPropertyChanged);

@@ -1,6 +1,14 @@
 #pragma warning disable
+using System;
+using System.Collections.Generic;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Controls.Shapes;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.Graphics;
+using OperatorApp.UI.Controls;
+using OperatorApp.UI.Extensions;
 
 namespace OperatorApp.UI.ResourceDictionaries;
 
@@ -8,9 +16,14 @@ namespace OperatorApp.UI.ResourceDictionaries;
 [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
 public partial class GridControlTemplates : global::Microsoft.Maui.Controls.ResourceDictionary
 {
+	public GridControlTemplates()
+	{
+		InitializeComponent();
+	}
+
 	/// <summary>
-	/// Lookups see only entries already added, so RadioButtonTemplate must be added before the
-	/// RadioButton style that reads it.
+	/// Lookups see only entries already added, so a style's base style must be found here or in
+	/// the application resources before the style is added.
 	/// </summary>
 	[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 	private void InitializeComponent()
@@ -48,51 +61,16 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
 		labelValueStyle3.Setters.Add(new Setter { Property = VisualElement.OpacityProperty, Value = new global::Microsoft.Maui.Controls.Internals.DynamicResource("BlueCategoryTextOpacity") });
 		Add("LabelValueStyle3", labelValueStyle3);
 
-		var __w_root = this;
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope0 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope1 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope2 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope3 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope4 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope5 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope6 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope7 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope8 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope9 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope10 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope11 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope12 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope13 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope14 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope15 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-		global::Microsoft.Maui.Controls.Internals.NameScope __nameScope16 = new global::Microsoft.Maui.Controls.Internals.NameScope();
-
-		var consumptionDetailHeader2 = new ControlTemplate();
-		consumptionDetailHeader2.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cw() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { consumptionDetailHeader2, __w_root }, root = __w_root }.LoadDataTemplate);
-		Add("ConsumptionDetailHeader2", consumptionDetailHeader2);
-
-		var consumptionDetailHeader3 = new ControlTemplate();
-		consumptionDetailHeader3.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cx() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { consumptionDetailHeader3, __w_root }, root = __w_root }.LoadDataTemplate);
-		Add("ConsumptionDetailHeader3", consumptionDetailHeader3);
-
 		var consumptionPopup = new ControlTemplate();
-		consumptionPopup.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cy() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { consumptionPopup, __w_root }, root = __w_root }.LoadDataTemplate);
+		consumptionPopup.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cy().LoadDataTemplate);
 		Add("ConsumptionPopup", consumptionPopup);
 
 		var consumptionPopupDetailTemplate = new ControlTemplate();
-		consumptionPopupDetailTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cz() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { consumptionPopupDetailTemplate, __w_root }, root = __w_root }.LoadDataTemplate);
+		consumptionPopupDetailTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cz() { parentValues = new object[] { consumptionPopupDetailTemplate, this } }.LoadDataTemplate);
 		Add("ConsumptionPopupDetailTemplate", consumptionPopupDetailTemplate);
 
-		var radioButtonTemplate = new ControlTemplate();
-		radioButtonTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.da() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { radioButtonTemplate, __w_root }, root = __w_root }.LoadDataTemplate);
-		Add("RadioButtonTemplate", radioButtonTemplate);
-
-		var radioButtonStyle = new Style(typeof(RadioButton));
-		radioButtonStyle.Setters.Add(new Setter { Property = TemplatedView.ControlTemplateProperty, Value = FindStaticResource("RadioButtonTemplate") });
-		Add(radioButtonStyle);
-
 		var periodSelectTemplate = new ControlTemplate();
-		periodSelectTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.dc() { _scope0 = __nameScope0, _scope1 = __nameScope0, _scope2 = __nameScope0, _scope3 = __nameScope1, _scope4 = __nameScope1, _scope5 = __nameScope0, _scope6 = __nameScope2, _scope7 = __nameScope2, _scope8 = __nameScope2, _scope9 = __nameScope2, _scope10 = __nameScope3, _scope11 = __nameScope3, _scope12 = __nameScope3, _scope13 = __nameScope4, _scope14 = __nameScope4, _scope15 = __nameScope4, _scope16 = __nameScope4, _scope17 = __nameScope5, _scope18 = __nameScope5, _scope19 = __nameScope5, _scope20 = __nameScope5, _scope21 = __nameScope0, _scope22 = __nameScope0, _scope23 = __nameScope6, _scope24 = __nameScope6, _scope25 = __nameScope0, _scope26 = __nameScope7, _scope27 = __nameScope7, _scope28 = __nameScope7, _scope29 = __nameScope7, _scope30 = __nameScope8, _scope31 = __nameScope8, _scope32 = __nameScope8, _scope33 = __nameScope0, _scope34 = __nameScope0, _scope35 = __nameScope0, _scope36 = __nameScope9, _scope37 = __nameScope9, _scope38 = __nameScope9, _scope39 = __nameScope10, _scope40 = __nameScope10, _scope41 = __nameScope10, _scope42 = __nameScope11, _scope43 = __nameScope11, _scope44 = __nameScope11, _scope45 = __nameScope12, _scope46 = __nameScope12, _scope47 = __nameScope12, _scope48 = __nameScope13, _scope49 = __nameScope13, _scope50 = __nameScope13, _scope51 = __nameScope0, _scope52 = __nameScope0, _scope53 = __nameScope14, _scope54 = __nameScope14, _scope55 = __nameScope0, _scope56 = __nameScope15, _scope57 = __nameScope15, _scope58 = __nameScope15, _scope59 = __nameScope15, _scope60 = __nameScope0, _scope61 = __nameScope0, _scope62 = __nameScope0, _scope63 = __nameScope0, _scope64 = __nameScope0, _scope65 = __nameScope0, _scope66 = __nameScope0, _scope67 = __nameScope0, _scope68 = __nameScope0, _scope69 = __nameScope0, _scope70 = __nameScope0, _scope71 = __nameScope0, _scope72 = __nameScope16, _scope73 = __nameScope16, _scope74 = __nameScope16, _scope75 = __nameScope16, _scope76 = __nameScope0, _scope77 = __nameScope0, parentValues = new object[] { periodSelectTemplate, __w_root }, root = __w_root }.LoadDataTemplate);
+		periodSelectTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.dc().LoadDataTemplate);
 		Add("PeriodSelectTemplate", periodSelectTemplate);
 	}
 
@@ -105,4 +83,516 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
 			return value;
 		throw new global::Microsoft.Maui.Controls.Xaml.XamlParseException($"StaticResource not found for key {key}");
 	}
+
+    private sealed partial class cy
+    {
+        /// <summary>
+        /// Builds one cell per call, so every row gets its own label, line and bindings; the cell's
+        /// data context is read through the templated parent, not from the cell's own
+        /// BindingContext.
+        /// </summary>
+        internal object LoadDataTemplate()
+        {
+            var resources = Application.Current.Resources;
+
+            var grid = new Grid
+            {
+                Margin = new Thickness(0, 0, 0, 0)
+            };
+
+            var detailLabelPopup = new Label
+            {
+                StyleId = "DetailLabelPopup",
+                FontSize = 13d,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)resources["HeaderStyle"]
+            };
+
+            // The name scope lets "DetailLabelPopup" be found by name within this cell, and each
+            // cell gets its own scope, so repeated cells never clash over the name.
+            var nameScope = new Microsoft.Maui.Controls.Internals.NameScope();
+            Microsoft.Maui.Controls.Internals.NameScope.SetNameScope(grid, nameScope);
+            ((Microsoft.Maui.Controls.Internals.INameScope)nameScope).RegisterName("DetailLabelPopup", detailLabelPopup);
+
+            var tapGesture = new TapGestureRecognizer();
+            // The tap command comes from the templated parent's context, so the whole grid area,
+            // not just the label text, opens the detail.
+            tapGesture.SetBinding(TapGestureRecognizer.CommandProperty,
+                new Binding("BindingContext.ShowDetail1Command", source: RelativeBindingSource.TemplatedParent));
+            grid.GestureRecognizers.Add(tapGesture);
+
+            detailLabelPopup.SetBinding(Label.TextProperty,
+                new Binding("BindingContext.ConsumptionDet",
+                    converter: (IValueConverter)resources["FloatValueToStringPrecConverter"],
+                    source: RelativeBindingSource.TemplatedParent));
+
+            var hasValueTrigger = new DataTrigger(typeof(Label))
+            {
+                Binding = new Binding("BindingContext.ConsumptionDet",
+                    converter: (IValueConverter)resources["NullVisibilityConverter"],
+                    source: RelativeBindingSource.TemplatedParent),
+                Value = "True"
+            };
+            hasValueTrigger.Setters.Add(new Setter
+            {
+                Property = Label.TextColorProperty,
+                Value = Color.FromArgb("#396EEE")
+            });
+            detailLabelPopup.Triggers.Add(hasValueTrigger);
+
+            grid.Children.Add(detailLabelPopup);
+
+            var underline = new Line
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                Style = (Style)resources["LineUnderValue"],
+                TranslationY = 8d
+            };
+            underline.SetBinding(VisualElement.IsVisibleProperty,
+                new Binding("BindingContext.ConsumptionDet",
+                    converter: (IValueConverter)resources["NullVisibilityConverter"],
+                    source: RelativeBindingSource.TemplatedParent));
+            // Tracks the label's rendered width so the underline spans exactly the formatted text.
+            underline.SetBinding(VisualElement.WidthRequestProperty,
+                new Binding("Width", source: detailLabelPopup));
+
+            grid.Children.Add(underline);
+
+            return grid;
+        }
+    }
+
+    private sealed partial class cz {
+
+        internal object[] parentValues;
+
+        internal object LoadDataTemplate() {
+            var root = new Grid();
+            var detailsGrid = new Grid();
+            var detailsResources = new ResourceDictionary();
+            detailsGrid.Resources = detailsResources;
+
+            // The style is added to detailsResources before any label is created, because
+            // CreateHeaderLabel looks up "LabelDetailStyle" in that dictionary and would throw
+            // if the style were missing.
+            var labelDetailStyle = new Style(typeof(Label)) {
+                BasedOn = (Style)FindResource(detailsResources, "ValueLayoutStyle")
+            };
+            labelDetailStyle.Setters.Add(new Setter { Property = Label.FontFamilyProperty, Value = new DynamicResource("RobotoLightFontFamily") });
+            labelDetailStyle.Setters.Add(new Setter { Property = Label.FontSizeProperty, Value = new DynamicResource("SubHeaderLabelFontSize") });
+            labelDetailStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
+            labelDetailStyle.Setters.Add(new Setter { Property = Label.LineBreakModeProperty, Value = LineBreakMode.WordWrap });
+            labelDetailStyle.Setters.Add(new Setter { Property = Label.MaxLinesProperty, Value = 2 });
+            labelDetailStyle.Setters.Add(new Setter { Property = View.VerticalOptionsProperty, Value = LayoutOptions.Center });
+            detailsResources.Add("LabelDetailStyle", labelDetailStyle);
+
+            // FindResource is given detailsResources here, but this key is not stored there,
+            // so the value comes from the parent or application resources.
+            detailsGrid.Padding = (Thickness)FindResource(detailsResources, "ApplicationRootLayoutVerticalThicknes");
+            detailsGrid.SetDynamicResource(VisualElement.BackgroundColorProperty, "MainPageTariffEmptyCellColor2");
+            detailsGrid.ColumnDefinitions = new ColumnDefinitionCollection(
+                new ColumnDefinition(new GridLength(0.25, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(0.25, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(0.25, GridUnitType.Star)),
+                new ColumnDefinition(new GridLength(0.25, GridUnitType.Star)));
+            detailsGrid.ColumnSpacing = 0d;
+            detailsGrid.HorizontalOptions = LayoutOptions.Fill;
+            detailsGrid.RowDefinitions = new RowDefinitionCollection(
+                new RowDefinition(GridLength.Auto),
+                new RowDefinition(new GridLength(24d)),
+                new RowDefinition(GridLength.Auto));
+            detailsGrid.Style = (Style)FindResource(detailsResources, "GridStyle");
+            detailsGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+
+            // The trigger compares against the string "True", and the binding has no
+            // converter. The trigger fires only if the bound value matches that string after
+            // conversion, not just any truthy value.
+            var hideLossesTrigger = new DataTrigger(typeof(Grid)) {
+                Binding = TemplatedBinding("BindingContext.HideLossesDet"),
+                Value = "True"
+            };
+            // The trigger hides the losses column by giving it zero star width while keeping
+            // four columns. Because the column indexes stay at 0 to 3, every child keeps its
+            // placement; the other three columns split the width equally.
+            hideLossesTrigger.Setters.Add(new Setter {
+                Property = Grid.ColumnDefinitionsProperty,
+                Value = new ColumnDefinitionCollection(
+                    new ColumnDefinition(new GridLength(0.33, GridUnitType.Star)),
+                    new ColumnDefinition(new GridLength(0.33, GridUnitType.Star)),
+                    new ColumnDefinition(new GridLength(0d, GridUnitType.Star)),
+                    new ColumnDefinition(new GridLength(0.33, GridUnitType.Star)))
+            });
+            detailsGrid.Triggers.Add(hideLossesTrigger);
+
+            // The spinner spans the two middle columns of the value row, in the space the
+            // value labels free up while loading. IsRunning stays true, and only visibility
+            // follows PopupLossLoading.
+            var loadingIndicator = new ActivityIndicator();
+            Grid.SetRow(loadingIndicator, 1);
+            Grid.SetColumn(loadingIndicator, 1);
+            Grid.SetColumnSpan(loadingIndicator, 2);
+            loadingIndicator.IsRunning = true;
+            loadingIndicator.SetBinding(VisualElement.IsVisibleProperty, TemplatedBinding("BindingContext.PopupLossLoading"));
+            detailsGrid.Children.Add(loadingIndicator);
+
+            detailsGrid.Children.Add(CreateHeaderLabel(detailsResources, 0, "По счетчику"));
+            detailsGrid.Children.Add(CreateHeaderLabel(detailsResources, 1, "БУП"));
+            var lossesHeader = CreateHeaderLabel(detailsResources, 2, "Потери");
+            lossesHeader.VerticalOptions = LayoutOptions.Center;
+            detailsGrid.Children.Add(lossesHeader);
+            detailsGrid.Children.Add(CreateHeaderLabel(detailsResources, 3, "Итого"));
+
+            detailsGrid.Children.Add(CreateValueLabel(detailsResources, 0));
+            detailsGrid.Children.Add(CreateValueLabel(detailsResources, 1));
+
+            var lossesValue = CreateValueLabel(detailsResources, 2);
+            // This colour marks the losses value as tappable; it is the only value with a tap
+            // gesture.
+            lossesValue.TextColor = new Color(0.3647059f, 0.5529412f, 1f, 1f);
+            var showDetailTap = new TapGestureRecognizer();
+            showDetailTap.SetBinding(TapGestureRecognizer.CommandProperty, TemplatedBinding("BindingContext.ShowDetail1Command"));
+            lossesValue.GestureRecognizers.Add(showDetailTap);
+            detailsGrid.Children.Add(lossesValue);
+
+            detailsGrid.Children.Add(CreateValueLabel(detailsResources, 3));
+
+            var hideButton = new Button();
+            Grid.SetRow(hideButton, 2);
+            Grid.SetColumn(hideButton, 0);
+            Grid.SetColumnSpan(hideButton, 4);
+            hideButton.BackgroundColor = Colors.Transparent;
+            hideButton.SetBinding(Button.CommandProperty, TemplatedBinding("BindingContext.HideLossDetailCommand"));
+            hideButton.Text = "Скрыть";
+            hideButton.TextColor = Colors.Blue;
+            detailsGrid.Children.Add(hideButton);
+
+            root.Children.Add(detailsGrid);
+
+            // Root is a single-cell Grid, so both BoxViews overlay detailsGrid. End alignment
+            // with a 1-unit size draws right and bottom divider lines.
+            var verticalBorder = new BoxView {
+                HorizontalOptions = LayoutOptions.End,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                WidthRequest = 1d
+            };
+            // Passing null skips the local lookup, since these border views sit outside
+            // detailsGrid's resources.
+            verticalBorder.Color = (Color)FindResource(null, "BorderShadowColor");
+            root.Children.Add(verticalBorder);
+
+            var horizontalBorder = new BoxView {
+                HeightRequest = 1d,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.End
+            };
+            horizontalBorder.Color = (Color)FindResource(null, "BorderShadowColor");
+            root.Children.Add(horizontalBorder);
+
+            return root;
+        }
+
+        private Label CreateHeaderLabel(ResourceDictionary resources, int column, string text) {
+            var label = new Label();
+            Grid.SetRow(label, 0);
+            Grid.SetColumn(label, column);
+            label.Style = (Style)FindResource(resources, "LabelDetailStyle");
+            label.Text = text;
+            return label;
+        }
+
+        private Label CreateValueLabel(ResourceDictionary resources, int column) {
+            var label = new Label();
+            Grid.SetRow(label, 1);
+            Grid.SetColumn(label, column);
+            label.HorizontalOptions = LayoutOptions.Center;
+            // This binding has no source, unlike the text binding, so PopupLossLoading is
+            // resolved against the label's own BindingContext. The inverse converter hides the
+            // values exactly while the spinner is shown.
+            label.SetBinding(VisualElement.IsVisibleProperty, new Binding("PopupLossLoading",
+                converter: (IValueConverter)FindResource(resources, "InverseBooleanConverter")));
+            // Setting Style as a dynamic resource replaces any style set earlier. It is
+            // applied before the caller changes TextColor, so that value is set directly on
+            // the label and the style does not override it.
+            label.SetDynamicResource(VisualElement.StyleProperty, "FrameContentInfoHeaderStyle");
+            // The format string is resolved once, when the label is built. Changing the
+            // language later does not update labels that already exist.
+            var consumptionFormat = (string)((IMarkupExtension)new TranslateExtension { Text = "ConsumptionFormat" }).ProvideValue(null);
+            // The column index doubles as the LossDetails index, so LossDetails needs entries
+            // at indexes 0 to 3. For example, column 2 binds "BindingContext.LossDetails[2]".
+            label.SetBinding(Label.TextProperty, new Binding("BindingContext.LossDetails[" + column + "]",
+                converter: (IValueConverter)FindResource(resources, "MissingValueConverter"),
+                stringFormat: consumptionFormat,
+                source: RelativeBindingSource.TemplatedParent));
+            return label;
+        }
+
+        /// <summary>
+        /// All the template bindings resolve against the templated parent, so the paths start
+        /// with "BindingContext." to reach its view model.
+        /// </summary>
+        private static Binding TemplatedBinding(string path) {
+            return new Binding(path, source: RelativeBindingSource.TemplatedParent);
+        }
+
+        /// <summary>
+        /// Lookup order is the local dictionary, then each entry of parentValues in order, then
+        /// the application resources, so the nearest definition of a key wins. A key found
+        /// nowhere throws KeyNotFoundException rather than returning null, so every cast at a
+        /// call site either gets a value or never runs.
+        /// </summary>
+        private object FindResource(ResourceDictionary local, string key) {
+            object value;
+            if (local != null && local.TryGetValue(key, out value))
+                return value;
+            if (parentValues != null) {
+                foreach (var parent in parentValues) {
+                    // An element's own resources are searched as well as a dictionary's.
+                    if (parent is VisualElement element && element.Resources.TryGetValue(key, out value))
+                        return value;
+                    if (parent is ResourceDictionary dictionary && dictionary.TryGetValue(key, out value))
+                        return value;
+                }
+            }
+            if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+                return value;
+            throw new KeyNotFoundException("StaticResource not found for key " + key);
+        }
+    }
+
+    private sealed partial class dc
+    {
+        /// <summary>
+        /// Builds the period filter template. Every binding goes through the templated parent's
+        /// BindingContext, so that context must expose the FilterDate*, PeriodType*, date and
+        /// command members named below.
+        /// </summary>
+        internal object LoadDataTemplate()
+        {
+            var showPeriod = new StackLayout();
+            var periodPicker = new BorderlessPicker();
+
+            // The root gets its own name scope so that "ShowPeriod" and "PickerPeriodList" resolve
+            // within each template instance.
+            var nameScope = new NameScope();
+            NameScope.SetNameScope(showPeriod, nameScope);
+            ((INameScope)nameScope).RegisterName("ShowPeriod", showPeriod);
+            // StyleId is filled from the registered name only when nothing has set it already.
+            if (showPeriod.StyleId == null)
+            {
+                showPeriod.StyleId = "ShowPeriod";
+            }
+            ((INameScope)nameScope).RegisterName("PickerPeriodList", periodPicker);
+            if (periodPicker.StyleId == null)
+            {
+                periodPicker.StyleId = "PickerPeriodList";
+            }
+
+            // FindResource returns null for a missing key, and unboxing null to Thickness throws.
+            // This key must therefore exist in the application resources.
+            showPeriod.Padding = (Thickness)FindResource("ApplicationInnerLayoutThicknes");
+            showPeriod.HeightRequest = 51d;
+            showPeriod.Spacing = 0d;
+
+            // While expanded, the height goes from 51 to 71 to make room for the navigation row.
+            // When collapsed, the 51 set above applies again.
+            var expandedTrigger = new DataTrigger(typeof(StackLayout))
+            {
+                Binding = TemplateBinding("BindingContext.FilterDateExpanded"),
+                Value = "True"
+            };
+            expandedTrigger.Setters.Add(new Setter { Property = VisualElement.HeightRequestProperty, Value = 71d });
+            showPeriod.Triggers.Add(expandedTrigger);
+
+            var content = new StackLayout
+            {
+                Spacing = 0d,
+                VerticalOptions = LayoutOptions.CenterAndExpand
+            };
+
+            // Header: caption and period type selector
+            var header = new StackLayout
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Orientation = StackOrientation.Horizontal,
+                Spacing = 12d,
+                VerticalOptions = LayoutOptions.Start
+            };
+
+            var captionLabel = new Label
+            {
+                HorizontalOptions = LayoutOptions.Start,
+                Style = (Style)FindResource("SectionLabelStyle"),
+                Text = "Отображаемый период",
+                VerticalOptions = LayoutOptions.Center
+            };
+            // Tapping the caption and tapping the collapsed summary both run the same expand
+            // command.
+            captionLabel.GestureRecognizers.Add(TapCommand("BindingContext.FilterDateExpandCommand"));
+            header.Children.Add(captionLabel);
+
+            periodPicker.HorizontalOptions = LayoutOptions.FillAndExpand;
+            // The period type selector appears only in the expanded state. The collapsed summary
+            // uses the inverse of the same flag, so exactly one of them shows.
+            periodPicker.SetBinding(VisualElement.IsVisibleProperty, TemplateBinding("BindingContext.FilterDateExpanded"));
+            periodPicker.SetBinding(Picker.ItemsSourceProperty, TemplateBinding("BindingContext.PeriodTypeList"));
+            // The selected index drives whether the day picker below is visible: 0 shows it.
+            periodPicker.SetBinding(Picker.SelectedIndexProperty, TemplateBinding("BindingContext.PeriodTypeIndex"));
+            periodPicker.Style = (Style)FindResource("SectionPickerStyle");
+            periodPicker.TextColor = new Color(0.3647059f, 0.5529412f, 1f, 1f);
+            periodPicker.VerticalOptions = LayoutOptions.Center;
+            header.Children.Add(periodPicker);
+
+            content.Children.Add(header);
+
+            // Collapsed view: "from ... to ..." summary
+            var summary = new StackLayout
+            {
+                Orientation = StackOrientation.Horizontal
+            };
+            // InverseBooleanConverter must be present in the resources. With a null converter, the
+            // summary would show while expanded instead of hiding.
+            summary.SetBinding(VisualElement.IsVisibleProperty,
+                TemplateBinding("BindingContext.FilterDateExpanded", (IValueConverter)FindResource("InverseBooleanConverter")));
+            summary.GestureRecognizers.Add(TapCommand("BindingContext.FilterDateExpandCommand"));
+
+            summary.Children.Add(new Label
+            {
+                Style = (Style)FindResource("InfoLabelStyle"),
+                Text = "с"
+            });
+
+            var beginDateLabel = new Label
+            {
+                Style = (Style)FindResource("InfoLabelStyle")
+            };
+            // Renders as a day-first date, for example 05.03.2024. The end label below reads
+            // TimeEnd.
+            beginDateLabel.SetBinding(Label.TextProperty, TemplateBinding("BindingContext.TimeBegin", stringFormat: "{0:dd.MM.yyyy}"));
+            beginDateLabel.TextColor = Colors.Black;
+            summary.Children.Add(beginDateLabel);
+
+            summary.Children.Add(new Label
+            {
+                Style = (Style)FindResource("InfoLabelStyle"),
+                Text = "по"
+            });
+
+            var endDateLabel = new Label
+            {
+                Style = (Style)FindResource("InfoLabelStyle")
+            };
+            endDateLabel.SetBinding(Label.TextProperty, TemplateBinding("BindingContext.TimeEnd", stringFormat: "{0:dd.MM.yyyy}"));
+            endDateLabel.TextColor = Colors.Black;
+            summary.Children.Add(endDateLabel);
+
+            content.Children.Add(summary);
+
+            // Expanded view: period navigation
+            var navigationHost = new StackLayout
+            {
+                Padding = new Thickness(0d, 18d, 0d, 0d)
+            };
+            // This stays hidden while collapsed, so the arrows and date selectors can only be used
+            // after expanding.
+            navigationHost.SetBinding(VisualElement.IsVisibleProperty, TemplateBinding("BindingContext.FilterDateExpanded"));
+
+            var navigation = new StackLayout
+            {
+                BackgroundColor = Colors.Transparent,
+                HorizontalOptions = LayoutOptions.Center,
+                Orientation = StackOrientation.Horizontal,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+
+            var backArrow = new Image
+            {
+                Opacity = 0.54,
+                Source = ImageSource.FromFile("arrow.png"),
+                VerticalOptions = LayoutOptions.Center
+            };
+            backArrow.GestureRecognizers.Add(TapCommand("BindingContext.DateMoveBackCommand"));
+            navigation.Children.Add(backArrow);
+
+            var selectors = new StackLayout
+            {
+                Orientation = StackOrientation.Vertical,
+                VerticalOptions = LayoutOptions.Center,
+                WidthRequest = 210d
+            };
+
+            var datePicker = new BorderlessDatePicker();
+            // The day picker writes TimeBegin, the start of the range.
+            datePicker.SetBinding(DatePicker.DateProperty, TemplateBinding("BindingContext.TimeBegin"));
+            datePicker.HorizontalOptions = LayoutOptions.CenterAndExpand;
+            // Starts hidden. Only the trigger for index "0" (a day) shows it; for the other periods
+            // the arrows move the range.
+            datePicker.IsVisible = false;
+            datePicker.Style = (Style)FindResource("DatePickerHeaderStyle");
+            datePicker.VerticalOptions = LayoutOptions.Center;
+            datePicker.Triggers.Add(ShowWhenPeriodType(typeof(BorderlessDatePicker), "0"));
+            selectors.Children.Add(datePicker);
+
+            navigation.Children.Add(selectors);
+
+            var forwardArrow = new Image
+            {
+                Opacity = 0.54,
+                Rotation = 180d,
+                Source = ImageSource.FromFile("arrow.png"),
+                VerticalOptions = LayoutOptions.Center
+            };
+            forwardArrow.GestureRecognizers.Add(TapCommand("BindingContext.DateMoveForwardCommand"));
+            navigation.Children.Add(forwardArrow);
+
+            navigationHost.Children.Add(navigation);
+            content.Children.Add(navigationHost);
+            showPeriod.Children.Add(content);
+
+            return showPeriod;
+        }
+
+        /// <summary>
+        /// Returns null when there is no current application or the key is absent. Callers cast the
+        /// result directly.
+        /// </summary>
+        private static object FindResource(string key)
+        {
+            return Application.Current != null && Application.Current.Resources.TryGetValue(key, out var value)
+                ? value
+                : null;
+        }
+
+        private static BindingBase TemplateBinding(string path, IValueConverter converter = null, string stringFormat = null)
+        {
+            // The binding's source is the TemplatedParent, so paths start at that parent, as in
+            // "BindingContext.X". The default mode leaves the direction to each target property,
+            // which lets the pickers write their selections back.
+            return new Binding(path, BindingMode.Default, converter, null, stringFormat, RelativeBindingSource.TemplatedParent);
+        }
+
+        private static TapGestureRecognizer TapCommand(string path)
+        {
+            // A single tap is enough. The command comes from the templated parent's context, so if
+            // that context has no such command the tap does nothing.
+            var tap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, TemplateBinding(path));
+            return tap;
+        }
+
+        /// <summary>
+        /// Makes the target visible only while PeriodTypeIndex equals the given value. Targets must
+        /// start with IsVisible set to false, because the trigger only ever sets it to true.
+        /// </summary>
+        private static DataTrigger ShowWhenPeriodType(Type targetType, string periodTypeIndex)
+        {
+            var trigger = new DataTrigger(targetType)
+            {
+                Binding = TemplateBinding("BindingContext.PeriodTypeIndex"),
+                Value = periodTypeIndex
+            };
+            trigger.Setters.Add(new Setter { Property = VisualElement.IsVisibleProperty, Value = true });
+            return trigger;
+        }
+    }
 }

@@ -32,10 +32,12 @@ namespace OperatorApp.UI.Services
                               IMapper mapper,
                               IExceptionHandler exceptionHandler,
                               IMessenger eventAggregator,
-                              IEnvironmentService environment
+                              IEnvironmentService environment,
+                              DbStorageProvider persistentCacheProvider
             )
         {
             _dataProvider = dataProvider;
+            _persistentCacheProvider = persistentCacheProvider;
             _clock = clock;
             _configProvider = configProvider;
             _mapper = mapper;

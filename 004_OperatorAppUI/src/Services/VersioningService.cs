@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using OperatorApp.Resources;
 using Operator.Infrastructure.Dto;
-using System.Extensions;
+using OperatorApp.Core;
 
 namespace OperatorApp.UI.Services
 {

@@ -1,10 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CustomerApp.UI.Helpers;
-using CustomerApp.UI.Infrastructure.Enums;
-using CustomerApp.UI.Models;
-using CustomerApp.UI.Navigation;
-using CustomerApp.UI.Services.Version;
-using CustomerApp.UI.ViewModels;
 using Microsoft.Maui.Controls;
 using Operator.Infrastructure.Dto;
 using Operator.Infrastructure.Enums;
@@ -310,13 +305,13 @@ namespace OperatorApp.UI.ViewModels
                 var manualInput = data.GetMeterManualInputState();
                 // This relies on the enum order: every state at or above PassportFormIsNotFull
                 // gets a command.
-                if (manualInput.State >= ManualInputState.PassportFormIsNotFull)
+                if (manualInput.State >= ManualInputState.IsNeeded)
                 {
                     manualInput.PropertyCommand = new Command(() =>
                     {
                         var p = new NavigationParameters();
                     });
-                    if (manualInput.State == ManualInputState.PassportFormIsEmpty)
+                    if (manualInput.State == ManualInputState.IsNeeded)
                     {
                         // Each call adds one more handler, and nothing in this class removes them.
                         HighPriorityEvent += () =>

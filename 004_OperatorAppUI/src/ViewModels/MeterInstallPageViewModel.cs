@@ -4,12 +4,14 @@ using FluentValidation;
 using FluentValidation.Results;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Graphics;
+using OperatorApp.Core;
+using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Entities;
 using OperatorApp.Core.Enums;
 using OperatorApp.Core.Events;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
-using OperatorApp.UI.Services.Dialog;
+using OperatorApp.UI.Services;
 using OperatorApp.UI.Validation;
 using Operator.Infrastructure.Models;
 using Operator.Infrastructure.Models.Enums;
@@ -73,7 +75,7 @@ namespace OperatorApp.UI.ViewModels
         private bool _hasTrySave;
         private List<string> _warningsList;
         private bool _isEntered;
-        private bool _commVisibleView;
+        private bool _commVisibleView = true;
         private bool _commVisibleEdit;
         private bool _isSending;
         private ICollection<TrackProperty> _meterProperties;
@@ -311,6 +313,19 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
+        /// <summary>
+        /// Mount time of the new meter, picked on the page.
+        /// </summary>
+        public TimeSpan Time
+        {
+            get => MeterReplace?.MountTime ?? default;
+            set
+            {
+                MeterReplace.MountTime = value;
+                OnPropertyChanged();
+            }
+        }
+
         public ICommand CompleteAndReadCurrentCommand { get; set; }
         public ICommand OpenVectorDiagramCommand { get; set; }
 
@@ -346,6 +361,7 @@ namespace OperatorApp.UI.ViewModels
                                                                new TypeCommunication() { Id = 3, Name = "Raw TCP Сервер" } };
 
             this.CompleteCommunicationCommand = new Command(this.CompleteCommunication);
+            this.EditCommunicationCommand = new Command(this.EditCommunication);
             this.CompleteInstallCommand = new Command(this.CompleteInstallMeter);
 
             this.CompleteAndReadCurrentCommand = new Command(this.CompleteAndReadCurrent);
@@ -353,7 +369,7 @@ namespace OperatorApp.UI.ViewModels
 
             // Messages for other meters are ignored in UpdateReadState, so this registration can
             // stay active while any meter's readings are being polled.
-            EventAggregator.Register<FoundCurrentData>(this, (obj, id) => this.UpdateReadState(id.Value.IntValue1, id.Value.IntValue2));
+            EventAggregator.Register<FoundCurrentData>(this, (obj, id) => this.UpdateReadState(id.Value.ixFound, id.Value.ixMenuCommand));
         }
 
         protected override async Task ReloadData(bool forceUpdate = false)
@@ -365,14 +381,15 @@ namespace OperatorApp.UI.ViewModels
 
             MeterReplace.InitDismounDT();
             MeterReplace.InitMountDT();
-            AccessDeniedVisible = MeterReplace.ParentObject.Task.TypeOfTask == TaskType.Acceptance;
+            OnPropertyChanged(nameof(Time));
+            AccessDeniedVisible = MeterReplace.ParentObject.Task.TypeOfTask == TaskType.InstallMeter;
             CompleteButtonText = MeterReplace.Sended ? "Закрыть" : "Завершить";
             // The object name may be a backslash-separated path. Only the last segment goes into
             // the short title, while the full title keeps the whole path. For example, "A\B\C"
             // gives "C".
             var lastIndex = _tasksDataService.CurrentObject.Name.LastIndexOf("\\");
             var objectName = lastIndex >= 0 ? _tasksDataService.CurrentObject.Name.Substring(lastIndex + 1) : _tasksDataService.CurrentObject.Name;
-            var typeTask = _tasksDataService.CurrentTask.TypeOfTask == TaskType.Replacement ? "Замена прибора; " : "Монтаж прибора; ";
+            var typeTask = _tasksDataService.CurrentTask.TypeOfTask == TaskType.ReplaceMeter ? "Замена прибора; " : "Монтаж прибора; ";
             FullTitle = typeTask + _tasksDataService.CurrentObject.Name + " " + Meter.Name;
             Title = $"{objectName} {Meter.Name}";
 
@@ -432,8 +449,16 @@ namespace OperatorApp.UI.ViewModels
                 await this.DoCompleteMeter(false);
                 var pointResult = await _syncService.SendMountDetail(await _tasksDataService.GetDbMeter(MeterReplace) as DbMeterReplace);
                 UpdateServerAccessStatus(pointResult);
+                // Status 0 asks the server to read the new meter now; polling starts only when it
+                // accepts the request too.
+                if (pointResult.Status == ConnectionStatus.Success)
+                {
+                    var requestResult = await _dataProvider.PostRequestCurrentStatus(new MeterStatusSendDto { Id = MeterReplace.MeterId, MeterStatus = 0 });
+                    UpdateServerAccessStatus(requestResult.ConnectionResult);
+                    pointResult = requestResult.ConnectionResult;
+                }
                 IsSending = false;
-                if (pointResult.Status == ConnectionStatus.OK)
+                if (pointResult.Status == ConnectionStatus.Success)
                 {
                     MeterReplace.ReadDataStep = 1;
                     _tasksDataService.UpdateReadState(MeterReplace);
@@ -486,6 +511,7 @@ namespace OperatorApp.UI.ViewModels
                     MeterReplace.Completed = false;
                     MeterReplace.Passed = true;
                 }
+                MeterReplace.MountDT = MeterReplace.MountDate + MeterReplace.MountTime;
                 await _tasksDataService.UpdateDbMeter(_tasksDataService.CurrentMeterReplace);
                 await _tasksDataService.UpdateDbMeterInstall(_tasksDataService.CurrentMeterReplace);
                 await _tasksDataService.SaveChangesAsync();
@@ -626,6 +652,12 @@ namespace OperatorApp.UI.ViewModels
             {
                 CommIndex = CommunicationsList.IndexOf(currentCommunication);
             }
+        }
+
+        private void EditCommunication()
+        {
+            CommVisibleView = false;
+            CommVisibleEdit = true;
         }
 
         private void CompleteCommunication()

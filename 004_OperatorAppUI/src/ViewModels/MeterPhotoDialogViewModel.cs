@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using OperatorApp.Core.Models;
 using OperatorApp.Resources;
-using OperatorApp.Core.Constants;
 
 namespace OperatorApp.UI.ViewModels
 {

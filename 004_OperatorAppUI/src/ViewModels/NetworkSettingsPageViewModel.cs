@@ -281,7 +281,7 @@ namespace OperatorApp.UI.ViewModels
             }
             catch
             {
-                ResourceParams = null;
+                PowerStates = null;
             }
         }
 
@@ -368,7 +368,7 @@ namespace OperatorApp.UI.ViewModels
                     {
                         PhaseValues = new ObservableCollection<NetworkCoeff>()
                     };
-                    AngleValuePhase.PhaseValues.Add(new NetworkCoeff("A", AngleParam.Value3Phase));
+                    AngleValuePhase.PhaseValues.Add(new NetworkCoeff("A", AngleParam.Value3Phase, false));
                     LoadTypeByPhase = GetLoadTypeByPhase(AngleValuePhase);
                 }
             }
@@ -505,7 +505,7 @@ namespace OperatorApp.UI.ViewModels
                     // Each name follows the position of the id in paramIndex, not the order in
                     // which values are added. A missing phase is skipped without moving the
                     // others.
-                    phaseValues.Add(new NetworkCoeff(phaseNames[phaseIndex], pVal));
+                    phaseValues.Add(new NetworkCoeff(phaseNames[phaseIndex], pVal, isCalc));
                     
                 }
                 phaseIndex++;
@@ -571,7 +571,7 @@ namespace OperatorApp.UI.ViewModels
                             loadVal = 2;
                         }
                     }
-                    loadTypeByPhase.Add(new NetworkCoeff(phaseValue.phase, loadVal));
+                    loadTypeByPhase.Add(new NetworkCoeff(phaseValue.phase, loadVal, false));
                 }
 
             }

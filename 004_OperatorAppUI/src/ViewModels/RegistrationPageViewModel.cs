@@ -7,7 +7,7 @@ using AutoMapper;
 using OperatorApp.Core.Dto;
 using OperatorApp.Core.Enums;
 using OperatorApp.Core.Interfaces;
-using OperatorApp.Core.Services;
+using OperatorApp.Core;
 using OperatorApp.Resources;
 using CommunityToolkit.Mvvm.Messaging;
 using Command = Microsoft.Maui.Controls.Command;
@@ -17,7 +17,6 @@ using OperatorApp.Core.Models;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using Device = Microsoft.Maui.Controls.Device;
-using OperatorApp.Core.ValidationRules;
 using System.IO;
 
 namespace OperatorApp.UI.ViewModels
@@ -233,7 +232,7 @@ namespace OperatorApp.UI.ViewModels
 
             switch (result.Status)
             {
-                case ConnectionStatus.ConnectionSuccessful:
+                case ConnectionStatus.Success:
                     ConnectionSuccess = true;
                     ConnectionFailure = false;
                     break;
@@ -244,13 +243,13 @@ namespace OperatorApp.UI.ViewModels
                     _runningConnectionAttempt = null;
                     ConnectionResult = MainResourceFile.ServerAuthenticationErrorForRegistration;
                     break;
-                case ConnectionStatus.ConnectionUnstable:
+                case ConnectionStatus.Cancelled:
                     ConnectionSuccess = false;
                     ConnectionFailure = false;
 
                     ConnectionResult = null;
                     break;
-                case ConnectionStatus.ServerUnavaliable:
+                case ConnectionStatus.NoNetwork:
                     ConnectionSuccess = false;
                     ConnectionFailure = true;
 
@@ -411,7 +410,7 @@ namespace OperatorApp.UI.ViewModels
             await TestAccessToInnerNetwork();
         }
 
-        protected override Task ReloadData(Boolean forceUpdate = false) => new Task(() => { });
+        protected override Task ReloadData(Boolean forceUpdate = false) => Task.CompletedTask;
 
         #endregion
 

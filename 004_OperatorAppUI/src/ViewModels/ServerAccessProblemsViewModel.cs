@@ -16,7 +16,7 @@ using Operator.Infrastructure.Utils;
 namespace OperatorApp.UI.ViewModels;
 
 [INotifyPropertyChanged]
-public partial class ServerAccessProblemsViewModel : INotifyPropertyChanged
+public partial class ServerAccessProblemsViewModel
 {
     private readonly IMessenger _eventAggregator;
 
@@ -58,10 +58,10 @@ public partial class ServerAccessProblemsViewModel : INotifyPropertyChanged
     }
     
     /// <summary>
-    /// Any status ordered above Ok counts as a problem; a null result means no problem.
+    /// Any status ordered above Success counts as a problem; a null result means no problem.
     /// </summary>
-    public bool HasProblems => _connectionResult != null && _connectionResult.Status > ConnectionStatus.Ok;
-    public bool IsAuthenticationProblem => _connectionResult != null && _connectionResult.Status == ConnectionStatus.AccessDenied;
+    public bool HasProblems => _connectionResult != null && _connectionResult.Status > ConnectionStatus.Success;
+    public bool IsAuthenticationProblem => _connectionResult != null && _connectionResult.Status == ConnectionStatus.AuthenticationFailed;
     /// <summary>
     /// Splits problems into access-denied versus everything else, so a screen can show login
     /// handling separately.

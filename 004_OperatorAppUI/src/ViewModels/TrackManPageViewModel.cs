@@ -10,14 +10,14 @@ using OperatorApp.Core.Dto;
 using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Enums;
 using OperatorApp.Core.Events;
-using OperatorApp.Core.Exceptions;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
 using OperatorApp.Resources;
 
 using Operator.Infrastructure.Models.Enums;
-using OperatorApp.Core.Dto.Server;
 using OperatorApp.UI.Services;
+using OperatorApp.Core;
+using ConnectionStatus = OperatorApp.Core.Enums.ConnectionStatus;
 
 namespace OperatorApp.UI.ViewModels
 {
@@ -166,7 +166,7 @@ namespace OperatorApp.UI.ViewModels
 
             eventAggregator.Register<FoundCurrentData>(this, (obj, id) =>
             {
-                UpdateReadState(id.Value.meterId, id.Value.dataState);
+                UpdateReadState(id.Value.ixFound, id.Value.ixMenuCommand);
             });
 
             _requestService = requestService;
@@ -256,8 +256,8 @@ namespace OperatorApp.UI.ViewModels
                     task.Completed = $"---";
                 }
 
-                // Reading progress is only recomputed for tasks that carry meters.
-                if (task.TypeOfTask != TaskType.WithoutMeters)
+                // Reading progress is only recomputed for tasks other than GetValues tasks.
+                if (task.TypeOfTask != TaskType.GetValues)
                 {
                     task.UpdateReadDataStep();
                 }
@@ -379,7 +379,7 @@ namespace OperatorApp.UI.ViewModels
                 var operatorDto = new OperatorDto();
                 var res = await _dataProvider.LoadTrackTasks();
 
-                if (res.ConnectionResult.Status == ConnectionStatus.Ok)
+                if (res.ConnectionResult.Status == ConnectionStatus.Success)
                 {
                     operatorDto.Tasks = res.Value.ToList();
 
@@ -418,7 +418,7 @@ namespace OperatorApp.UI.ViewModels
             {
                 // Any exception during download, saving or confirmation is reported as a failed
                 // connection rather than propagated to the caller.
-                UpdateServerAccessStatus(new ConnectionResult() { Exception = ex, Status = ConnectionStatus.Failed });
+                UpdateServerAccessStatus(new ConnectionResult() { Exception = ex, Status = ConnectionStatus.GeneralFailure });
                 var a = ex.Message;
             }
 
@@ -453,10 +453,10 @@ namespace OperatorApp.UI.ViewModels
             {
                 TrackTask curTask = null;
 
-                // Only tasks whose type is above WithoutMeters are searched. If the meter id
+                // Only tasks whose type is above GetValues are searched. If the meter id
                 // appears in several tasks, every match is updated and the last matching task is
                 // the one recomputed.
-                _tasks.Where(task => task.TypeOfTask > TaskType.WithoutMeters).ForEach(task =>
+                _tasks.Where(task => task.TypeOfTask > TaskType.GetValues).ForEach(task =>
                 {
                     task.Objects.ForEach(p =>
                     {

@@ -6,14 +6,13 @@ using FluentValidation;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Controls;
 using Newtonsoft.Json;
+using OperatorApp.Core;
 using OperatorApp.Core.Extensions;
 using Operator.Infrastructure.Utils;
 using OperatorApp.Core.Enums;
-using OperatorApp.Core.Exceptions;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
 using OperatorApp.Infrastructure;
-using OperatorApp.Infrastructure.CrossCutting.IoC;
 using OperatorApp.Infrastructure.DataAccess;
 using OperatorApp.Resources;
 using OperatorApp.UI.Extensions;
@@ -158,7 +157,7 @@ namespace OperatorApp.UI.ViewModels
         /// Warnings are shown from the list only; the Warning text does not affect this flag.
         /// </summary>
         public bool HasWarnings => !WarningsList.IsNullOrEmpty();
-        public bool HasOnlyWarnings => WarningsList.IsNullOrEmpty() && !_hasErrors;
+        public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
         public bool HasErrors
         {
             get => _hasErrors;
@@ -334,6 +333,8 @@ namespace OperatorApp.UI.ViewModels
                 GalleryVisible = true;
                 AddPhotoVisible = false;
             }
+            else
+                ShowPhoto(photoSource);
         }
         void CommentEditExecute()
         {
@@ -354,10 +355,9 @@ namespace OperatorApp.UI.ViewModels
             {
                 if (Meter.OnSetValue is not null)
                     Meter.OnSetValue.Invoke();
-                // Throws inside the try when value is null or no tariff 0 entry matches; the
-                // exception is caught below and the entry is left without revalidation.
-                var paramValue = Meter.ParamValues.FirstOrDefault(pv => pv.ParamCode == value.ParamCode);
-                var zeroRate = ZeroRate(paramValue);
+                // A null value (a check box change) has no parameter, so only the revalidation runs.
+                var paramValue = Meter.ParamValues.FirstOrDefault(pv => pv.ParamCode == value?.ParamCode);
+                var zeroRate = paramValue is null ? null : ZeroRate(paramValue);
                 // Tariff 0 is refilled only after a change to a numbered tariff, and only while
                 // the operator has not typed the total in themselves, so a manual total is never
                 // overwritten.

@@ -13,10 +13,9 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices.Sensors;
 
 using OperatorApp.Core.Events;
-using OperatorApp.Core.Exceptions;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
-using OperatorApp.Core.Services.Logger;
+using OperatorApp.Core;
 using OperatorApp.UI.Services;
 
 using Operator.Infrastructure.Models;
@@ -102,6 +101,12 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
         set => SetProperty(ref _displayProperty, value);
     }
 
+    public bool HasMetersNull
+    {
+        get => _hasMetersNull;
+        set => SetProperty(ref _hasMetersNull, value);
+    }
+
     private bool _hasMeters = true;
     public TrackTaskPageViewModel(INavigationService navigationService, IMessenger eventAggregator,
         ITasksDataService tasksDataService)
@@ -165,6 +170,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
         Completed = $"{CurrentTask.CompletedCount}/{metersCount}ПУ ";
         // With 10 meters and 3 passed this gives 7.
         NotPassed = CurrentTask.MetersCount - CurrentTask.PassedCount;
+        HasMetersNull = CurrentTask.MetersCount == 0;
 
     }
 
@@ -227,9 +233,9 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
         }
         else if (trackItem.MetersCount == 1)
         {
-            // Track tasks hold TrackMeter items and other types hold TrackMeterReplace. With "as",
+            // GetValues tasks hold TrackMeter items and other types hold TrackMeterReplace. With "as",
             // a mismatched type gives null instead of throwing.
-            if(CurrentTask.TypeOfTask == TaskType.Track)
+            if(CurrentTask.TypeOfTask == TaskType.GetValues)
             {
                 _tasksDataService.CurrentMeter = trackItem.Meters[0] as TrackMeter;
             }
@@ -269,16 +275,16 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
 
     /// <summary>
     /// The page depends on the task type. In a removal task, a meter whose replacement is completed
-    /// goes on to the install page. ConnectionLowPower and Gardening tasks never navigate.
+    /// goes on to the install page. RestoreCommunication and Verification tasks never navigate.
     /// </summary>
     private void SelectNavigatePage()
     {
         switch (CurrentTask.TypeOfTask)
         {
-            case TaskType.Track:
+            case TaskType.GetValues:
                 NavigationService.NavigateAsync("TrackMeterPage");
                 break;
-            case TaskType.Removal:
+            case TaskType.ReplaceMeter:
                 if (!_tasksDataService.CurrentMeterReplace.Completed)
                 {
                     NavigationService.NavigateAsync("MeterRemovalPage");
@@ -288,12 +294,12 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
                     NavigationService.NavigateAsync("MeterInstallPage");
                 }
                 break;
-            case TaskType.Install:
+            case TaskType.InstallMeter:
                 NavigationService.NavigateAsync("/MeterInstallPage");
                 break;
-            case TaskType.ConnectionLowPower:
+            case TaskType.RestoreCommunication:
                 break;
-            case TaskType.Gardening:
+            case TaskType.Verification:
                 break;
             default:
                 NavigationService.NavigateAsync("TrackMeterPage");
@@ -361,7 +367,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
             {
                 _treeObjects.ForEach(p =>
                 {
-                    var meter = p.MetersReplace.FirstOrDefault(m => m.MeterId == meterid);
+                    var meter = p.Meters.OfType<TrackMeterReplace>().FirstOrDefault(m => m.MeterId == meterid);
                     if (meter != null)
                     {
                         meter.ReadDataStep = dataState;

@@ -14,7 +14,6 @@ public partial class BasicMeterInfoView : ContentView
 		var themeResources = new ResourceDictionary();
 		themeResources.MergedDictionaries.Add(new ThemeResourceDictionary());
 		Resources.Add(themeResources);
-		Resources.Add("ImportanceLevelToColorConverter", new ImportanceLevelToColorConverter());
 
 		var content = new StackLayout
 		{
@@ -44,7 +43,7 @@ public partial class BasicMeterInfoView : ContentView
 			Value = "True",
 			Setters =
 			{
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(2, 4, 0, 0) }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(2, 4, 0, 0) }
 			}
 		});
 		header.Triggers.Add(new DataTrigger(typeof(StackLayout))
@@ -53,7 +52,7 @@ public partial class BasicMeterInfoView : ContentView
 			Value = "True",
 			Setters =
 			{
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(12, 4, 0, 0) }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(12, 4, 0, 0) }
 			}
 		});
 
@@ -101,7 +100,7 @@ public partial class BasicMeterInfoView : ContentView
 			Value = "True",
 			Setters =
 			{
-				new Setter { Property = Layout.PaddingProperty, Value = new Thickness(2, 2, 0, 2) }
+				new Setter { Property = Microsoft.Maui.Controls.Layout.PaddingProperty, Value = new Thickness(2, 2, 0, 2) }
 			}
 		});
 		var cardTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -272,14 +271,6 @@ public partial class BasicMeterInfoView : ContentView
 		};
 		statusList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("MeterStatusProperties"));
 		CompressedLayout.SetIsHeadless(statusList, true);
-		var statusTemplate = new DataTemplate();
-		var statusTemplateScope = new MeterStatusTemplateScope
-		{
-			root = this,
-			parentValues = new object[] { statusTemplate, statusList, details, content, this }
-		};
-		statusTemplate.LoadTemplate = statusTemplateScope.LoadDataTemplate;
-		BindableLayout.SetItemTemplate(statusList, statusTemplate);
 		details.Children.Add(statusList);
 
 		var hints = new StackLayout { Spacing = 0 };
@@ -301,14 +292,6 @@ public partial class BasicMeterInfoView : ContentView
 		};
 		hintList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("MeterStatusProperties"));
 		CompressedLayout.SetIsHeadless(hintList, true);
-		var hintTemplate = new DataTemplate();
-		var hintTemplateScope = new HintStatusTemplateScope
-		{
-			root = this,
-			parentValues = new object[] { hintTemplate, hintList, hints, details, content, this }
-		};
-		hintTemplate.LoadTemplate = hintTemplateScope.LoadDataTemplate;
-		BindableLayout.SetItemTemplate(hintList, hintTemplate);
 		hints.Children.Add(hintList);
 		details.Children.Add(hints);
 
@@ -329,14 +312,6 @@ public partial class BasicMeterInfoView : ContentView
 		};
 		groupList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("Groups"));
 		groupList.SetBinding(VisualElement.IsVisibleProperty, new Binding("ShowAllMeterInfo"));
-		var groupTemplate = new DataTemplate();
-		var groupTemplateScope = new GroupTemplateScope
-		{
-			root = this,
-			parentValues = new object[] { groupTemplate, groupList, details, content, this }
-		};
-		groupTemplate.LoadTemplate = groupTemplateScope.LoadDataTemplate;
-		BindableLayout.SetItemTemplate(groupList, groupTemplate);
 		details.Children.Add(groupList);
 		content.Children.Add(details);
 

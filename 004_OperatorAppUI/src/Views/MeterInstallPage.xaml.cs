@@ -1,6 +1,6 @@
 using OperatorApp.Core.Models;
 using OperatorApp.UI.Controls;
-using OperatorApp.UI.Resources;
+using OperatorApp.Resources;
 using OperatorApp.UI.ViewModels;
 
 namespace OperatorApp.UI.Views;

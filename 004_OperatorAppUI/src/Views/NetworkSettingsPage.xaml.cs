@@ -1,7 +1,6 @@
 using OperatorApp.Core.Extensions;
 using OperatorApp.Core.Models.NetworkSettings;
 using OperatorApp.UI.Controls;
-using OperatorApp.UI.Models;
 using OperatorApp.UI.ViewModels;
 using SkiaSharp;
 using SkiaSharp.Views.Maui;
@@ -18,6 +17,15 @@ public partial class NetworkSettingsPage : BaseContentPage
 	{
 		BindingContext = viewModel;
 		InitializeComponent();
+		// The period picker lives in the PeriodSelectTemplate; its choice goes through the view
+		// model's ChangePeriodTypeCommand, and each rebuild of the parameters redraws the diagrams.
+		if (PickerPeriodList != null)
+			PickerPeriodList.SelectedIndexChanged += OnSelectedPeriodIndexChanged;
+		viewModel.PropertyChanged += (s, e) =>
+		{
+			if (e.PropertyName == nameof(NetworkSettingsPageViewModel.NetworkParams))
+				DiagrammInvalidate();
+		};
 
 		// If the resources assembly is not loaded, this yields null and the call below throws; the
 		// catch then leaves the bitmap null.
@@ -36,6 +44,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 	}
 
 	private NetworkSettingsPageViewModel networkModel => (NetworkSettingsPageViewModel)BindingContext;
+	private Picker PickerPeriodList => PeriodSelectView?.GetVisualTreeDescendants().OfType<Picker>().FirstOrDefault(p => p.StyleId == "PickerPeriodList");
 	private void PickerViewOnTapped(object sender, EventArgs e)
 	{
 	}
@@ -352,5 +361,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 	}
 	private void DiagrammInvalidate()
 	{
+		PQDiagramView.InvalidateSurface();
+		IUDiagramView.InvalidateSurface();
 	}
 }

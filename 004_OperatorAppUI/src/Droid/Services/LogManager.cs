@@ -1,5 +1,6 @@
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Infrastructure.Infrastructure;
+using static Serilog.FileLoggerConfigurationExtensions;
 
 namespace OperatorApp.UI.Droid.Services
 {
@@ -14,7 +15,7 @@ namespace OperatorApp.UI.Droid.Services
             Serilog.Log.Logger = new Serilog.LoggerConfiguration()
                   .MinimumLevel.Debug()
                   .WriteTo
-                  .File(logFilenamePath, minimumLevel: Serilog.Events.LogEventLevel.Verbose,
+                  .File(logFilenamePath, restrictedToMinimumLevel: Serilog.Events.LogEventLevel.Verbose,
                           outputTemplate: "{Timestamp:yyyy-MM-dd HH:mm:ss.fff zzz} [{Level:u3}] {Message:lj}{NewLine}{Exception}",
                           fileSizeLimitBytes: (long)1024 * 1024 * 1024,
                           rollingInterval: Serilog.RollingInterval.Day,

@@ -1,8 +1,6 @@
 using OperatorApp.Core.Models;
 using OperatorApp.Core.Interfaces;
 using System;
-using OperatorApp.Core.Interfaces.Entities.Models;
-using OperatorApp.Core.Models.Mapped;
 using OperatorApp.Core.Events;
 using CommunityToolkit.Mvvm.Messaging;
 

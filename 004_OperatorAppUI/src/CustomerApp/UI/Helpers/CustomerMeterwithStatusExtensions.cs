@@ -1,3 +1,4 @@
+using OperatorApp.Core;
 using OperatorApp.UI.ViewModels;
 using Operator.Infrastructure.Dto;
 using Operator.Infrastructure.Enums;
@@ -16,7 +17,7 @@ public static class CustomerMeterwithStatusExtensions
         IEnumerable<RelayLoadStateDescription> loadStates = meter.LoadStates?
             .Where(b => !b.RelayName.IsNullOrEmpty());
 
-        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == RelayLoadState.LoadStateUnknown))
+        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == (int)MeterLoadState.None))
         {
             return null;
         }
@@ -26,20 +27,20 @@ public static class CustomerMeterwithStatusExtensions
         var loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerUnknown;
         var isBadStatus = true;
 
-        if (loadStates.All(b => b.LoadState == RelayLoadState.LoadStateOn))
+        if (loadStates.All(b => b.LoadState == (int)MeterLoadState.On))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOn;
             isBadStatus = false;
         }
-        else if (loadStates.All(b => b.LoadState == RelayLoadState.LoadStateOff))
+        else if (loadStates.All(b => b.LoadState == (int)MeterLoadState.Off))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOff;
         }
-        else if (loadStates.Any(b => b.LoadState == RelayLoadState.LoadStateOff))
+        else if (loadStates.Any(b => b.LoadState == (int)MeterLoadState.Off))
         {
             loadStateValue = string.Join("; ",
                 loadStates
-                    .Where(b => b.LoadState == RelayLoadState.LoadStateOff)
+                    .Where(b => b.LoadState == (int)MeterLoadState.Off)
                     .Select(b => (b.RelayName + " " + Resources.MeterStatus.LoadStateDisplayValuePowerOff + " " + b.Timestamp?.ToString("dd.MM.yyyy HH:mm:ss")).Trim()));
         }
 
@@ -59,7 +60,7 @@ public static class CustomerMeterwithStatusExtensions
         IEnumerable<RelayLoadStateDescription> loadStates = meter.LoadStates?
             .Where(b => !b.RelayName.IsNullOrEmpty());
 
-        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == RelayLoadState.LoadStateOn))
+        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == (int)MeterLoadState.On))
         {
             return null;
         }
@@ -67,20 +68,20 @@ public static class CustomerMeterwithStatusExtensions
         var loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerUnknown;
         var isBadStatus = true;
 
-        if (loadStates.All(b => b.LoadState == RelayLoadState.LoadStateOff))
+        if (loadStates.All(b => b.LoadState == (int)MeterLoadState.Off))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOn;
             isBadStatus = false;
         }
-        else if (loadStates.All(b => b.LoadState == RelayLoadState.LoadStateUnknown))
+        else if (loadStates.All(b => b.LoadState == (int)MeterLoadState.None))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOff;
         }
-        else if (loadStates.Any(b => b.LoadState == RelayLoadState.LoadStateUnknown))
+        else if (loadStates.Any(b => b.LoadState == (int)MeterLoadState.None))
         {
             loadStateValue = string.Join("; ",
                 loadStates
-                    .Where(b => b.LoadState == RelayLoadState.LoadStateUnknown)
+                    .Where(b => b.LoadState == (int)MeterLoadState.None)
                     .Select(b => b.RelayName + " " + Resources.MeterStatus.LoadStateDisplayValuePowerOff + " " + b.Timestamp?.ToString("dd.MM.yyyy HH:mm:ss")));
         }
 
@@ -92,8 +93,8 @@ public static class CustomerMeterwithStatusExtensions
         };
     }
     /// <summary>
-    /// Rules, in order: a null meter or no manual input means Banned; having data, or values that
-    /// cannot be entered, means Allowed; otherwise RequiredAndNotEntered, which is flagged as a bad
+    /// Rules, in order: a null meter or no manual input means IsForbidden; having data, or values
+    /// that cannot be entered, means IsAllowed; otherwise IsNeeded, which is flagged as a bad
     /// status.
     /// </summary>
     public static MeterStatusManualInputProperty GetMeterManualInputState(this CustomerMeterWithStatus meter)
@@ -103,7 +104,7 @@ public static class CustomerMeterwithStatusExtensions
             DisplayName = Resources.MeterStatus.MeterDataEntryDisplayName,
             DisplayValue = Resources.MeterStatus.MeterDataEntryBannedValue,
             IsBadStatus = false,
-            State = ManualInputState.Banned
+            State = ManualInputState.IsForbidden
         };
 
         if (meter is null || !meter.ManualInput)
@@ -112,7 +113,7 @@ public static class CustomerMeterwithStatusExtensions
         }
 
         result.DisplayValue = Resources.MeterStatus.MeterDataEntryAllowedValue;
-        result.State = ManualInputState.Allowed;
+        result.State = ManualInputState.IsAllowed;
 
         if (meter.HasData || !meter.ValuesCanBeEntered)
         {
@@ -121,7 +122,7 @@ public static class CustomerMeterwithStatusExtensions
 
         result.DisplayValue = Resources.MeterStatus.MeterDataEntryValue;
         result.IsBadStatus = true;
-        result.State = ManualInputState.RequiredAndNotEntered;
+        result.State = ManualInputState.IsNeeded;
 
         return result;
     }

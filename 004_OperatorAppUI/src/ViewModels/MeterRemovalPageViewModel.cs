@@ -1,0 +1,344 @@
+using CommunityToolkit.Maui.Core;
+using CommunityToolkit.Mvvm.Messaging;
+using FluentValidation;
+using Microsoft.Maui.Graphics;
+using OperatorApp.Core;
+using OperatorApp.Core.Interfaces;
+using OperatorApp.Core.Models;
+using OperatorApp.UI.Validation;
+using System.Windows.Input;
+
+namespace OperatorApp.UI.ViewModels
+{
+    /// <summary>
+    /// View model for removing a meter within a replacement task: it validates the dismount
+    /// readings, saves the removal and leads on to the install page.
+    /// </summary>
+    public class MeterRemovalPageViewModel : MeterPageWithPhotosViewModel
+    {
+        private readonly IValidator<MeterRemovalPageViewModel> _validator;
+
+        private TrackMeterReplace _meterReplace;
+        public TrackMeterReplace MeterReplace
+        {
+            get => _meterReplace;
+            set
+            {
+                SetProperty(ref _meterReplace, value);
+            }
+        }
+
+        private bool _canSave;
+        public bool CanSave
+        {
+            get => _canSave;
+            set
+            {
+                SetProperty(ref _canSave, value);
+            }
+        }
+
+        private string _meterTitle;
+        private string _correctWarning;
+        private bool _hasErrors;
+        private bool _hasTrySave;
+        private List<string> _warningsList;
+        private bool _isEntered;
+        private ICollection<TrackProperty> _meterProperties;
+        private bool _isAccepted;
+        private bool _accessDenied;
+        private string _fullTitle;
+        private MeterCommunication _communication;
+        private List<ParamValue> _paramValues;
+
+        public bool IsEntered
+        {
+            get => _isEntered;
+            set
+            {
+                SetProperty(ref _isEntered, value);
+            }
+        }
+
+        public bool IsAccepted
+        {
+            get => _isAccepted;
+            set
+            {
+                SetProperty(ref _isAccepted, value);
+            }
+        }
+
+        public bool AccessDenied
+        {
+            get => _accessDenied;
+            set
+            {
+                SetProperty(ref _accessDenied, value);
+            }
+        }
+
+        public string CorrectWarning
+        {
+            get => _correctWarning;
+            set
+            {
+                SetProperty(ref _correctWarning, value);
+                OnPropertyChanged(nameof(HasWarnings));
+            }
+        }
+        public List<string> WarningsList
+        {
+            get => _warningsList;
+            set
+            {
+                SetProperty(ref _warningsList, value);
+                OnPropertyChanged(nameof(HasWarnings));
+            }
+        }
+
+        public bool HasErrors
+        {
+            get => _hasErrors;
+            set
+            {
+                SetProperty(ref _hasErrors, value);
+            }
+        }
+
+        public bool HasWarnings => !WarningsList.IsNullOrEmpty();
+        public bool HasOnlyWarnings => WarningsList.IsNullOrEmpty() && !_hasErrors;
+
+        /// <summary>
+        /// The removed meter's "no possible entry" flag, read by the validator.
+        /// </summary>
+        public bool NoPossibleEntry => Meter.NoPossibleEntry;
+
+        public ICommand CompleteRemovalCommand { get; set; }
+
+        public MeterCommunication Communication
+        {
+            get => _communication;
+            set
+            {
+                SetProperty(ref _communication, value);
+            }
+        }
+
+        public string FullTitle
+        {
+            get => _fullTitle;
+            set
+            {
+                SetProperty(ref _fullTitle, value);
+            }
+        }
+        public string MeterTitle
+        {
+            get => _meterTitle;
+            set
+            {
+                SetProperty(ref _meterTitle, value);
+            }
+        }
+
+        public ICollection<TrackProperty> MeterProperties
+        {
+            get => _meterProperties;
+            set
+            {
+                SetProperty(ref _meterProperties, value);
+            }
+        }
+
+        public List<ParamValue> ParamValues
+        {
+            get => _paramValues;
+            set
+            {
+                SetProperty(ref _paramValues, value);
+            }
+        }
+
+        public MeterRemovalPageViewModel(
+            INavigationService navigationService,
+            IMessenger eventAggregator,
+            IPopupService popupService,
+            IValidator<MeterRemovalPageViewModel> validator,
+            IDialogService dialogService,
+            IMediaService mediaService,
+            ITasksDataService tasksDataService
+        ) : base(
+            navigationService,
+            eventAggregator,
+            mediaService,
+            tasksDataService,
+            dialogService,
+            popupService
+        )
+        {
+            this._validator = validator;
+
+            this.Title = $"Замена прибора";
+
+            this.CompleteRemovalCommand = new Command(this.CompleteRemoval);
+        }
+
+        protected override async Task ReloadData(bool forceUpdate = false)
+        {
+            // The removed meter and its replacement record come from the shared current
+            // replacement; the dismount readings are the replacement's own values.
+            Meter = _tasksDataService.CurrentMeterReplace.MeterRemove;
+            MeterReplace = _tasksDataService.CurrentMeterReplace;
+
+            MeterReplace.InitDismounDT();
+            // Only the last segment of a backslash-separated object name goes into the short
+            // title, while the full title keeps the whole path.
+            var lastIndex = _tasksDataService.CurrentObject.Name.LastIndexOf("\\");
+            var objectName = lastIndex >= 0 ? _tasksDataService.CurrentObject.Name.Substring(lastIndex + 1) : _tasksDataService.CurrentObject.Name;
+            FullTitle = _tasksDataService.CurrentObject.Name + " " + Meter.Name;
+            Title = $"{objectName} {Meter.Name}";
+
+            MeterTitle = $"{Meter.ModelName} №{Meter.SerialNum}";
+
+            MeterProperties = MeterReplace.Properties;
+
+            ParamValues = MeterReplace.ParamValues;
+            Communication = Meter.Communication;
+
+            MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                await LoadImagesFromDb(Meter.DbMeterId);
+            });
+            await Validate();
+        }
+
+        private async void CompleteRemoval()
+        {
+            await DoCompleteRemoval();
+        }
+
+        /// <summary>
+        /// When CanSave is false, nothing is stored: the failed attempt is remembered and empty
+        /// values are underscored, so the next validation lists every validator message.
+        /// </summary>
+        public async Task DoCompleteRemoval()
+        {
+            if (CanSave)
+            {
+                // Correct data completes the removed meter; otherwise it is only marked as passed.
+                if (Meter.IsDataCorrect)
+                {
+                    Meter.Completed = true;
+                }
+                else
+                {
+                    Meter.Completed = false;
+                    Meter.Passed = true;
+                }
+                MeterReplace.DismountDT = MeterReplace.DismountDate + MeterReplace.DismountTime;
+                await _tasksDataService.UpdateDbMeter(_tasksDataService.CurrentMeterReplace);
+                _tasksDataService.UpdateDbMeterRemove(_tasksDataService.CurrentMeterReplace);
+                await _tasksDataService.SaveChangesAsync();
+
+                // An accepted removal goes on to the install page; otherwise the work with the
+                // meter ends here.
+                if (IsAccepted)
+                {
+                    await NavigationService.NavigateAsync("MeterInstallPage");
+                }
+                else
+                {
+                    await NavigateAfterComplete();
+                }
+            }
+            else
+            {
+                _hasTrySave = true;
+                ParamValues.ForEach(pv => pv.Values.Where(v => v.Value == null).ForEach(v => v.ValueBorderColor = Color.FromUint(0xF60616)));
+                await Validate();
+                OnPropertyChanged("HasWarnings");
+            }
+        }
+
+        /// <summary>
+        /// When the whole task is finished, the user returns to the root list. Otherwise the user
+        /// returns to the task page.
+        /// </summary>
+        private async Task NavigateAfterComplete()
+        {
+            if (_tasksDataService.isTaskComplete(_tasksDataService.CurrentTask))
+            {
+                await NavigationService.NavigateAsync("//TrackManPage");
+            }
+            else
+            {
+                await NavigationService.NavigateAsync("//TrackManPage/TrackTaskPage");
+            }
+        }
+
+        public void EntryValueCompleted(TariffValue value)
+        {
+            OnEnteredValue();
+
+            if (Meter.OnSetValue != null)
+            {
+                Meter.OnSetValue();
+            }
+
+            Validate();
+        }
+
+        private void OnEnteredValue()
+        {
+            IsEntered = true;
+        }
+
+        /// <summary>
+        /// Access flags are always refreshed. Warnings and CanSave are recomputed only when there
+        /// are dismount values, and otherwise keep their last values.
+        /// </summary>
+        public async Task Validate()
+        {
+            HasErrors = false;
+
+            AccessDenied = Meter.AccessDeniedCustomer || Meter.AccessDeniedObjective;
+            IsAccepted = !_accessDenied && Meter.IsDataCorrect;
+
+            if (ParamValues != null)
+            {
+                var validateResult = await _validator.ValidateAsync(this);
+                WarningsList = validateResult.Errors.Where(b => b.CustomState != null && (((ValidationState)b.CustomState).HasFlag(ValidationState.Warning) || _hasTrySave)).Select(b => b.ErrorMessage).ToList();
+
+                CorrectWarning = validateResult.Errors.FirstOrDefault(b => b.PropertyName == "DataNotCorrect")?.ErrorMessage;
+                // Saving is blocked only by messages flagged as Error.
+                if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
+                {
+                    CanSave = false;
+                }
+                else
+                {
+                    CanSave = true;
+                    if (validateResult.IsValid)
+                    {
+                        return;
+                    }
+                }
+
+                OnPropertyChanged("HasOnlyWarnings");
+            }
+        }
+
+        protected override async Task DoConcreteNavigatedTo(NavigationParameters parameters)
+        {
+            await ReloadData();
+        }
+
+        protected override async Task DoConcreteNavigatedFrom(NavigationParameters parameters)
+        {
+            // This tells the page being returned to that a meter was set.
+            parameters.Add("SetMeter", true);
+            await Task.CompletedTask;
+        }
+    }
+}
