@@ -5,6 +5,7 @@
 // standard input (see Help). Everything runs on one "UI thread" (UiLoop).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -33,6 +34,7 @@ namespace AndroidHost
   broadcast        deliver a broadcast to BackgroundReceiver
   wait [SECONDS|TEXT]  let the app run 1 or SECONDS seconds, or until the page shows TEXT (30 s at most)
   quit             leave the app
+N may be ""text"" instead: the first row from the one showing that text on that fits (a label names the field after it)
 an alert, action sheet or prompt takes the next line as its answer";
 
         internal static Android.App.Activity Activity { get; private set; }
@@ -148,12 +150,23 @@ an alert, action sheet or prompt takes the next line as its answer";
                 dialogs.Answer(line);
                 return;
             }
-            var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            // A row is named by its number or by "text it shows" (quoted): the field after a label.
+            var quoted = line.Split('"', 3);
+            var words = quoted.Length == 3
+                ? new[] { quoted[0].Trim(), quoted[1] }.Concat(quoted[2].Trim().Length > 0 ? new[] { quoted[2].Trim() } : Array.Empty<string>()).ToArray()
+                : line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             Element target = null;
             if (words[0] is "tap" or "type" or "check" or "pick")
             {
-                target = words.Length > 1 && int.TryParse(words[1], out var n) ? screen.Row(n) : null;
+                Func<Element, bool> wanted = words[0] switch
+                {
+                    "type" => e => e is InputView or DatePicker or TimePicker,
+                    "check" => e => e is CheckBox or Switch or RadioButton,
+                    "pick" => e => e is Picker,
+                    _ => _ => true,
+                };
+                target = words.Length < 2 ? null : int.TryParse(words[1], out var n) ? screen.Row(n) : screen.Find(words[1], wanted);
                 if (target == null)
                 {
                     Console.WriteLine("[host] no row " + (words.Length > 1 ? words[1] : "given"));

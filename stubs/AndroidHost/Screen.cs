@@ -30,6 +30,7 @@ namespace AndroidHost
         readonly Android.App.Activity activity;
         readonly ConditionalWeakTable<Element, Dictionary<object, View>> itemViews = new ConditionalWeakTable<Element, Dictionary<object, View>>();
         List<Element> rows = new List<Element>();
+        List<string> lines = new List<string>();
         Dictionary<Element, Action> itemTaps = new Dictionary<Element, Action>();
         StringBuilder text;
         VisualElement focusedView;
@@ -89,9 +90,17 @@ namespace AndroidHost
 
         public Element Row(int number) => number >= 1 && number <= rows.Count ? rows[number - 1] : null;
 
+        /// <summary>The first row from the one showing the text on that is the kind wanted (a label names the field after it).</summary>
+        public Element Find(string shown, Func<Element, bool> wanted)
+        {
+            var first = lines.FindIndex(l => l.Contains(shown));
+            return first < 0 ? null : rows.Skip(first).FirstOrDefault(wanted);
+        }
+
         public string Render(Page page)
         {
             rows = new List<Element>();
+            lines = new List<string>();
             itemTaps = new Dictionary<Element, Action>();
             text = new StringBuilder();
             if (page == null) return "== (no page) ==\n";
@@ -120,6 +129,7 @@ namespace AndroidHost
         void Add(Element e, int depth, string line)
         {
             rows.Add(e);
+            lines.Add(line);
             var n = rows.Count;
             if ((e as VisualElement)?.Handler?.PlatformView is Android.Views.View platformView)
                 platformView.Layout(0, n * RowHeight, ScreenWidth, (n + 1) * RowHeight);

@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using OperatorApp.Core.Interfaces;
 
 namespace OperatorApp.Tests;
@@ -12,9 +13,20 @@ namespace OperatorApp.Tests;
 public sealed class ServerFixture : IDisposable
 {
     private readonly Process _process;
+    private readonly StringBuilder _log = new();
     private bool _disposed;
 
     public string Url { get; }
+
+    /// <summary>The lines the server printed: one per request, with what it stored.</summary>
+    public string Log
+    {
+        get
+        {
+            lock (_log)
+                return _log.ToString();
+        }
+    }
 
     public ServerFixture()
     {
@@ -24,12 +36,16 @@ public sealed class ServerFixture : IDisposable
         listener.Stop();
         Url = $"http://127.0.0.1:{port}";
 
-        var dll = typeof(ServerFixture).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == "ServerDll").Value;
+        var dll = BuiltDll("ServerDll");
         _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}")
         {
             RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Path.GetDirectoryName(dll)
         });
-        _process.OutputDataReceived += (_, _) => { };
+        _process.OutputDataReceived += (_, e) =>
+        {
+            lock (_log)
+                _log.AppendLine(e.Data);
+        };
         _process.BeginOutputReadLine();
         using var client = new HttpClient();
         for (var i = 0; i < 100; i++)
@@ -44,6 +60,30 @@ public sealed class ServerFixture : IDisposable
                 Thread.Sleep(200);
             }
         }
+    }
+
+    internal static string BuiltDll(string key) =>
+        typeof(ServerFixture).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().Single(a => a.Key == key).Value;
+
+    /// <summary>
+    /// Runs the app in the host (stubs/AndroidHost) with the device storage in dataDir, feeds it the
+    /// script's lines as the user's input and returns what it printed.
+    /// </summary>
+    public static string RunApp(string dataDir, params string[] script)
+    {
+        var start = new ProcessStartInfo("dotnet", $"\"{BuiltDll("HostDll")}\"")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
+        };
+        start.Environment["OPERATOR_APP_DATA"] = dataDir;
+        using var host = Process.Start(start);
+        var error = host.StandardError.ReadToEndAsync();
+        host.StandardInput.Write(string.Join("\n", script.Append("quit")) + "\n");
+        host.StandardInput.Close();
+        var output = host.StandardOutput.ReadToEndAsync();
+        if (!host.WaitForExit(120_000))
+            host.Kill(true);
+        return output.Result + error.Result;
     }
 
     public void Dispose()

@@ -1,0 +1,49 @@
+namespace OperatorApp.Tests;
+
+/// <summary>
+/// The jobs run as a user runs them: the app in the host, typing and tapping, against the server stand-in.
+/// </summary>
+public class AppJobTests : IDisposable
+{
+    private readonly ServerFixture _server = new();
+    private readonly string _data = Path.Combine(Path.GetTempPath(), $"operator-app-{Guid.NewGuid():N}");
+
+    public void Dispose() => _server.Dispose();
+
+    private string[] LogIn(string password) => new[]
+    {
+        $"type \"URL сервера\" {_server.Url}", "type \"Логин\" operator1", $"type \"Пароль\" {password}", "tap \"Войти\"", "wait 3"
+    };
+
+    private string RunLoggedIn(params string[] script) =>
+        ServerFixture.RunApp(_data, LogIn("pass1").Concat(new[] { "wait Снятие показаний" }).Concat(script).ToArray());
+
+    [Fact]
+    public void LogInRefusesAWrongPasswordThenListsTheTasksAndStartsThereNextTime()
+    {
+        var first = ServerFixture.RunApp(_data, LogIn("wrong").Concat(new[] { "type \"Пароль\" pass1", "tap \"Войти\"", "wait Снятие показаний" }).ToArray());
+        Assert.Contains("== RegistrationPage", first);
+        Assert.Contains("Ошибка аутентификации", first);
+        Assert.Contains("== TrackManPage", first);
+        Assert.Contains("Замена ПУ: ул. Гагарина", first);
+        Assert.Contains("received [3001,3002,3003,3004,4001,4002]", _server.Log);
+
+        var second = ServerFixture.RunApp(_data, "wait 2");
+        Assert.DoesNotContain("== RegistrationPage", second);
+        Assert.Contains("Снятие показаний: ул. Ленина", second);
+    }
+
+    [Fact]
+    public void TaskPageListsPointsAndOpensEachMeterByTaskType()
+    {
+        var output = RunLoggedIn("tap \"Снятие показаний\"", "wait 1", "tap \"Дом 5\"", "wait 1", "tap \"Кв. 12\"", "wait 2")
+            + ServerFixture.RunApp(_data, "tap \"Замена ПУ\"", "wait 1", "tap \"ТП-7\"", "wait 1", "tap \"Нежилое помещение 1\"", "wait 2");
+        var taskPage = output.Substring(output.IndexOf("== TrackTaskPage"));
+        Assert.Contains("Дом 7, ул. Ленина", taskPage);
+        Assert.Contains("label \"Кв. 14\"", taskPage);
+        Assert.Contains("== TrackMeterPage", output);
+        Assert.Contains("Меркурий 200.04 №34512987", output);
+        Assert.Contains("== MeterRemovalPage", output);
+        Assert.Contains("Демонтируемый прибор", output);
+    }
+}
