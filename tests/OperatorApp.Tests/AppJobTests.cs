@@ -46,4 +46,21 @@ public class AppJobTests : IDisposable
         Assert.Contains("== MeterRemovalPage", output);
         Assert.Contains("Демонтируемый прибор", output);
     }
+
+    [Fact]
+    public void CompletedReadingsWaitWhileTheServerIsDownAndAreSentOnSync()
+    {
+        var meter = RunLoggedIn("tap \"Снятие показаний\"", "wait 1", "tap \"Дом 5\"", "wait 1", "tap \"Кв. 12\"", "wait 2",
+            "type \"Дневной тариф\" 3150", "type \"Ночной тариф\" 1410", "wait 1", "tap \"Завершить\"", "wait 2");
+        Assert.Contains("entry \"4560\"", meter);
+        Assert.Contains("image ic_status_ok.png", meter.Substring(meter.LastIndexOf("== TrackTaskPage")));
+
+        _server.Dispose();
+        Assert.Contains("Нет подключения к сети", ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 3", "show"));
+
+        using var again = new ServerFixture(_server.Url);
+        ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 3");
+        Assert.Contains("meter 3001: ResultState=1 values [30011/T0=4560, 30011/T1=3150, 30011/T2=1410]", again.Log);
+        Assert.Contains("meter 4002: State 99 -> 100", again.Log);
+    }
 }

@@ -28,13 +28,13 @@ public sealed class ServerFixture : IDisposable
         }
     }
 
-    public ServerFixture()
+    public ServerFixture(string url = null)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
-        Url = $"http://127.0.0.1:{port}";
+        Url = url ?? $"http://127.0.0.1:{port}";
 
         var dll = BuiltDll("ServerDll");
         _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}")

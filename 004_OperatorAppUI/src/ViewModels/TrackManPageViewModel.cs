@@ -149,7 +149,7 @@ namespace OperatorApp.UI.ViewModels
             LoadTasksServerCommand = new Command(async () =>
             {
                 IsLoadingTasks = true;
-                await _syncService.Syncronize();
+                UpdateServerAccessStatus(await _syncService.Syncronize());
                 await ReloadData();
                 IsLoadingTasks = false;
             });

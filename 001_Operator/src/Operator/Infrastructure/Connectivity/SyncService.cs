@@ -63,8 +63,8 @@ public class SyncService : ISyncService
           result = await LoadTasksFromServer();
           return result;
         }
-        // On a send failure no reload happens and the error stays null; the caller gets null
-        // rather than the send's connection result.
+        // On a send failure no reload happens; the caller gets the send's connection result.
+        result = connectionResult;
         if (sendValue == -1)
           _notificationManager.ScheduleNotification(MainResourceFile.ErrorOnServer, error + " " + MainResourceFile.ErrorAddMessage);
       }

@@ -459,7 +459,7 @@ public class TasksDataService : ITasksDataService
 
     public void RemoveMeterPhoto(TrackMeter meter, string pathphoto)
     {
-        DbMeterPhoto? photo = _operatorDb.Photos.FirstOrDefault(p => p.MeterId == meter.MeterId && p.MeterPhotoPath == pathphoto);
+        DbMeterPhoto? photo = _operatorDb.Photos.FirstOrDefault(p => p.MeterId == meter.DbMeterId && p.MeterPhotoPath == pathphoto);
         if (photo != null) _operatorDb.Photos.Remove(photo);
         _operatorDb.SaveChanges();
     }
