@@ -80,7 +80,7 @@ namespace AndroidHost
             return result.Task;
         }
 
-        static string Text(string kind, string title, string message, string[] buttons)
+        internal static string Text(string kind, string title, string message, string[] buttons)
         {
             var text = $"[android {kind}] {title}";
             if (!string.IsNullOrEmpty(message)) text += "\n  " + message.Replace("\n", "\n  ");
@@ -90,7 +90,7 @@ namespace AndroidHost
         }
 
         /// <summary>The index of the button named by its number or its text; -1 for none.</summary>
-        static int Choose(string line, string[] buttons)
+        internal static int Choose(string line, string[] buttons)
         {
             if (int.TryParse(line, out var n) && n >= 1 && n <= buttons.Length) return n - 1;
             return Array.FindIndex(buttons, b => string.Equals(b, line, StringComparison.OrdinalIgnoreCase));

@@ -52,6 +52,7 @@ an alert, action sheet or prompt takes the next line as its answer";
                 System.Environment.SetEnvironmentVariable(AppData.SettingName, AppData.Root);
             Console.WriteLine("[host] app data in " + AppData.Root + "; 'help' lists the commands");
             Essentials.Install(loop, dialogs);
+            HostPermissions.Install(dialogs);
             DispatcherProvider.SetCurrent(new LoopDispatcher(loop));
             try
             {

@@ -85,7 +85,7 @@ namespace AndroidHost
                 }
                 catch (Exception e) when (e.GetType().Name == "NotImplementedInReferenceAssemblyException")
                 {
-                    // net10.0 has no platform code for that call (Permissions, for one): Android would
+                    // net10.0 has no platform code for that call: Android would
                     // have answered it, so the app is not ended; the call that needed it is abandoned.
                     var call = e.TargetSite;
                     Console.WriteLine($"[host] no platform code here for {call?.DeclaringType?.FullName}.{call?.Name}: that call is abandoned");

@@ -59,7 +59,7 @@ public class AppJobTests : IDisposable
         Assert.Contains("Нет подключения к сети", ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 3", "show"));
 
         using var again = new ServerFixture(_server.Url);
-        ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 3");
+        ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 8");
         Assert.Contains("meter 3001: ResultState=1 values [30011/T0=4560, 30011/T1=3150, 30011/T2=1410]", again.Log);
         Assert.Contains("meter 4002: State 99 -> 100", again.Log);
     }

@@ -36,7 +36,7 @@ public sealed class ServerFixture : IDisposable
         listener.Stop();
         Url = url ?? $"http://127.0.0.1:{port}";
 
-        var dll = BuiltDll("ServerDll");
+        var dll = BuiltDll("OperatorServer");
         _process = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}")
         {
             RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Path.GetDirectoryName(dll)
@@ -71,7 +71,7 @@ public sealed class ServerFixture : IDisposable
     /// </summary>
     public static string RunApp(string dataDir, params string[] script)
     {
-        var start = new ProcessStartInfo("dotnet", $"\"{BuiltDll("HostDll")}\"")
+        var start = new ProcessStartInfo("dotnet", $"\"{BuiltDll("AndroidHost")}\"")
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
         };
