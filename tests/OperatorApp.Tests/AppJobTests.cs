@@ -63,4 +63,20 @@ public class AppJobTests : IDisposable
         Assert.Contains("meter 3001: ResultState=1 values [30011/T0=4560, 30011/T1=3150, 30011/T2=1410]", again.Log);
         Assert.Contains("meter 4002: State 99 -> 100", again.Log);
     }
+
+    [Fact]
+    public void ChosenPhotosAreShownKeptWithTheMeterAndUploadedOnSync()
+    {
+        var pictures = Directory.CreateDirectory(Path.Combine(_data, "external", "files", "Pictures")).FullName;
+        File.WriteAllBytes(Path.Combine(pictures, "meter1.png"), Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
+
+        var output = RunLoggedIn("tap \"Снятие показаний\"", "wait Дом 5", "tap \"Дом 5\"", "wait Кв. 12", "tap \"Кв. 12\"",
+            "wait Загрузить фото", "tap \"Загрузить фото\"", "Разрешить", "wait meter1.png", "tap \"meter1.png\"", "tap \"Готово\"", "wait 1",
+            "type \"Дневной тариф\" 3150", "type \"Ночной тариф\" 1410", "tap \"Завершить\"", "wait 2", "back", "wait 1", "tap \"Обновить\"", "wait 8");
+        var meterPage = output.Substring(output.LastIndexOf("== TrackMeterPage"));
+        Assert.Contains($"image {Path.Combine(pictures, "meter1.png")}", meterPage);
+        Assert.Contains("image close_white.png (tappable)", meterPage);
+        Assert.Contains("detail 3001: document", _server.Log);
+    }
 }
