@@ -40,12 +40,14 @@ namespace Android.App
         public Application()
         {
             lock (currentLock) current = this;
+            AppData.UseFilesFolderAsDocuments();
         }
 
         /// <summary>The constructor Android's runtime calls (MainApplication's base call); there is no JNI handle here.</summary>
         protected Application(IntPtr javaReference, JniHandleOwnership transfer)
         {
             lock (currentLock) current = this;
+            AppData.UseFilesFolderAsDocuments();
         }
 
         /// <summary>

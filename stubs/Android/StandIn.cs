@@ -27,6 +27,18 @@ namespace AndroidStandIn
                 return Path.GetFullPath(root);
             }
         }
+
+        /// <summary>
+        /// Makes the app's files folder (Context.FilesDir on a device, APPDATA/files here) the
+        /// process's documents folder, as .NET for Android does, so that
+        /// Environment.GetFolderPath(MyDocuments) names it (FileService.AppFolder). Created if missing.
+        /// </summary>
+        internal static void UseFilesFolderAsDocuments()
+        {
+            var files = Path.Combine(Root, "files");
+            Directory.CreateDirectory(files);
+            System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", files);
+        }
     }
 
     /// <summary>One thing the stand-in "device" did: a toast, a notification, an intent, a focus change...</summary>

@@ -114,6 +114,12 @@ an alert, action sheet or prompt takes the next line as its answer";
         /// <summary>One line at a time: the next is read when the app has gone idle after the last.</summary>
         static void ReadInput()
         {
+            // The user sees the first page only once the start has run.
+            using (var started = new ManualResetEventSlim())
+            {
+                loop.WhenIdle(started.Set);
+                started.Wait();
+            }
             string line;
             while (!quitting && (line = Console.ReadLine()) != null)
             {
