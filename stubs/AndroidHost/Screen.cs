@@ -10,8 +10,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Threading;
 using Android.Widget;
 using Microsoft.Maui;
+using Microsoft.Maui.Animations;
 using Microsoft.Maui.Controls;
 using MetaKeyStates = Android.Views.MetaKeyStates;
 using MotionEvent = Android.Views.MotionEvent;
@@ -39,6 +41,12 @@ namespace AndroidHost
         {
             this.context = context;
             this.activity = activity;
+            // Android runs each animation frame on the UI thread (the Choreographer): the ticker's
+            // timer only posts the frame there, so a fade ends on the loop and the screen shows its end.
+            var ticker = ((IAnimationManager)context.Services.GetService(typeof(IAnimationManager))).Ticker;
+            var frame = ticker.Fire;
+            var uiThread = SynchronizationContext.Current;
+            ticker.Fire = () => uiThread.Post(_ => frame(), null);
         }
 
         /// <summary>Keeps the window's Shell showing a page: Shell makes a tab's first page only for a platform that asks.</summary>
@@ -116,7 +124,8 @@ namespace AndroidHost
 
         void Walk(Element e, int depth, string prefix)
         {
-            if (e is VisualElement v && !v.IsVisible) return;
+            // What is hidden or faded out to nothing is not seen.
+            if (e is VisualElement v && (!v.IsVisible || v.Opacity == 0)) return;
             Attach(e);
             var line = Describe(e);
             if (prefix != null) line = line == null ? prefix : prefix + ": " + line;

@@ -159,10 +159,7 @@ namespace OperatorApp.UI.ViewModels
         /// check must tolerate null.
         /// </summary>
         public bool HasWarnings => !WarningsList.IsNullOrEmpty();
-        /// <summary>
-        /// This is true only when there are no warnings and no errors, despite its name.
-        /// </summary>
-        public bool HasOnlyWarnings => WarningsList.IsNullOrEmpty() && !_hasErrors;
+        public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
         public ICommand MeterFilterCommand { get; }
 
         public ICommand CompleteInstallCommand { get; set; }
@@ -573,8 +570,8 @@ namespace OperatorApp.UI.ViewModels
 
         /// <summary>
         /// Access flags and the button text are always refreshed. Warnings and CanSave are
-        /// recomputed only when the meter has parameter values, and otherwise keep their last
-        /// values.
+        /// recomputed only when the page's parameter values are loaded, and otherwise keep their
+        /// last values.
         /// </summary>
         public async Task Validate()
         {
@@ -590,7 +587,7 @@ namespace OperatorApp.UI.ViewModels
 
             RequestDataVisible = MeterReplace.CanReadCurrents == 1 && IsAccepted;
 
-            if (Meter.ParamValues != null)
+            if (ParamValues != null)
             {
                 var validateResult = await _validator.ValidateAsync(this);
                 // Only messages whose CustomState carries the Warning flag are shown, until a save

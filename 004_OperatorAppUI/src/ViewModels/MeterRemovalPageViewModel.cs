@@ -107,7 +107,7 @@ namespace OperatorApp.UI.ViewModels
         }
 
         public bool HasWarnings => !WarningsList.IsNullOrEmpty();
-        public bool HasOnlyWarnings => WarningsList.IsNullOrEmpty() && !_hasErrors;
+        public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
 
         /// <summary>
         /// The removed meter's "no possible entry" flag, read by the validator.

@@ -274,7 +274,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
     }
 
     /// <summary>
-    /// The page depends on the task type. In a removal task, a meter whose replacement is completed
+    /// The page depends on the task type. In a removal task, a meter whose removal is completed
     /// goes on to the install page. RestoreCommunication and Verification tasks never navigate.
     /// </summary>
     private void SelectNavigatePage()
@@ -285,7 +285,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
                 NavigationService.NavigateAsync("TrackMeterPage");
                 break;
             case TaskType.ReplaceMeter:
-                if (!_tasksDataService.CurrentMeterReplace.Completed)
+                if (!_tasksDataService.CurrentMeterReplace.MeterRemove.Completed)
                 {
                     NavigationService.NavigateAsync("MeterRemovalPage");
                 }
