@@ -94,6 +94,7 @@ public class TrackMeter : TrackMeterBase
         CanReadCurrents = meter.canReadCurrents;
         Completed = meter.Completed;
         Passed = meter.Passed;
+        Sended = meter.Sended;
         // A non-numeric part in the semicolon list makes int.Parse throw, and the constructor
         // fails with it.
         ParamsList = meter.ParamTypes?.Split(';').Select(p => int.Parse(p)).ToList();

@@ -99,6 +99,7 @@ namespace OperatorApp.Core.Models
             Comment = meterReplace.Comment;
             Completed = meterReplace.Completed;
             Passed = meterReplace.Passed;
+            Sended = meterReplace.Sended;
             ReadDataStep = meterReplace.ReadDataStep;
             // Only properties whose dbMeterReplace id matches this job's DbMeterId are kept; a
             // null Properties source leaves Properties null.
