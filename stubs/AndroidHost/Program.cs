@@ -27,10 +27,10 @@ namespace AndroidHost
         const string Help = @"commands:
   tap N            tap row N (button, check box, switch, list item, tap area, toolbar item, field)
   type N TEXT      type TEXT into field N and press Done (date or time picker N: set it to TEXT)
-  check N          toggle check box / switch N
+  check N          toggle check box / switch N (also: toggle N)
   pick N INDEX     choose item INDEX of picker N
   back             the Android back button
-  show             print the page again
+  show             print the page again (also: screen)
   broadcast        deliver a broadcast to BackgroundReceiver
   wait [SECONDS|TEXT]  let the app run 1 or SECONDS seconds, or until the page shows TEXT (30 s at most)
   quit             leave the app
@@ -164,12 +164,12 @@ an alert, action sheet or prompt takes the next line as its answer";
                 : line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             Element target = null;
-            if (words[0] is "tap" or "type" or "check" or "pick")
+            if (words[0] is "tap" or "type" or "check" or "toggle" or "pick")
             {
                 Func<Element, bool> wanted = words[0] switch
                 {
                     "type" => e => e is InputView or DatePicker or TimePicker,
-                    "check" => e => e is CheckBox or Switch or RadioButton,
+                    "check" or "toggle" => e => e is CheckBox or Switch or RadioButton,
                     "pick" => e => e is Picker,
                     _ => _ => true,
                 };
@@ -189,6 +189,7 @@ an alert, action sheet or prompt takes the next line as its answer";
                     screen.Type(target, words.Length > 2 ? words[2] : "");
                     break;
                 case "check":
+                case "toggle":
                     if (target is CheckBox or Switch or RadioButton) screen.Tap(target);
                     else Console.WriteLine("[host] that is not a check box or switch");
                     break;
@@ -201,6 +202,7 @@ an alert, action sheet or prompt takes the next line as its answer";
                         Console.WriteLine("[host] nothing took the back button: Android would close the activity");
                     break;
                 case "show":
+                case "screen":
                     shown = null;
                     break;
                 case "broadcast":

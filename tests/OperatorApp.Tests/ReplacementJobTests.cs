@@ -54,7 +54,7 @@ public class ReplacementJobTests : IDisposable
 
         var opened = ScreenBefore(output, "type \"Общий тариф\" 37100.5");
         Assert.Contains("== MeterRemovalPage", opened);
-        Assert.Matches(new Regex("label \"Соответствует\"\n +\\d+ +image CheckBox_active.png\n"), opened);
+        Assert.Matches(new Regex("label \"Соответствует\"\n +\\d+ +image checkbox_active.png\n"), opened);
         var refused = ScreenBefore(output, "type \"Ночной тариф\" 11100.5");
         Assert.Contains("== MeterRemovalPage", refused);
         Assert.Contains($"label \"{MainResourceFile.NotEnteredDescription}\"", refused);
