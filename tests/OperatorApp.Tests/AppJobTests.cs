@@ -79,4 +79,32 @@ public class AppJobTests : IDisposable
         Assert.Contains("image close_white.png (tappable)", meterPage);
         Assert.Contains("detail 3001: document", _server.Log);
     }
+
+    [Fact]
+    public void AReadingBelowThePreviousOneIsWarnedWithTheAcceptSwitch()
+    {
+        var output = RunLoggedIn("tap \"Снятие показаний\"", "wait Дом 5", "tap \"Дом 5\"", "wait Кв. 12", "tap \"Кв. 12\"", "wait 2",
+            "type \"Дневной тариф\" 3000", "type \"Ночной тариф\" 1410", "wait 1", "show");
+        var meterPage = output.Substring(output.LastIndexOf("== TrackMeterPage"));
+        Assert.Contains("label \"Активная энергия прием, Дневной тариф: Переполнен\"", meterPage);
+        Assert.Contains("switch [off]", meterPage);
+    }
+
+    [Fact]
+    public void APhotoAddedThenDeletedIsNotKept()
+    {
+        var pictures = Directory.CreateDirectory(Path.Combine(_data, "external", "files", "Pictures")).FullName;
+        File.WriteAllBytes(Path.Combine(pictures, "meter1.png"), Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
+        string[] openMeter = { "tap \"Снятие показаний\"", "wait Дом 5", "tap \"Дом 5\"", "wait Кв. 12", "tap \"Кв. 12\"", "wait Загрузить фото" };
+
+        var added = RunLoggedIn(openMeter.Concat(new[]
+        {
+            "tap \"Загрузить фото\"", "Разрешить", "wait meter1.png", "tap \"meter1.png\"", "tap \"Готово\"", "wait 1", "tap \"close_white.png\"", "wait 1"
+        }).ToArray());
+        Assert.Contains("image close_white.png (tappable)", added);
+
+        var reopened = ServerFixture.RunApp(_data, openMeter.Append("show").ToArray());
+        Assert.DoesNotContain("meter1.png", reopened.Substring(reopened.LastIndexOf("== TrackMeterPage")));
+    }
 }
