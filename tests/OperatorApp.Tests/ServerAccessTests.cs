@@ -63,4 +63,19 @@ public class ServerAccessTests : IDisposable
         _server.Dispose();
         Assert.Equal(ConnectionStatus.NoNetwork, (await provider.LoadTrackTasks()).ConnectionResult.Status);
     }
+
+    [Fact]
+    public async Task ARequestedReadSucceedsAndTheCurrentDataComeFromTheMetersRegisters()
+    {
+        await LogIn();
+        var provider = _services.GetRequiredService<IDataProvider>();
+        Assert.Equal(0, (await provider.PostRequestCurrentStatus(new MeterStatusSendDto { Id = 4001, MeterStatus = 0 })).Value.Result);
+
+        var states = new[] { (await provider.GetRequestCurrentStatus(4001)).Value.ReadCurrentState, (await provider.GetRequestCurrentStatus(4001)).Value.ReadCurrentState };
+        Assert.Equal(new[] { 1, 2 }, states);
+
+        var data = (await provider.GetMountMeterData(new OperatorApp.Core.Models.TrackMeterReplace { MeterId = 4001 })).Value.ToList();
+        Assert.Contains(data, d => d.IDParam == 121);
+        Assert.Contains(data, d => d.IDParam == 123);
+    }
 }
