@@ -26,7 +26,7 @@ namespace OperatorApp.UI.ViewModels
     /// manages communication settings, saves the result and can submit it and start polling for
     /// current readings.
     /// </summary>
-    public class MeterInstallPageViewModel : MeterPageWithPhotosViewModel
+    public class MeterInstallPageViewModel : MeterReplacePageViewModel
     {
         private readonly IClock _clock;
         private readonly IExceptionHandler _exceptionHandler;
@@ -34,16 +34,6 @@ namespace OperatorApp.UI.ViewModels
         private readonly IValidator<MeterInstallPageViewModel> _validator;
         private readonly ISyncService _syncService;
         private readonly IRequestService _requestService;
-
-        private TrackMeterReplace _meterReplace;
-        public TrackMeterReplace MeterReplace
-        {
-            get => _meterReplace;
-            set
-            {
-                SetProperty(ref _meterReplace, value);
-            }
-        }
 
         private bool _canComplete = true;
         public bool CanComplete
@@ -55,85 +45,20 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
-        private bool _canSave;
-        public bool CanSave
-        {
-            get => _canSave;
-            set
-            {
-                SetProperty(ref _canSave, value);
-            }
-        }
-
-        private string _meterTitle;
         private TrackTask _currentTask;
 
         private DateTime _synchronizedTime;
         private string _warning;
-        private string _correctWarning;
-        private bool _hasErrors;
         private bool _hasTrySave;
-        private List<string> _warningsList;
-        private bool _isEntered;
         private bool _commVisibleView = true;
         private bool _commVisibleEdit;
         private bool _isSending;
-        private ICollection<TrackProperty> _meterProperties;
         private bool _accessdeviedVisible;
         private bool requestDataVisible;
-        private bool _isAccepted;
-        private bool _accessDenied;
         private string _completeButtonText;
-        private string _fullTitle;
 
-        public bool IsEntered
-        {
-            get => _isEntered;
-            set 
-            { 
-                SetProperty(ref _isEntered, value);
-            }
-        }
-
-        public bool IsAccepted
-        {
-            get => _isAccepted;
-            set
-            {
-                SetProperty(ref _isAccepted, value);
-            }
-        }
-
-        public bool AccessDenied
-        {
-            get => _accessDenied;
-            set
-            {
-                SetProperty(ref _accessDenied, value);
-            }
-        }
-
-        private MeterCommunication _communication;
         private string NextPage;
         private NavigationParameters currentPrameters;
-        public string CorrectWarning 
-        { 
-            get => _correctWarning; 
-            set
-            {
-                SetProperty(ref _correctWarning, value);
-                OnPropertyChanged(nameof(HasWarnings));
-            }
-        }
-        public List<string> WarningsList 
-        { 
-            get => _warningsList;
-            set
-            {
-                SetProperty(ref _warningsList, value);
-                OnPropertyChanged(nameof(HasWarnings));
-            }
-        }
 
         private bool isCommunicationVisible;
         public bool IsCommunicationVisible
@@ -145,21 +70,6 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
-        public bool HasErrors
-        {
-            get => _hasErrors;
-            set
-            {
-                SetProperty(ref _hasErrors, value);
-            }
-        }
-
-        /// <summary>
-        /// WarningsList is null before the first validation that has parameter values, so this
-        /// check must tolerate null.
-        /// </summary>
-        public bool HasWarnings => !WarningsList.IsNullOrEmpty();
-        public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
         public ICommand MeterFilterCommand { get; }
 
         public ICommand CompleteInstallCommand { get; set; }
@@ -196,36 +106,11 @@ namespace OperatorApp.UI.ViewModels
                 this.Meter.Communication.CommunicationType.Name = this.CommunicationsList[value].Name;
             }
         }
-        public MeterCommunication Communication
-        {
-            get => _communication;
-            set
-            {
-                SetProperty(ref _communication, value);
-            }
-        }
         public List<TypeCommunication> CommunicationsList { get; set; }
         public string ConnectionString => Communication is null ? "" :
                                   Communication.CommunicationType.Name == "HTTP" ?
                                     $"{Communication.IPAddress}" :
                                     $"{Communication.IPAddress}:{Communication.IPPort}";
-
-        public string FullTitle
-        {
-            get => _fullTitle;
-            set
-            {
-                SetProperty(ref _fullTitle, value);
-            }
-        }
-        public string MeterTitle
-        {
-            get => _meterTitle;
-            set
-            {
-                SetProperty(ref _meterTitle, value);
-            }
-        }
 
         public string CompleteButtonText
         {
@@ -233,15 +118,6 @@ namespace OperatorApp.UI.ViewModels
             set
             {
                 SetProperty(ref _completeButtonText, value);
-            }
-        }
-
-        public ICollection<TrackProperty> MeterProperties
-        {
-            get => _meterProperties;
-            set
-            {
-                SetProperty(ref _meterProperties, value);
             }
         }
 
@@ -291,8 +167,6 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
-        private List<ParamValue> _paramValues;
-
         private Dictionary<int, string> ParamTypeListInit = new Dictionary<int, string>()
         {
             {2, "Активная энергия отдача"},
@@ -300,15 +174,6 @@ namespace OperatorApp.UI.ViewModels
             {6, "Реактивная энергия отдача"},
             {8, "Реактивная энергия прием"}
         };
-
-        public List<ParamValue> ParamValues
-        {
-            get => _paramValues;
-            set
-            {
-                SetProperty(ref _paramValues, value);
-            }
-        }
 
         /// <summary>
         /// Mount time of the new meter, picked on the page.
@@ -527,22 +392,6 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
-        /// <summary>
-        /// When the whole task is finished, the user returns to the root list. Otherwise the user
-        /// returns to the task page.
-        /// </summary>
-        private async Task NavigateAfterComplete()
-        {
-            if (_tasksDataService.isTaskComplete(_tasksDataService.CurrentTask))
-            {
-                await NavigationService.NavigateAsync("//TrackManPage");
-            }
-            else
-            {
-                await NavigationService.NavigateAsync("//TrackManPage/TrackTaskPage");
-            }
-        }
-
         private void OpenVectorDiagramPage()
         {
             _tasksDataService.UpdateReadState(MeterReplace);
@@ -561,11 +410,6 @@ namespace OperatorApp.UI.ViewModels
             // This is not awaited, so warnings and CanSave may update after the method has already
             // returned.
             Validate();
-        }
-
-        private void OnEnteredValue()
-        {
-            IsEntered = true;
         }
 
         /// <summary>
@@ -633,13 +477,6 @@ namespace OperatorApp.UI.ViewModels
         {
             currentPrameters = parameters;
             await ReloadData();
-        }
-
-        protected override async Task DoConcreteNavigatedFrom(NavigationParameters parameters)
-        {
-            // This tells the page being returned to that a meter was set.
-            parameters.Add("SetMeter", true);
-            await Task.CompletedTask;
         }
 
         private void InitCommunication()

@@ -14,100 +14,11 @@ namespace OperatorApp.UI.ViewModels
     /// View model for removing a meter within a replacement task: it validates the dismount
     /// readings, saves the removal and leads on to the install page.
     /// </summary>
-    public class MeterRemovalPageViewModel : MeterPageWithPhotosViewModel
+    public class MeterRemovalPageViewModel : MeterReplacePageViewModel
     {
         private readonly IValidator<MeterRemovalPageViewModel> _validator;
 
-        private TrackMeterReplace _meterReplace;
-        public TrackMeterReplace MeterReplace
-        {
-            get => _meterReplace;
-            set
-            {
-                SetProperty(ref _meterReplace, value);
-            }
-        }
-
-        private bool _canSave;
-        public bool CanSave
-        {
-            get => _canSave;
-            set
-            {
-                SetProperty(ref _canSave, value);
-            }
-        }
-
-        private string _meterTitle;
-        private string _correctWarning;
-        private bool _hasErrors;
         private bool _hasTrySave;
-        private List<string> _warningsList;
-        private bool _isEntered;
-        private ICollection<TrackProperty> _meterProperties;
-        private bool _isAccepted;
-        private bool _accessDenied;
-        private string _fullTitle;
-        private MeterCommunication _communication;
-        private List<ParamValue> _paramValues;
-
-        public bool IsEntered
-        {
-            get => _isEntered;
-            set
-            {
-                SetProperty(ref _isEntered, value);
-            }
-        }
-
-        public bool IsAccepted
-        {
-            get => _isAccepted;
-            set
-            {
-                SetProperty(ref _isAccepted, value);
-            }
-        }
-
-        public bool AccessDenied
-        {
-            get => _accessDenied;
-            set
-            {
-                SetProperty(ref _accessDenied, value);
-            }
-        }
-
-        public string CorrectWarning
-        {
-            get => _correctWarning;
-            set
-            {
-                SetProperty(ref _correctWarning, value);
-                OnPropertyChanged(nameof(HasWarnings));
-            }
-        }
-        public List<string> WarningsList
-        {
-            get => _warningsList;
-            set
-            {
-                SetProperty(ref _warningsList, value);
-                OnPropertyChanged(nameof(HasWarnings));
-            }
-        }
-
-        public bool HasErrors
-        {
-            get => _hasErrors;
-            set
-            {
-                SetProperty(ref _hasErrors, value);
-            }
-        }
-
-        public bool HasWarnings => !WarningsList.IsNullOrEmpty();
-        public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
 
         /// <summary>
         /// The removed meter's "no possible entry" flag, read by the validator.
@@ -115,50 +26,6 @@ namespace OperatorApp.UI.ViewModels
         public bool NoPossibleEntry => Meter.NoPossibleEntry;
 
         public ICommand CompleteRemovalCommand { get; set; }
-
-        public MeterCommunication Communication
-        {
-            get => _communication;
-            set
-            {
-                SetProperty(ref _communication, value);
-            }
-        }
-
-        public string FullTitle
-        {
-            get => _fullTitle;
-            set
-            {
-                SetProperty(ref _fullTitle, value);
-            }
-        }
-        public string MeterTitle
-        {
-            get => _meterTitle;
-            set
-            {
-                SetProperty(ref _meterTitle, value);
-            }
-        }
-
-        public ICollection<TrackProperty> MeterProperties
-        {
-            get => _meterProperties;
-            set
-            {
-                SetProperty(ref _meterProperties, value);
-            }
-        }
-
-        public List<ParamValue> ParamValues
-        {
-            get => _paramValues;
-            set
-            {
-                SetProperty(ref _paramValues, value);
-            }
-        }
 
         public MeterRemovalPageViewModel(
             INavigationService navigationService,
@@ -261,22 +128,6 @@ namespace OperatorApp.UI.ViewModels
             }
         }
 
-        /// <summary>
-        /// When the whole task is finished, the user returns to the root list. Otherwise the user
-        /// returns to the task page.
-        /// </summary>
-        private async Task NavigateAfterComplete()
-        {
-            if (_tasksDataService.isTaskComplete(_tasksDataService.CurrentTask))
-            {
-                await NavigationService.NavigateAsync("//TrackManPage");
-            }
-            else
-            {
-                await NavigationService.NavigateAsync("//TrackManPage/TrackTaskPage");
-            }
-        }
-
         public void EntryValueCompleted(TariffValue value)
         {
             OnEnteredValue();
@@ -287,11 +138,6 @@ namespace OperatorApp.UI.ViewModels
             }
 
             Validate();
-        }
-
-        private void OnEnteredValue()
-        {
-            IsEntered = true;
         }
 
         /// <summary>
@@ -332,13 +178,6 @@ namespace OperatorApp.UI.ViewModels
         protected override async Task DoConcreteNavigatedTo(NavigationParameters parameters)
         {
             await ReloadData();
-        }
-
-        protected override async Task DoConcreteNavigatedFrom(NavigationParameters parameters)
-        {
-            // This tells the page being returned to that a meter was set.
-            parameters.Add("SetMeter", true);
-            await Task.CompletedTask;
         }
     }
 }
