@@ -7,19 +7,13 @@ public class AboutAndDroidTests
 {
     private readonly string _data = Path.Combine(Path.GetTempPath(), $"operator-app-{Guid.NewGuid():N}");
 
-    private string RunLoggedIn(ServerFixture server, params string[] script) =>
-        ServerFixture.RunApp(_data, new[]
-        {
-            "wait URL сервера", $"type \"URL сервера\" {server.Url}", "type \"Логин\" operator1", "type \"Пароль\" pass1", "tap \"Войти\"", "wait Снятие показаний"
-        }.Concat(script).ToArray());
-
     private static string After(string output, string marker) => output.Substring(output.LastIndexOf(marker));
 
     [Fact]
     public void AutoSyncSwitchedOnTheAboutPageIsOnAfterARestart()
     {
         using var server = new ServerFixture();
-        var first = RunLoggedIn(server, "tap settings.png", $"wait {server.Url}", "check \"Автосинхронизация\"", "wait 1");
+        var first = server.RunLoggedIn(_data, "tap settings.png", $"wait {server.Url}", "check \"Автосинхронизация\"", "wait 1");
         Assert.Contains("label \"5.3.1.0\"", After(first, "== AboutPage"));
         Assert.Contains("switch [on]", After(first, "== AboutPage"));
 
@@ -31,7 +25,7 @@ public class AboutAndDroidTests
     public void LogOutStaysOnNoAndOnYesClearsTheProfileAndOpensRegistration()
     {
         using var server = new ServerFixture();
-        var output = RunLoggedIn(server, "tap settings.png", "wait Выход", "tap \"Выход\"", "Нет", "wait 1", "show", "tap \"Выход\"", "Да", "wait 2");
+        var output = server.RunLoggedIn(_data, "tap settings.png", "wait Выход", "tap \"Выход\"", "Нет", "wait 1", "show", "tap \"Выход\"", "Да", "wait 2");
         var onNo = output.Substring(output.IndexOf("> Нет"), output.IndexOf("> Да") - output.IndexOf("> Нет"));
         Assert.Contains("== AboutPage", onNo);
         Assert.DoesNotContain("== RegistrationPage", onNo);

@@ -10,18 +10,12 @@ public class AppJobTests : IDisposable
 
     public void Dispose() => _server.Dispose();
 
-    private string[] LogIn(string password) => new[]
-    {
-        $"type \"URL сервера\" {_server.Url}", "type \"Логин\" operator1", $"type \"Пароль\" {password}", "tap \"Войти\"", "wait 3"
-    };
-
-    private string RunLoggedIn(params string[] script) =>
-        ServerFixture.RunApp(_data, LogIn("pass1").Concat(new[] { "wait Снятие показаний" }).Concat(script).ToArray());
+    private string RunLoggedIn(params string[] script) => _server.RunLoggedIn(_data, script);
 
     [Fact]
     public void LogInRefusesAWrongPasswordThenListsTheTasksAndStartsThereNextTime()
     {
-        var first = ServerFixture.RunApp(_data, LogIn("wrong").Concat(new[] { "type \"Пароль\" pass1", "tap \"Войти\"", "wait Снятие показаний" }).ToArray());
+        var first = ServerFixture.RunApp(_data, _server.LogIn("wrong").Concat(new[] { "type \"Пароль\" pass1", "tap \"Войти\"", "wait Снятие показаний" }).ToArray());
         Assert.Contains("== RegistrationPage", first);
         Assert.Contains("Ошибка аутентификации", first);
         Assert.Contains("== TrackManPage", first);

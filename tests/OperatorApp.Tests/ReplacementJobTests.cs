@@ -29,12 +29,7 @@ public class ReplacementJobTests : IDisposable
         "type \"Общий тариф\" 12.5", "type \"Дневной тариф\" 8.25", "type \"Ночной тариф\" 4.25"
     }).ToArray();
 
-    private string RunLoggedIn(params string[] script) =>
-        ServerFixture.RunApp(_data, new[]
-        {
-            $"type \"URL сервера\" {_server.Url}", "type \"Логин\" operator1", "type \"Пароль\" pass1", "tap \"Войти\"", "wait 3",
-            "wait Снятие показаний"
-        }.Concat(script).ToArray());
+    private string RunLoggedIn(params string[] script) => _server.RunLoggedIn(_data, script);
 
     /// <summary>The last screen the host printed before it took this input line.</summary>
     private static string ScreenBefore(string output, string input)

@@ -86,6 +86,16 @@ public sealed class ServerFixture : IDisposable
         return output.Result + error.Result;
     }
 
+    /// <summary>What a user types and taps on the registration page to log in to this server.</summary>
+    public string[] LogIn(string password = "pass1") => new[]
+    {
+        $"type \"URL сервера\" {Url}", "type \"Логин\" operator1", $"type \"Пароль\" {password}", "tap \"Войти\"", "wait 3"
+    };
+
+    /// <summary>Runs the app, logs in as operator1 and, once the task list shows, goes on with the script.</summary>
+    public string RunLoggedIn(string dataDir, params string[] script) =>
+        RunApp(dataDir, LogIn().Append("wait Снятие показаний").Concat(script).ToArray());
+
     public void Dispose()
     {
         if (_disposed)
