@@ -1,7 +1,7 @@
 // Stand-in for the Android implementations of MAUI Essentials, not the real ones: on net10.0
-// FileSystem, Preferences, MediaPicker, Map and MainThread have no implementation and throw. The
-// host installs these through Essentials' own (internal) setters, by reflection: files live under the
-// Android stand-in's app-data root, a map request is printed, a "photo" is a file the user names.
+// FileSystem, Preferences, MediaPicker, Map, PhoneDialer and MainThread have no implementation and throw.
+// The host installs these through Essentials' own (internal) setters, by reflection: files live under the
+// Android stand-in's app-data root, a map request and a dialled number are printed, a "photo" is a file the user names.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +12,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using AndroidStandIn;
 using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Devices.Sensors;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Storage;
@@ -26,6 +27,7 @@ namespace AndroidHost
             Set(typeof(Preferences), "SetDefault", new HostPreferences());
             Set(typeof(MediaPicker), "SetDefault", new HostMediaPicker(dialogs));
             Set(typeof(Map), "SetDefault", new HostMap());
+            Set(typeof(PhoneDialer), "SetDefault", new HostPhoneDialer());
             typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
                 .Invoke(null, new object[] { (Func<bool>)(() => loop.OnLoop), (Action<Action>)loop.Post });
         }
@@ -194,5 +196,13 @@ namespace AndroidHost
             await OpenAsync(placemark, options);
             return true;
         }
+    }
+
+    /// <summary>There is no phone app here: the number dialled is printed.</summary>
+    sealed class HostPhoneDialer : IPhoneDialer
+    {
+        public bool IsSupported => true;
+
+        public void Open(string number) => Console.WriteLine("[android phone] dial " + number);
     }
 }

@@ -29,13 +29,14 @@ namespace AndroidHost
   type N TEXT      type TEXT into field N and press Done (date or time picker N: set it to TEXT)
   check N          toggle check box / switch N (also: toggle N)
   pick N INDEX     choose item INDEX of picker N
+  snap N FILE      write what drawing N (an SKCanvasView) painted last to the PNG file FILE
   back             the Android back button
   show             print the page again (also: screen)
   broadcast        deliver a broadcast to BackgroundReceiver
   wait [SECONDS|TEXT]  let the app run 1 or SECONDS seconds, or until the page shows TEXT (30 s at most)
   quit             leave the app
 N may be ""text"" instead: the first row from the one showing that text on that fits (a label names the field after it)
-an alert, action sheet or prompt takes the next line as its answer";
+an alert, action sheet, prompt or a picker's list takes the next line as its answer";
 
         internal static Android.App.Activity Activity { get; private set; }
 
@@ -91,7 +92,7 @@ an alert, action sheet or prompt takes the next line as its answer";
             var windowHandler = new HostWindowHandler();
             windowHandler.SetMauiContext(windowContext);
             window.Handler = windowHandler;
-            screen = new Screen(windowContext, Activity);
+            screen = new Screen(windowContext, Activity, dialogs);
             screen.Follow(window);
             platformWindow.Created();
             platformWindow.Activated();
@@ -164,13 +165,14 @@ an alert, action sheet or prompt takes the next line as its answer";
                 : line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) return;
             Element target = null;
-            if (words[0] is "tap" or "type" or "check" or "toggle" or "pick")
+            if (words[0] is "tap" or "type" or "check" or "toggle" or "pick" or "snap")
             {
                 Func<Element, bool> wanted = words[0] switch
                 {
                     "type" => e => e is InputView or DatePicker or TimePicker,
                     "check" or "toggle" => e => e is CheckBox or Switch or RadioButton,
                     "pick" => e => e is Picker,
+                    "snap" => e => e is SkiaSharp.Views.Maui.Controls.SKCanvasView,
                     _ => _ => true,
                 };
                 target = words.Length < 2 ? null : int.TryParse(words[1], out var n) ? screen.Row(n) : screen.Find(words[1], wanted);
@@ -196,6 +198,17 @@ an alert, action sheet or prompt takes the next line as its answer";
                 case "pick":
                     if (words.Length > 2 && int.TryParse(words[2], out var index)) screen.Pick(target, index);
                     else Console.WriteLine("[host] pick N INDEX");
+                    break;
+                case "snap":
+                    if (target is not SkiaSharp.Views.Maui.Controls.SKCanvasView { Snapshot: { } image } || words.Length < 3)
+                        Console.WriteLine("[host] snap N FILE: N is a drawing that has painted");
+                    else
+                    {
+                        using (var png = image.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100))
+                        using (var file = System.IO.File.Create(words[2]))
+                            png.SaveTo(file);
+                        Console.WriteLine($"[host] {image.Width}x{image.Height} written to {words[2]}");
+                    }
                     break;
                 case "back":
                     if (!((IWindow)window).BackButtonClicked())

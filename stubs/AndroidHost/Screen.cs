@@ -15,6 +15,7 @@ using Android.Widget;
 using Microsoft.Maui;
 using Microsoft.Maui.Animations;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Handlers;
 using MetaKeyStates = Android.Views.MetaKeyStates;
 using MotionEvent = Android.Views.MotionEvent;
 using MotionEventActions = Android.Views.MotionEventActions;
@@ -30,6 +31,7 @@ namespace AndroidHost
 
         readonly IMauiContext context;
         readonly Android.App.Activity activity;
+        readonly Dialogs dialogs;
         readonly ConditionalWeakTable<Element, Dictionary<object, View>> itemViews = new ConditionalWeakTable<Element, Dictionary<object, View>>();
         List<Element> rows = new List<Element>();
         List<string> lines = new List<string>();
@@ -37,16 +39,20 @@ namespace AndroidHost
         StringBuilder text;
         VisualElement focusedView;
 
-        public Screen(IMauiContext context, Android.App.Activity activity)
+        public Screen(IMauiContext context, Android.App.Activity activity, Dialogs dialogs)
         {
             this.context = context;
             this.activity = activity;
+            this.dialogs = dialogs;
             // Android runs each animation frame on the UI thread (the Choreographer): the ticker's
             // timer only posts the frame there, so a fade ends on the loop and the screen shows its end.
             var ticker = ((IAnimationManager)context.Services.GetService(typeof(IAnimationManager))).Ticker;
             var frame = ticker.Fire;
             var uiThread = SynchronizationContext.Current;
             ticker.Fire = () => uiThread.Post(_ => frame(), null);
+            // Android's views answer MAUI's focus request (VisualElement.Focus): see Focus.
+            ViewHandler.ViewCommandMapper.ModifyMapping(nameof(IView.Focus), (_, view, args, _) =>
+                ((FocusRequest)args).TrySetResult(view.IsFocused || Focus(view)));
         }
 
         /// <summary>Keeps the window's Shell showing a page: Shell makes a tab's first page only for a platform that asks.</summary>
@@ -124,9 +130,9 @@ namespace AndroidHost
 
         void Walk(Element e, int depth, string prefix)
         {
-            // What is hidden or faded out to nothing is not seen.
-            if (e is VisualElement v && (!v.IsVisible || v.Opacity == 0)) return;
+            // What is hidden or faded out to nothing is not seen, but has its handler as on Android.
             Attach(e);
+            if (e is VisualElement v && (!v.IsVisible || v.Opacity == 0)) return;
             var line = Describe(e);
             if (prefix != null) line = line == null ? prefix : prefix + ": " + line;
             if (line != null) Add(e, depth++, line);
@@ -311,12 +317,8 @@ namespace AndroidHost
                     case RadioButton r:
                         r.IsChecked = true;
                         return;
-                    case InputView field when field.Handler?.PlatformView is EditText editText:
-                        if (editText.RequestFocus() && focusedView != field)
-                        {
-                            focusedView = field;
-                            ((IView)field).IsFocused = true;
-                        }
+                    case InputView field when field.Handler?.PlatformView is EditText:
+                        Focus(field);
                         return;
                     case Picker:
                         Console.WriteLine("[host] the list opens: choose with 'pick N INDEX'");
@@ -338,6 +340,36 @@ namespace AndroidHost
                 }
             }
             Console.WriteLine("[host] nothing there takes a tap");
+        }
+
+        /// <summary>
+        /// Focus as Android gives it: a text field takes the focus; a picker opens its list, printed as a
+        /// dialog whose answer (the next line) sets the item.
+        /// </summary>
+        bool Focus(IView view)
+        {
+            switch (view)
+            {
+                case InputView field when field.Handler?.PlatformView is EditText editText:
+                    if (!editText.RequestFocus()) return false;
+                    if (focusedView != field)
+                    {
+                        focusedView = field;
+                        view.IsFocused = true;
+                    }
+                    return true;
+                case Picker picker:
+                    var items = picker.Items.Append("Отмена").ToArray();
+                    dialogs.Ask(Dialogs.Text("picker", picker.Title, null, items), line =>
+                    {
+                        var chosen = Dialogs.Choose(line, items);
+                        if (chosen < 0) return false;
+                        if (chosen < picker.Items.Count) picker.SelectedIndex = chosen;
+                        return true;
+                    });
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>Typing: a tap into the field, the text, then the keyboard's Done (Completed; a search bar searches).</summary>

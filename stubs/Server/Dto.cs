@@ -35,6 +35,7 @@ public class TreeObjectDto
     public string Comment { get; set; }
     public List<int> Params { get; set; }
     public List<MeterDto> Meters { get; set; } = new();
+    public bool IsMeterCommunication { get; set; }  // only for MPZ; the app reads it on replacement points
 }
 
 /// <summary>MeterDtoBase + MeterDto flattened. Id is the service task detail id.</summary>

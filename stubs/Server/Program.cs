@@ -35,7 +35,7 @@
 //
 // Current-data register ids (seed "Registers"; the app's resource PowerGridParameters must name them):
 //   121 U avg, 131/132/133 U phases; 123 I avg, 141/142/143 I phases; 89 angle U-I avg, 151/152/153
-//   phases; 101 P, 102-104; 105 Q, 106-108; 109 S, 110-112; 125 frequency; 127 cos phi.
+//   phases; 101 P, 102-104; 105 Q, 106-108; 109 S, 110-112; 125 frequency.
 using System.Net;
 using System.Text.Encodings.Web;
 using System.Text.Json;

@@ -28,6 +28,16 @@ public class AppJobTests : IDisposable
     }
 
     [Fact]
+    public void TheServerListOffersTheDemoServerWhichFillsTheUrlField()
+    {
+        var output = ServerFixture.RunApp(_data, "tap \"button_list.png\"", "wait 1", "Демо-сервер", "wait 1");
+        Assert.Contains("answer: 1 = Демо-сервер", output);
+        var chosen = output.Substring(output.IndexOf("> Демо-сервер"));
+        Assert.Contains("entry \"Демо-сервер\"", chosen);
+        Assert.Contains("entry \"demo\"", chosen);
+    }
+
+    [Fact]
     public void TaskPageListsPointsAndOpensEachMeterByTaskType()
     {
         var output = RunLoggedIn("tap \"Снятие показаний\"", "wait 1", "tap \"Дом 5\"", "wait 1", "tap \"Кв. 12\"", "wait 2")
@@ -54,7 +64,7 @@ public class AppJobTests : IDisposable
 
         using var again = new ServerFixture(_server.Url);
         ServerFixture.RunApp(_data, "tap \"Обновить\"", "wait 8");
-        Assert.Contains("meter 3001: ResultState=1 values [30011/T0=4560, 30011/T1=3150, 30011/T2=1410]", again.Log);
+        Assert.Contains("meter 3001: ResultState=1 values [30011/T0=4560, 30011/T1=3150, 30011/T2=1410] valid=0 damaged=0 seal=0", again.Log);
         Assert.Contains("meter 4002: State 99 -> 100", again.Log);
     }
 

@@ -71,7 +71,7 @@ public class ReplacementJobTests : IDisposable
     [Fact]
     public void InstallIsStoredAndSentAsMountDataOnSync()
     {
-        var output = RunLoggedIn(RemoveAndFillInstall.Concat(new[]
+        var output = RunLoggedIn(OpenReplacedMeter.Append("tap \"Нарушение пломбы\"").Concat(RemoveAndFillInstall.Skip(OpenReplacedMeter.Length)).Concat(new[]
         {
             "type \"Добавить комментарий\" Пломба 0042", "type \"time \" 10:45", "tap \"Завершить\"", "wait 2", "back", "wait 2",
             "tap \"Обновить\"", "wait 3"
@@ -80,7 +80,7 @@ public class ReplacementJobTests : IDisposable
         Assert.Matches(new Regex("label \"Нежилое помещение 1\"\n +\\d+ +image ic_status_ok.png\n"), ScreenBefore(output, "back"));
         Assert.Contains($"replacement 4001: ResultState=1 MeterDataState=0 dismount={DateTime.Today:yyyy-MM-dd}T", _server.Log);
         Assert.Contains($"mount={DateTime.Today:yyyy-MM-dd}T10:45:00 values [40011/T0 old=37100.5 new=12.5, 40011/T1 old=26000 new=8.25, 40011/T2 old=11100.5 new=4.25]", _server.Log);
-        Assert.Contains("comment=\"Пломба 0042\"", _server.Log);
+        Assert.Contains("valid=0 damaged=0 seal=1 deniedCustomer=False deniedOther=False comment=\"Пломба 0042\"", _server.Log);
     }
 
     [Fact]
@@ -101,5 +101,28 @@ public class ReplacementJobTests : IDisposable
         var taskList = output.Substring(output.LastIndexOf("== TrackManPage"));
         Assert.Matches(new Regex("label \"Замена ПУ: ул. Гагарина\"\n +\\d+ +image info_black.png\n"), taskList);
         Assert.Contains("image hourglass_empty.png", output.Substring(output.IndexOf("> tap \"Текущие показания\"")));
+    }
+
+    [Fact]
+    public void NetworkSettingsShowTheCurrentValuesAndAcceptAReadOnTheServer()
+    {
+        var output = RunLoggedIn(OpenReplacedMeter.Concat(new[]
+        {
+            "type \"Общий тариф\" 37100.5", "type \"Дневной тариф\" 26000", "type \"Ночной тариф\" 11100.5",
+            "tap \"Счетчик демонтирован\"", "wait MeterInstallPage", "wait 1", "tap \"Параметры сети\"", "wait Частота, Гц",
+            "pick \"Точность\" 0", "tap \"Отображаемый период\"", "tap \"Текущие показания\"",
+            $"wait {DateTime.UtcNow:dd.MM.yyyy}", "tap \"Принять\"", "wait MeterInstallPage"
+        }).ToArray());
+
+        var values = ScreenBefore(output, "pick \"Точность\" 0");
+        Assert.Contains("== NetworkSettingsPage", values);
+        Assert.Matches(new Regex("label \"Напряжение, В\"\n +\\d+ +label \"229.93\"\n +\\d+ +label \"A \\(AB\\)\"\n +\\d+ +label \"229.80\""), values);
+        Assert.Contains("label \"Полная мощность, кВА\"", values);
+        Assert.Matches(new Regex("label \"Напряжение, В\"\n +\\d+ +label \"230\"\n"), ScreenBefore(output, "tap \"Отображаемый период\""));
+        var log = _server.Log;
+        var request = log.IndexOf("meter 4001: read requested, state 1 (sent)");
+        var accepted = log.IndexOf("POST /ServiceTask/PostRequestCurrentStatus -> 200 [operator1] Result=0 meter 4001: data accepted, state 4");
+        Assert.True(request >= 0 && request < accepted, log);
+        Assert.Contains("== MeterInstallPage", output.Substring(output.LastIndexOf("> tap \"Принять\"")));
     }
 }

@@ -186,6 +186,7 @@ public class TasksDataService : ITasksDataService
     {
         return _operatorDb.Properties
             .Where(p => p.ParentId == meter.MeterId)
+            .AsEnumerable() // SQLite's lower() leaves Cyrillic as it is: "Телефон" is lowered here
             .Select(dbProp => new CommonProperty()
             {
                 PropName = dbProp.PropertyName,

@@ -83,6 +83,7 @@ public class DbTask
             {
                 ObjectId = point.Id,
                 Name = point.Name,
+                isMeterCommunication = point.IsMeterCommunication,
                 MetersReplace = point.Meters
                     .Where(m => m.ResultState != 99)
                     .Select(meter => new DbMeterReplace(meter)).ToList()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 
+using Microsoft.Maui.ApplicationModel.Communication;
 using Microsoft.Maui.Controls;
 
 namespace OperatorApp.Core.Models
@@ -24,6 +25,7 @@ namespace OperatorApp.Core.Models
 
         private void CallTelNumber()
         {
+            PhoneDialer.Default.Open(PropValue?.ToString());
         }
     }
 }

@@ -19,22 +19,22 @@ namespace OperatorApp.Core.Dto.TrackTypes
         public MeterMountSendDto(DbMeterReplace meter)
         {
             this.Id = meter.MeterId;
-            // MeterStatus true means faulty here, so it is inverted: true gives 1 (faulty), false
+            // MeterStatus true means faulty here ("ПУ неисправен"): true gives 1 (faulty), false
             // gives 0 (working), matching the 0/1 meaning of IsValid.
-            this.IsValid = Convert.ToInt32(!meter.MeterStatus);
+            this.IsValid = Convert.ToInt32(meter.MeterRemove.MeterStatus);
             // Always sent as 0 (intact); this path has no broken-meter input.
             this.IsDamaged = Convert.ToInt32(false);
             // A bool converts only to 0 or 1, so the value 2 (no seal) is never produced from
             // here.
-            this.IsSealDamaged = Convert.ToInt32(meter.SealStatus);
+            this.IsSealDamaged = Convert.ToInt32(meter.MeterRemove.SealStatus);
 
-            this.AccessDeniedCustomer = meter.AccessDeniedCustomer;
-            this.AccessDeniedObjective = meter.AccessDeniedObjective;
+            this.AccessDeniedCustomer = meter.MeterRemove.AccessDeniedCustomer;
+            this.AccessDeniedObjective = meter.MeterRemove.AccessDeniedObjective;
             this.MeterDataState = meter.ReadDataStep;
 
             // The access-denied reasons are put in front of the user's comment as fixed text. With
             // both flags set and the comment "abc", both phrases come first, then "abc".
-            this.Comment = (meter.AccessDeniedCustomer ? "Нет доступа по вине потребителя; " : string.Empty) + (meter.AccessDeniedObjective ? "Нет доступа по другим причинам; " : string.Empty) + meter.Comment;
+            this.Comment = (this.AccessDeniedCustomer ? "Нет доступа по вине потребителя; " : string.Empty) + (this.AccessDeniedObjective ? "Нет доступа по другим причинам; " : string.Empty) + meter.Comment;
 
 
 

@@ -20,9 +20,8 @@ namespace OperatorApp.Core.Dto.TrackTypes
         public MeterSendDto(DbMeter meter)
         {
             this.Id = meter.MeterId;
-            // Inverted for the same reason as in the mount DTO: MeterStatus true is sent as 1
-            // (faulty).
-            this.IsValid = Convert.ToInt32(!meter.MeterStatus);
+            // As in the mount DTO: MeterStatus true ("ПУ неисправен") is sent as 1 (faulty).
+            this.IsValid = Convert.ToInt32(meter.MeterStatus);
             this.IsDamaged = Convert.ToInt32(false);
             this.IsSealDamaged = Convert.ToInt32(meter.SealStatus);
             this.AccessDeniedCustomer = meter.AccessDeniedCustomer;

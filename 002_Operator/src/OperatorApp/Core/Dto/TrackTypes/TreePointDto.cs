@@ -51,5 +51,6 @@ namespace OperatorApp.Core.Dto.TrackTypes
         /// </summary>
         public IList<int> Params { get; set; }// IList<int> Params
         public IList<MeterDto> Meters { get; set; }//IList Meters
+        public bool IsMeterCommunication { get; set; } // только для MPZ
     }
 }
