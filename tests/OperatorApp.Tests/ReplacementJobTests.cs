@@ -84,6 +84,18 @@ public class ReplacementJobTests : IDisposable
     }
 
     [Fact]
+    public void RemovalWithNoAccessIsSentWithTheCustomerResult()
+    {
+        RunLoggedIn(OpenReplacedMeter.Concat(new[]
+        {
+            "tap \"Нет доступа по вине потребителя\"", "wait 1", "tap \"Завершить работу с прибором\"", "wait 2", "back", "wait 1",
+            "tap \"Обновить\"", "wait 3"
+        }).ToArray());
+
+        Assert.Contains("replacement 4001: ResultState=2 MeterDataState=0 dismount= mount= values [] valid=0 damaged=0 seal=0 deniedCustomer=True", _server.Log);
+    }
+
+    [Fact]
     public void CompleteAndReadSendsTheMountThenPollsTheReadUntilSuccess()
     {
         var output = RunLoggedIn(RemoveAndFillInstall.Concat(new[]

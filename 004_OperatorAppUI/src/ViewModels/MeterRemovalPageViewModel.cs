@@ -93,8 +93,10 @@ namespace OperatorApp.UI.ViewModels
         {
             if (CanSave)
             {
-                // Correct data completes the removed meter; otherwise it is only marked as passed.
-                if (Meter.IsDataCorrect)
+                // An accepted removal completes the removed meter. Otherwise (no access) it and the
+                // replacement are only marked as passed, as on the readings page, so the sync sends
+                // the replacement with its access result.
+                if (IsAccepted)
                 {
                     Meter.Completed = true;
                 }
@@ -102,6 +104,7 @@ namespace OperatorApp.UI.ViewModels
                 {
                     Meter.Completed = false;
                     Meter.Passed = true;
+                    MeterReplace.Passed = true;
                 }
                 MeterReplace.DismountDT = MeterReplace.DismountDate + MeterReplace.DismountTime;
                 await _tasksDataService.UpdateDbMeter(_tasksDataService.CurrentMeterReplace);
