@@ -49,7 +49,6 @@ namespace OperatorApp.UI.ViewModels
 
         private DateTime _synchronizedTime;
         private string _warning;
-        private bool _hasTrySave;
         private bool _commVisibleView = true;
         private bool _commVisibleEdit;
         private bool _isSending;
@@ -433,30 +432,7 @@ namespace OperatorApp.UI.ViewModels
 
             if (ParamValues != null)
             {
-                var validateResult = await _validator.ValidateAsync(this);
-                // Only messages whose CustomState carries the Warning flag are shown, until a save
-                // has been attempted. After that, every message with any CustomState is shown.
-                WarningsList = validateResult.Errors.Where(b => b.CustomState != null && (((ValidationState)b.CustomState).HasFlag(ValidationState.Warning) || _hasTrySave)).Select(b => b.ErrorMessage).ToList();
-
-                CorrectWarning = validateResult.Errors.FirstOrDefault(b => b.PropertyName == "DataNotCorrect")?.ErrorMessage;
-                // Saving is blocked only by messages flagged as Error. Failures flagged only as
-                // warnings still allow saving.
-                if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
-                {
-                    CanSave = false;
-                }
-                else
-                {
-                    CanSave = true;
-                    // When validation is fully valid, this returns early and HasOnlyWarnings is
-                    // not raised.
-                    if (validateResult.IsValid)
-                    {
-                        return;
-                    }
-                }
-
-                OnPropertyChanged("HasOnlyWarnings");
+                ApplyValidation(await _validator.ValidateAsync(this));
             }
         }
 

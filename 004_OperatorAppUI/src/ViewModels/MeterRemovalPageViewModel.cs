@@ -18,8 +18,6 @@ namespace OperatorApp.UI.ViewModels
     {
         private readonly IValidator<MeterRemovalPageViewModel> _validator;
 
-        private bool _hasTrySave;
-
         /// <summary>
         /// The removed meter's "no possible entry" flag, read by the validator.
         /// </summary>
@@ -156,25 +154,7 @@ namespace OperatorApp.UI.ViewModels
 
             if (ParamValues != null)
             {
-                var validateResult = await _validator.ValidateAsync(this);
-                WarningsList = validateResult.Errors.Where(b => b.CustomState != null && (((ValidationState)b.CustomState).HasFlag(ValidationState.Warning) || _hasTrySave)).Select(b => b.ErrorMessage).ToList();
-
-                CorrectWarning = validateResult.Errors.FirstOrDefault(b => b.PropertyName == "DataNotCorrect")?.ErrorMessage;
-                // Saving is blocked only by messages flagged as Error.
-                if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
-                {
-                    CanSave = false;
-                }
-                else
-                {
-                    CanSave = true;
-                    if (validateResult.IsValid)
-                    {
-                        return;
-                    }
-                }
-
-                OnPropertyChanged("HasOnlyWarnings");
+                ApplyValidation(await _validator.ValidateAsync(this));
             }
         }
 

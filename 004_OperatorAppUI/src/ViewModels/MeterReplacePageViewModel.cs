@@ -1,8 +1,10 @@
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.Messaging;
+using FluentValidation.Results;
 using OperatorApp.Core;
 using OperatorApp.Core.Interfaces;
 using OperatorApp.Core.Models;
+using OperatorApp.UI.Validation;
 
 namespace OperatorApp.UI.ViewModels
 {
@@ -105,6 +107,37 @@ namespace OperatorApp.UI.ViewModels
         /// </summary>
         public bool HasWarnings => !WarningsList.IsNullOrEmpty();
         public bool HasOnlyWarnings => !WarningsList.IsNullOrEmpty() && !_hasErrors;
+
+        /// <summary>Set once a save was refused, so the next validation lists every message.</summary>
+        protected bool _hasTrySave;
+
+        /// <summary>Takes a validation result of the page into the warnings and the save state.</summary>
+        protected void ApplyValidation(ValidationResult validateResult)
+        {
+            // Only messages whose CustomState carries the Warning flag are shown, until a save
+            // has been attempted. After that, every message with any CustomState is shown.
+            WarningsList = validateResult.Errors.Where(b => b.CustomState != null && (((ValidationState)b.CustomState).HasFlag(ValidationState.Warning) || _hasTrySave)).Select(b => b.ErrorMessage).ToList();
+
+            CorrectWarning = validateResult.Errors.FirstOrDefault(b => b.PropertyName == "DataNotCorrect")?.ErrorMessage;
+            // Saving is blocked only by messages flagged as Error. Failures flagged only as
+            // warnings still allow saving.
+            if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
+            {
+                CanSave = false;
+            }
+            else
+            {
+                CanSave = true;
+                // When validation is fully valid, this returns early and HasOnlyWarnings is
+                // not raised.
+                if (validateResult.IsValid)
+                {
+                    return;
+                }
+            }
+
+            OnPropertyChanged("HasOnlyWarnings");
+        }
 
         public MeterCommunication Communication
         {
