@@ -96,6 +96,30 @@ public class ReplacementJobTests : IDisposable
     }
 
     [Fact]
+    public void APhotoTakenFromTheGalleryCameraSlotIsShownOnTheRemovalPage()
+    {
+        var photo = Path.Combine(Directory.CreateDirectory(_data).FullName, "camera.png");
+        File.WriteAllBytes(photo, Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg=="));
+
+        var output = RunLoggedIn(OpenReplacedMeter.Concat(new[]
+        {
+            "tap \"Загрузить фото\"", "Разрешить", "wait item 1:", "tap \"item 1:\"", "Разрешить", photo, "wait 1", "show"
+        }).ToArray());
+
+        Assert.Contains($"image {photo}", output.Substring(output.LastIndexOf("== MeterRemovalPage")));
+    }
+
+    [Fact]
+    public void CommunicationEditClosedWithoutAChoiceKeepsTheMetersType()
+    {
+        var output = RunLoggedIn(RemoveAndFillInstall.Concat(new[] { "tap \"Тип связи\"", "wait 1", "tap \"Готово\"", "wait 1" }).ToArray());
+
+        Assert.DoesNotContain("the app crashed", output);
+        Assert.Matches(new Regex("label \"Тип связи\"\n +\\d+ +label \"GSM\"\n"), output.Substring(output.LastIndexOf("== MeterInstallPage")));
+    }
+
+    [Fact]
     public void CompleteAndReadSendsTheMountThenPollsTheReadUntilSuccess()
     {
         var output = RunLoggedIn(RemoveAndFillInstall.Concat(new[]

@@ -1,4 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
+using Operator.Infrastructure.Connectivity;
 using OperatorApp.Core.Dto;
 using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Enums;
@@ -77,5 +78,16 @@ public class ServerAccessTests : IDisposable
         var data = (await provider.GetMountMeterData(new OperatorApp.Core.Models.TrackMeterReplace { MeterId = 4001 })).Value.ToList();
         Assert.Contains(data, d => d.IDParam == 121);
         Assert.Contains(data, d => d.IDParam == 123);
+    }
+
+    [Fact]
+    public async Task TheLocalJsonProviderAsksTheServerThroughItsServicesForTheReadState()
+    {
+        await LogIn();
+        var local = ActivatorUtilities.CreateInstance<LocalJsonProvider>(_services);
+        Assert.True((await local.QueryServerInfo()).Success);
+
+        await _services.GetRequiredService<IDataProvider>().PostRequestCurrentStatus(new MeterStatusSendDto { Id = 4001, MeterStatus = 0 });
+        Assert.Equal(1, (await local.GetRequestCurrentStatus(4001)).Value.ReadCurrentState);
     }
 }

@@ -1,8 +1,12 @@
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
+using Operator.Infrastructure.Infrastructure;
 using Operator.Infrastructure.Interfaces;
 using OperatorApp.Core.Dto;
 using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Interfaces;
+using OperatorApp.Infrastructure.DataAccess;
 
 namespace OperatorApp.Tests;
 
@@ -54,6 +58,70 @@ public class StorageTests
         Assert.Equal("Point 10", point.Name);
         Assert.Equal(new[] { 100, 101 }, data.GetMeters(point).Select(m => m.MeterId).Order());
     }
+
+    /// <summary>The core on a database file that gives up after a second when another connection holds the write lock.</summary>
+    private static ServiceProvider WithShortBusyWait(string db) => CoreServices.Create(db, s =>
+        s.AddSingleton(new DbContextOptionsBuilder<OperatorDbContext>().UseSqlite($"Filename={db};Default Timeout=1").Options));
+
+    private static SqliteTransaction WriteLock(string db)
+    {
+        var connection = new SqliteConnection($"Filename={db}");
+        connection.Open();
+        return connection.BeginTransaction(deferred: false);
+    }
+
+    [Fact]
+    public async Task TasksAndReadingsThatCannotBeWrittenReportTheFailure()
+    {
+        var db = Path.Combine(Path.GetTempPath(), $"operator-test-{Guid.NewGuid():N}.db");
+        using var services = WithShortBusyWait(db);
+        var data = services.GetRequiredService<ITasksDataService>();
+        await data.SaveDtoExists(new OperatorDto { Tasks = new List<TaskDto> { Task(1, 10, 100) } });
+
+        using (WriteLock(db))
+        {
+            await Assert.ThrowsAnyAsync<Exception>(() => data.SaveDtoExists(new OperatorDto { Tasks = new List<TaskDto> { Task(2, 20, 200) } }));
+            await Assert.ThrowsAnyAsync<Exception>(() => ((TasksDataService)data).SaveValuesToDb(Task(1, 10, 100).TaskDetails[0].Meters, 0));
+        }
+    }
+
+    [Fact]
+    public async Task CachePersisterGoesOnAfterAWriteFails()
+    {
+        var db = Path.Combine(Path.GetTempPath(), $"operator-test-{Guid.NewGuid():N}.db");
+        using var services = WithShortBusyWait(db);
+        var storage = services.GetRequiredService<DbStorageProvider>();
+        using var persister = new CachePersister(storage);
+
+        using (WriteLock(db))
+        {
+            persister.Enqueue("first", DateTimeOffset.Now, 1);
+            Thread.Sleep(3000);
+        }
+        persister.Enqueue("second", DateTimeOffset.Now, 2);
+        persister.Finish();
+        Assert.Equal(2, await storage.GetParam<int>("second"));
+    }
+
+    [Fact]
+    public void AnExceptionHandedOnIsRethrownWithTheStackTraceItWasCaughtWith()
+    {
+        Exception caught = null;
+        try { ThrowFromHere(); } catch (Exception e) { caught = e; }
+
+        var logged = new LoggedEvents();
+        var logger = new OperatorApp.Infrastructure.Infrastructure.LoggerProxyForSerilog(new Serilog.LoggerConfiguration().WriteTo.Sink(logged).CreateLogger());
+        var thrown = Assert.Throws<InvalidOperationException>(() => new GenericExceptionHandler(logger).HandleAndThrow(caught));
+        Assert.Contains(nameof(ThrowFromHere), thrown.StackTrace);
+        Assert.Same(caught, Assert.Single(logged).Exception);
+    }
+
+    private class LoggedEvents : List<Serilog.Events.LogEvent>, Serilog.Core.ILogEventSink
+    {
+        public void Emit(Serilog.Events.LogEvent logEvent) => Add(logEvent);
+    }
+
+    private static void ThrowFromHere() => throw new InvalidOperationException("failed here");
 
     internal static TaskDto Task(int id, int pointId, params int[] meterIds) => new()
     {

@@ -80,54 +80,55 @@ public partial class DetailExpander : ContentView
             propertyChanged: ImageStylePropertyChanged);
 
     /// <summary>
-    /// Static callbacks get the changed object as a BindableObject, so each one casts it before
-    /// copying the new value onto the matching instance property.
+    /// Static callbacks get the changed object as a BindableObject; each one copies the new value
+    /// onto the matching instance property only when that object is a HeaderWithIcon, so on a
+    /// DetailExpander the value is just kept.
     /// </summary>
     private static void ImageStylePropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
+        var control = bindable as HeaderWithIcon;
         // A null style falls back to the same IconDarkFrameStyle resource used as the default, so
         // clearing the binding restores the dark icon frame.
-        control.ImageStyle = (Style)newvalue ?? (Style)Application.Current.Resources["IconDarkFrameStyle"];
+        control?.ImageStyle = (Style)newvalue ?? (Style)Application.Current.Resources["IconDarkFrameStyle"];
     }
 
     private static void ShowMeasuresPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
+        var control = bindable as HeaderWithIcon;
         // A null value becomes false through GetValueOrDefault rather than throwing on unboxing.
-        control.ShowMeasures = ((bool?)newvalue).GetValueOrDefault();
+        control?.ShowMeasures = ((bool?)newvalue).GetValueOrDefault();
     }
 
     private static void ImageSourcePropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
+        var control = bindable as HeaderWithIcon;
         // Convert.ToString turns null into an empty string, so the image source is never set to
         // null here.
-        control.ImageSource = Convert.ToString(newvalue);
+        control?.ImageSource = Convert.ToString(newvalue);
     }
 
     private static void TextPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
+        var control = bindable as HeaderWithIcon;
         // Null text likewise becomes an empty string, matching the registered default.
-        control.Text = Convert.ToString(newvalue);
+        control?.Text = Convert.ToString(newvalue);
     }
 
     private static void TextColorPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
-        control.TextColor = (Color)newvalue;
+        var control = bindable as HeaderWithIcon;
+        control?.TextColor = (Color)newvalue;
     }
 
     private static void OpacityPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
-        control.ContentOpacity = Convert.ToDouble(newvalue);
+        var control = bindable as HeaderWithIcon;
+        control?.ContentOpacity = Convert.ToDouble(newvalue);
     }
 
     private static void LayoutPaddingPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        var control = (HeaderWithIcon)bindable;
-        control.LayoutPadding = (Thickness)newvalue;
+        var control = bindable as HeaderWithIcon;
+        control?.LayoutPadding = (Thickness)newvalue;
     }
 }

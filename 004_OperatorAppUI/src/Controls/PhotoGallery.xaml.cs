@@ -39,7 +39,7 @@ namespace OperatorApp.UI.Controls
                 // A non-selectable asset acts as the empty slot, so tapping it takes a new photo.
                 if (!photoToSelect.IsSelectable)
                 {
-                    PermissionStatus status = Model.CheckAndRequestCameraPermission().Result;
+                    PermissionStatus status = await Model.CheckAndRequestCameraPermission();
                     if (status == PermissionStatus.Granted)
                     {
                         // Runs before the camera opens, so it happens even if capture is
@@ -65,7 +65,7 @@ namespace OperatorApp.UI.Controls
                                 {
                                     // On iOS the read stream is opened right away and kept on the
                                     // asset.
-                                    MediaAssets.streamPhotoIos = photo.OpenReadAsync().Result;
+                                    MediaAssets.streamPhotoIos = await photo.OpenReadAsync();
                                 }
                                 Model.SelectedAssets.Add(MediaAssets);
                             }

@@ -59,9 +59,9 @@ namespace OperatorApp.UI.Droid
             // Android 12 (API S) and later require PendingIntents to state their mutability, so
             // Immutable is added only there.
             PendingIntentFlags flags = Build.VERSION.SdkInt >= BuildVersionCodes.S ? PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable : PendingIntentFlags.UpdateCurrent;
-            // All notifications share request code 0, and UpdateCurrent makes the newest
-            // notification's extras replace those of any earlier pending intent.
-            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, pendingIntentId, intent, PendingIntentFlags.OneShot | flags);
+            // Each notification's id is its request code, so it keeps its own pending intent with
+            // its own title and message; UpdateCurrent refreshes only one posted under the same id.
+            PendingIntent pendingIntent = PendingIntent.GetActivity(Application.Context, messageId, intent, PendingIntentFlags.OneShot | flags);
 
             var notification = new NotificationCompat.Builder(Application.Context, channelId)
                 .SetContentIntent(pendingIntent)
@@ -127,9 +127,9 @@ namespace OperatorApp.UI.Droid
                     actionDetailIntent.PutExtra("EntryName", "");
                 }
 
-                // Uses the same request code 0 as the content intent but a different action, so
-                // the two PendingIntents stay separate.
-                PendingIntent pendingActionIntent = PendingIntent.GetActivity(Application.Context, pendingIntentId, actionDetailIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
+                // The notification's id is the request code, so each notification's action keeps
+                // its own EntryName; its action keeps it apart from the content intent.
+                PendingIntent pendingActionIntent = PendingIntent.GetActivity(Application.Context, messageId, actionDetailIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
 
                 var action = new NotificationCompat.Action(Resource.Drawable.small_icon, "Ввести данные", pendingActionIntent);
                 notificationBuilder = notificationBuilder.AddAction(action);

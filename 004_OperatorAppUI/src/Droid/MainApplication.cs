@@ -18,13 +18,15 @@ namespace OperatorApp.UI.Droid
     {
         /// <summary>
         /// Culture and night mode are fixed before any MAUI handler or page is created, so number
-        /// and date parsing always use en-GB and the UI never switches to dark mode.
+        /// and date parsing use en-GB on every thread and the UI never switches to dark mode.
         /// </summary>
         public MainApplication(IntPtr handle, JniHandleOwnership ownership)
             : base(handle, ownership)
         {
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-GB");
+            CultureInfo.DefaultThreadCurrentCulture = Thread.CurrentThread.CurrentCulture;
+            CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentUICulture;
             AppCompatDelegate.DefaultNightMode = AppCompatDelegate.ModeNightNo;
 
             // Handler mappings are global: each one runs for every picker, entry, search bar or

@@ -37,8 +37,8 @@ namespace OperatorApp.UI.ViewModels
         {
             // Reports loading while either flag is set, so a busy model also shows as loading.
             get => _isLoading || IsBusy;
-            // IsNotLoading is computed, so its change is raised by hand; a change to IsBusy alone
-            // does not raise it.
+            // IsNotLoading is computed, so its change is raised by hand; the IsBusy setter raises
+            // it too.
             set { SetProperty(ref _isLoading, value); OnPropertyChanged(nameof(IsNotLoading)); }
         }
 
@@ -107,6 +107,10 @@ namespace OperatorApp.UI.ViewModels
             set
             {
                 SetProperty(ref _isBusy, value);
+                // These are computed from IsBusy, so their changes are raised by hand.
+                OnPropertyChanged(nameof(IsNotBusy));
+                OnPropertyChanged(nameof(IsLoading));
+                OnPropertyChanged(nameof(IsNotLoading));
             }
         }
 
@@ -139,14 +143,20 @@ namespace OperatorApp.UI.ViewModels
             });
         }
         /// <summary>
-        /// Unlike GuardedLoadPage there is no finally, so an exception leaves IsLoading true.
+        /// As in GuardedLoadPage, the finally block clears the indicator even when loadPage throws.
         /// </summary>
         protected async Task LoadPage(Func<Task> loadPage)
         {
             IsBusy = false;
             IsLoading = true;
-            await loadPage();
-            IsLoading = false; IsBusy = false;
+            try
+            {
+                await loadPage();
+            }
+            finally
+            {
+                IsLoading = false; IsBusy = false;
+            }
         }
 
         protected abstract Task DoConcreteNavigatedFrom(NavigationParameters parameters);
@@ -174,10 +184,10 @@ namespace OperatorApp.UI.ViewModels
         }
 
 
-        internal void ReloadForTest()
+        internal Task ReloadForTest()
         {
-            // The returned task is discarded, so failures are not observed.
-            ReloadData(false);
+            // The task is returned, so a caller awaits it and sees a failure.
+            return ReloadData(false);
         }
 
         private void RefreshViewSync()

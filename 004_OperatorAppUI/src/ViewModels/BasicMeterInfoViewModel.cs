@@ -278,6 +278,8 @@ namespace OperatorApp.UI.ViewModels
 
         public void InitializeAfterMap(CustomerMeterWithStatus? data, int version)
         {
+            // Handlers of an earlier call are dropped, so each call leaves at most the one below.
+            HighPriorityEvent = null;
             // When data is null the list stays empty, which gives IsGoodAggregationStatus true and
             // HasHints false.
             List<MeterStatusProperty> meterStatusProperties = [];
@@ -313,7 +315,7 @@ namespace OperatorApp.UI.ViewModels
                     });
                     if (manualInput.State == ManualInputState.IsNeeded)
                     {
-                        // Each call adds one more handler, and nothing in this class removes them.
+                        // Handlers of earlier calls were dropped above, so this is the only one.
                         HighPriorityEvent += () =>
                         {
                             manualInput.PropertyCommand.Execute("");

@@ -336,7 +336,7 @@ namespace OperatorApp.UI.ViewModels
         /// </summary>
         private void UpdateReadState(int meterId, int readState)
         {
-            if (MeterReplace.MeterId == meterId)
+            if (MeterReplace?.MeterId == meterId)
             {
                 MeterReplace.ReadDataStep = readState;
                 _tasksDataService.UpdateReadState(MeterReplace);
@@ -474,9 +474,12 @@ namespace OperatorApp.UI.ViewModels
         {
             CommVisibleView = true;
             CommVisibleEdit = false;
-            // ElementAt fails if CommIndex is still -1, that is, when no communication type was
-            // ever selected.
-            this.Meter.Communication.CommunicationType.Name = this.CommunicationsList.ElementAt(CommIndex).Name;
+            // CommIndex is still -1 when no communication type was ever selected; the meter then
+            // keeps its own type name.
+            if (CommIndex >= 0)
+            {
+                this.Meter.Communication.CommunicationType.Name = this.CommunicationsList.ElementAt(CommIndex).Name;
+            }
             try
             {
                 Communication = this.Meter.Communication;

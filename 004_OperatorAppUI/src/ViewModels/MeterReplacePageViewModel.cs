@@ -124,6 +124,7 @@ namespace OperatorApp.UI.ViewModels
             if (!validateResult.IsValid && validateResult.Errors.Any(b => b.CustomState != null && ((ValidationState)b.CustomState).HasFlag(ValidationState.Error)))
             {
                 CanSave = false;
+                HasErrors = true;
             }
             else
             {

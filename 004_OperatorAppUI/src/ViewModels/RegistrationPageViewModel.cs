@@ -84,7 +84,13 @@ namespace OperatorApp.UI.ViewModels
         });
 
         public ICommand ForgotPasswordCommand => _forgotPasswordCommand ??= new Command(() => { });
-        public ICommand TestConnectionCommand => _testConnectionCommand ??= new Command(TestConnectionCommandExecute);
+        // Each new test starts with certificate checks on: an ignore the user accepted holds only
+        // for the server of that test (and the profile saved from it), not for a later one.
+        public ICommand TestConnectionCommand => _testConnectionCommand ??= new Command(() =>
+        {
+            _serverAccess.SetIgnoreSSl(false);
+            TestConnectionCommandExecute();
+        });
         public ICommand ScanQrCodeCommand => _scanQrCodeCommand ??= new Command(ScanQrCodeCommandExecute);
         public ICommand CancelCommand => _cancelCommand ??= new Command(Cancel);
 
@@ -439,7 +445,7 @@ namespace OperatorApp.UI.ViewModels
 
             if (Microsoft.Maui.Devices.DeviceInfo.Platform == Microsoft.Maui.Devices.DevicePlatform.Android)
             {
-                System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping ();
+                using System.Net.NetworkInformation.Ping pingSender = new System.Net.NetworkInformation.Ping ();
                  
                 int iCount = 0;
                 System.Net.NetworkInformation.PingReply reply = null;

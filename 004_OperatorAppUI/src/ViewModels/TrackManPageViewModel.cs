@@ -127,7 +127,8 @@ namespace OperatorApp.UI.ViewModels
             IUserProfileService userProfileService, INotificationManager notificationManager, IMapper mapper,
             ITasksDataService tasksDataService, 
             ISyncService syncService,
-            IRequestService requestService) : base(navigationService, eventAggregator)
+            IRequestService requestService,
+            SettingsService settingsService) : base(navigationService, eventAggregator)
         {
             Title = MainResourceFile.AllTasks;
 
@@ -139,6 +140,7 @@ namespace OperatorApp.UI.ViewModels
             _syncService = syncService;
             _notificationManager = notificationManager;
             _requestService = requestService;
+            _settingsService = settingsService;
 
             _notificationManager.Initialize();
 
@@ -222,7 +224,7 @@ namespace OperatorApp.UI.ViewModels
             // With no filter the visible list is the same instance as the loaded list, not a copy.
             VisibleTasks = string.IsNullOrWhiteSpace(filterByName)
                 ? _tasks
-                : _tasks.Where(b => b.TaskName.ToLower().Contains(filterByName.ToLower())).ToList();
+                : _tasks?.Where(b => b.TaskName.ToLower().Contains(filterByName.ToLower())).ToList();
         }
 
         private IList<TrackTask> _tasks;

@@ -109,11 +109,13 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
 
     private bool _hasMeters = true;
     public TrackTaskPageViewModel(INavigationService navigationService, IMessenger eventAggregator,
-        ITasksDataService tasksDataService)
+        ITasksDataService tasksDataService, SettingsService settingsService, IExceptionHandler exceptionHandler)
         : base(navigationService, eventAggregator)
     {
         Title = "Задания";
         _tasksDataService = tasksDataService;
+        _settingsService = settingsService;
+        _exceptionHandler = exceptionHandler;
 
         ObjectExpandCommand = new Command<TrackPoint>(TrackItemExpand);
         ObjectSelectedCommand = new Command<TrackPoint>(ObjectSelectedExecute);
@@ -140,11 +142,11 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
             p.UpdateReadDataStep();
             p.Meters.ForEach(m =>
             {
+                // Each meter, a track meter or a replacement, gets a back link to its site so that
+                // MeterSelectedExecute can set CurrentObject from the meter alone.
+                m.ParentObject = p;
                 if (m is TrackMeter item)
                 {
-                    // Each meter gets a back link to its site so that MeterSelectedExecute can set
-                    // CurrentObject from the meter alone.
-                    m.ParentObject = p;
                     // The match is case-insensitive and takes the first property whose name
                     // contains the phrase. A meter with no properties, or no match, shows "--".
                     var phoneNumber = item.Properties?.FirstOrDefault(b => b.PropertyName.ToLower().Contains("номер телефона"));
@@ -217,7 +219,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
             _tasksDataService.CurrentMeterReplace = meterReplace;
         }
         
-        // The back link is assigned during reload, and there only for TrackMeter items.
+        // The back link is assigned during reload, for every kind of meter.
         _tasksDataService.CurrentObject = meterBase.ParentObject;
         SelectNavigatePage();
 
@@ -383,7 +385,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
         }
         catch (Exception ex)
         {
-            var msg = ex.Message;
+            _exceptionHandler.HandleAndSwallow(ex, "unable to update the read state");
         }
     }
 }

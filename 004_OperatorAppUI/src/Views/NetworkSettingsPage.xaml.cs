@@ -43,7 +43,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 		}
 	}
 
-	private NetworkSettingsPageViewModel networkModel => (NetworkSettingsPageViewModel)BindingContext;
+	private NetworkSettingsPageViewModel networkModel => BindingContext as NetworkSettingsPageViewModel;
 	private Picker PickerPeriodList => PeriodSelectView?.GetVisualTreeDescendants().OfType<Picker>().FirstOrDefault(p => p.StyleId == "PickerPeriodList");
 	private void PickerViewOnTapped(object sender, EventArgs e)
 	{
@@ -105,23 +105,27 @@ public partial class NetworkSettingsPage : BaseContentPage
 		float centerX = (info.Width - strokeWidth) / 2;
 		float centerY = (info.Height - strokeWidth) / 2;
 		// Метал парамері қыламыз
-		SKPaint MetalPaintParam = new()
+		using SKPaint MetalPaintParam = new()
 			{
 				Style = SKPaintStyle.Stroke,
 				Color = SKColors.Red,
 				StrokeWidth = strokeWidth
 			};
 
-		// Clculating koff for proportional size change for diagram vector paint
-		float dkx = (float)info.Width / (float)PQVectorBitmqap.Width;
-		float dky = (float)info.Height / (float)PQVectorBitmqap.Height;
-		// Taking the smaller ratio keeps the image's aspect ratio; a 400x300 surface with a
-		// 200x200 image gives k 1.5 and a 300x300 rectangle centered horizontally.
-		float k = Math.Min(dkx, dky);
-		float dx = k * PQVectorBitmqap.Width;
-		float dy = k * PQVectorBitmqap.Height;
-		SKRect dest = SKRect.Create(info.Width / 2 - dx / 2, info.Height / 2 - dy / 2, dx, dy);
-		canvas.DrawBitmap(PQVectorBitmqap, dest, MetalPaintParam);
+		// Without the background image (it failed to load) only the vector is drawn.
+		if (PQVectorBitmqap != null)
+		{
+			// Clculating koff for proportional size change for diagram vector paint
+			float dkx = (float)info.Width / (float)PQVectorBitmqap.Width;
+			float dky = (float)info.Height / (float)PQVectorBitmqap.Height;
+			// Taking the smaller ratio keeps the image's aspect ratio; a 400x300 surface with a
+			// 200x200 image gives k 1.5 and a 300x300 rectangle centered horizontally.
+			float k = Math.Min(dkx, dky);
+			float dx = k * PQVectorBitmqap.Width;
+			float dy = k * PQVectorBitmqap.Height;
+			SKRect dest = SKRect.Create(info.Width / 2 - dx / 2, info.Height / 2 - dy / 2, dx, dy);
+			canvas.DrawBitmap(PQVectorBitmqap, dest, MetalPaintParam);
+		}
 
 		if (networkModel != null)
 		{
@@ -163,7 +167,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 			float UMetalRadius = (info.Height - strokeWidth) / 4;
 			float IMetalRadius = (info.Height - strokeWidth) / 2;
 			// Метал парамері қыламыз
-			SKPaint MetalPaintParam = new()
+			using SKPaint MetalPaintParam = new()
 			{
 				Style = SKPaintStyle.Stroke,
 				Color = SKColors.Gray,
@@ -217,7 +221,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 										pointVectorColor = SKColors.Red;
 										break;
 								}
-								SKPaint pointVectorPaint = new()
+								using SKPaint pointVectorPaint = new()
 								{
 									Style=SKPaintStyle.Stroke,
 									Color = pointVectorColor,
@@ -259,7 +263,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 					else
 					{
 						var pointVectorColor = SKColors.Orange;
-						SKPaint pointVectorPaint = new()
+						using SKPaint pointVectorPaint = new()
 						{
 							Style = SKPaintStyle.Stroke,
 							Color = pointVectorColor,
@@ -288,7 +292,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 						{
 							double AngleRADF = Angle[i] * Math.PI / 180;
 							var Fvector = new SKPoint(centerPoint.X + (float)(lU * Math.Cos(AngleRADF)), centerPoint.Y - (float)(lU * Math.Sin(AngleRADF)));
-							SKPaint FvectorParam = new()
+							using SKPaint FvectorParam = new()
 							{
 								Style = SKPaintStyle.Stroke,
 								Color = SKColors.Gray,
@@ -335,7 +339,7 @@ public partial class NetworkSettingsPage : BaseContentPage
 		canvas.DrawLine(vectorEnd, ArrowPointM1, paintVector);
 		if (text != "")
 		{
-			SKPaint textParam = new()
+			using SKPaint textParam = new()
 			{
 				Style = SKPaintStyle.Stroke,
 				Color = SKColors.Red,

@@ -28,8 +28,10 @@ namespace Operator.Infrastructure.Connectivity
         private readonly IUserProfileService _userProfileService;
         private readonly IServerAccess _serverAccess;
 
-        public LocalJsonProvider(IUserProfileService userProfileService)
+        public LocalJsonProvider(IServerAccess serverAccess, IUrlBuilder urlBuilder, IUserProfileService userProfileService)
         {
+            _serverAccess = serverAccess;
+            _urlBuilder = urlBuilder;
             _userProfileService = userProfileService;
         }
 
@@ -104,10 +106,10 @@ namespace Operator.Infrastructure.Connectivity
             var result = await _serverAccess.PostData<Dictionary<int, JsonOperationResult>, object>(url,
                 new { Values = data });
 
-            // If the response holds no dictionary, the chain yields null. If it holds an empty
-            // dictionary, First throws InvalidOperationException. Otherwise only the first entry
-            // in the dictionary's enumeration order is used, and the rest are dropped.
-            var jsonResult = result.Value?.Values?.ToArray().First();
+            // If the response holds no dictionary, or an empty one, the chain yields null. Otherwise
+            // only the first entry in the dictionary's enumeration order is used, and the rest are
+            // dropped.
+            var jsonResult = result.Value?.Values?.FirstOrDefault();
 
             if (result.Success && jsonResult is { }) { _ = jsonResult.Result; }
 
@@ -292,11 +294,10 @@ namespace Operator.Infrastructure.Connectivity
 
         public async Task<ServerDataAccessResult<MeterReadState>> GetRequestCurrentStatus(int meterId)
         {
-            var url = _urlBuilder.GetUrlForGetMountMeterCurrentData(meterId,
+            var url = _urlBuilder.GetUrlForGetRequestCurrentStatus(meterId,
                 await _userProfileService.GetProfile());
 
-            // Builds the address the same way as GetMountMeterCurrentData, keyed by meterId, but
-            // reads the response as MeterReadState.
+            // The read state changes between polls, so each call forces a fresh read.
             return await GetData<MeterReadState>(url, true);
         }
 
@@ -305,7 +306,7 @@ namespace Operator.Infrastructure.Connectivity
         private async Task<ServerDataAccessResult<TResult>> GetData<TResult>(string url, bool forceUpdate = false)
            where TResult : class
         {
-            return null;
+            return await _serverAccess.GetData<TResult>(url);
         }
 
         /// <summary>

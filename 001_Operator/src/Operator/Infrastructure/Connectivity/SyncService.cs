@@ -171,8 +171,8 @@ public class SyncService : ISyncService
 
         result = sendResult?.ConnectionResult;
         // A record counts as accepted only on transport success with a server Result of 0;
-        // anything else stops the whole batch at once, and records already marked are left
-        // unsaved.
+        // anything else stops the whole batch at once, and the flags of the records and photos
+        // already sent are saved below.
         if (sendResult is { Success: true, Value.Result: 0 })
         {
           meter.Sended = true;
@@ -182,7 +182,7 @@ public class SyncService : ISyncService
         {
           resultValue = -1;
           error = sendResult?.Value?.Error;
-          return (resultValue, error, sendResult?.ConnectionResult);
+          break;
         }
 
         // Photos are sent only after their record was accepted. A failed photo does not stop the

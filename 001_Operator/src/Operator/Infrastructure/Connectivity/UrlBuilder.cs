@@ -32,9 +32,9 @@ public class UrlBuilder : IUrlBuilder
       // UriBuilder.Query returns an empty string when there is no query, so this picks between
       // adding and appending.
       if (uri.Query != "")
-        uri.Query += "&" + string.Join("&", parameters.Select(pair => pair.Key + "=" + pair.Value));
+        uri.Query += "&" + string.Join("&", parameters.Select(pair => pair.Key + "=" + Uri.EscapeDataString(pair.Value)));
       else
-        uri.Query = string.Join("&", parameters.Select(pair => pair.Key + "=" + pair.Value));
+        uri.Query = string.Join("&", parameters.Select(pair => pair.Key + "=" + Uri.EscapeDataString(pair.Value)));
     }
 
     return uri.Uri.ToString();
@@ -138,7 +138,7 @@ public class UrlBuilder : IUrlBuilder
   private static string ConvertDateToUri(DateTime date)
   {
     // Custom format with no zone suffix; the caller's DateTime kind is dropped.
-    return date.ToString("yyyy-MM-ddTHH:mm:ss");
+    return date.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
   }
 
   public string GetUri(MetersRequest request, UserProfile userProfile)
@@ -187,10 +187,8 @@ public class UrlBuilder : IUrlBuilder
   /// <returns></returns>
   public string GetUrlForBuildReport(string reportUrl, Dictionary<string, string> reportParameters, UserProfile userProfile)
   {
-    // The length is taken from the untrimmed string, so with a leading slash this is the first
-    // segment: "/Ixrovel/Report/1" gives "ixrovel". A URL with no second slash makes IndexOf
-    // return -1 and Substring throw.
-    var repUrlPart = reportUrl.TrimStart('/').Substring(0, reportUrl.IndexOf('/', 1) - 1).ToLower(); // url полученный с сервера
+    // The first segment, with or without a leading slash: "/Ixrovel/Report/1" gives "ixrovel".
+    var repUrlPart = reportUrl.TrimStart('/').Split('/')[0].ToLower(); // url полученный с сервера
     var serverUrlPart = userProfile.ServerUrl.TrimEnd('/');
     var serverNamePart = serverUrlPart.Substring(serverUrlPart.LastIndexOf('/') + 1).ToLower(); //ixrovel // url хоста                                                                                                                             //проверяем совпадает ли первое слово с названием приложения
     // When the first segment equals the last segment of the server URL, it is dropped so the

@@ -44,8 +44,15 @@ namespace Operator.Infrastructure.Infrastructure
                 if (_queue.TryDequeue(out var t))
                 {
                     // Items are saved one at a time in the order they were enqueued, which keeps
-                    // the writes in sequence.
-                    _persistentCacheProvider.SetItem(t.Item1, t.Item3, t.Item2).Wait();
+                    // the writes in sequence. A failed write loses only its own item; the loop goes
+                    // on with the rest of the queue.
+                    try
+                    {
+                        _persistentCacheProvider.SetItem(t.Item1, t.Item3, t.Item2).Wait();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 else
                 {
@@ -75,7 +82,12 @@ namespace Operator.Infrastructure.Infrastructure
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && !Disposed) _cts.Dispose();
+            if (disposing && !Disposed)
+            {
+                // Stops the save loop when Finish was not called first.
+                _cts.Cancel();
+                _cts.Dispose();
+            }
 
             base.Dispose(disposing);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.ExceptionServices;
 using OperatorApp.Core.Interfaces;
 
 namespace Operator.Infrastructure.Infrastructure
@@ -22,8 +23,9 @@ namespace Operator.Infrastructure.Infrastructure
 
         public void HandleAndThrow(Exception exception, string message = null)
         {
-            // Using "throw exception" resets the stack trace to this line.
-            throw exception;
+            // Logged, then rethrown with the stack trace it was caught with, not one that starts at this line.
+            _logger.Error(exception, message ?? exception.Message);
+            ExceptionDispatchInfo.Capture(exception).Throw();
         }
     }
 }

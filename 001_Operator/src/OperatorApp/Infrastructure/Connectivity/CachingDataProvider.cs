@@ -80,9 +80,8 @@ namespace OperatorApp.Infrastructure.Connectivity
             // the endpoint depends only on the profile.
             var result = await _serverAccess.PostData<Dictionary<int, JsonOperationResult>, object>(url, data);
             // The server answers with a dictionary keyed by int; only the first value's result is
-            // returned. A null Value gives a null result, but an empty dictionary makes
-            // ToArray()[0] throw IndexOutOfRangeException.
-            return new ServerDataAccessResult<JsonOperationResult>(result.Value?.Values?.ToArray()[0], result.ConnectionResult);
+            // returned. A null Value or an empty dictionary gives a null result.
+            return new ServerDataAccessResult<JsonOperationResult>(result.Value?.Values?.FirstOrDefault(), result.ConnectionResult);
         }
 
         public async Task<ServerDataAccessResult<UserProfileInfoDto>> LoadUserProfileInfoData(bool forceUpdate = false)

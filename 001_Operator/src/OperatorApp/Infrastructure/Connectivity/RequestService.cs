@@ -27,6 +27,9 @@ namespace OperatorApp.Infrastructure.Connectivity
         private object lockObject = new object();
         List<MetersIdsMember> meterIds;
         private int timerInterval;
+        // The number of the timer last started and the pass it last ran.
+        private int timerNumber;
+        private Task loopPass;
         public RequestService(IMessenger eventAggregator, IDataProvider dataProvider, ITasksDataService tasksDataService)
         {
             meterIds = new List<MetersIdsMember>();
@@ -55,8 +58,8 @@ namespace OperatorApp.Infrastructure.Connectivity
         }
 
         /// <summary>
-        /// async void: exceptions thrown here are not observed by the caller. A meter is added even
-        /// if it is already in the list, so it will be polled twice.
+        /// async void: exceptions thrown here are not observed by the caller. A meter already waiting
+        /// in the list is not added again.
         /// </summary>
         public async void StartLoop(int? meterId=null)
         {
@@ -65,10 +68,11 @@ namespace OperatorApp.Infrastructure.Connectivity
                 //добавляем счётчик для запроса в список
                 lock (lockObject)
                 {
-                    meterIds.Add(new MetersIdsMember()
-                    {
-                        meterId = meterId.Value
-                    });
+                    if (!meterIds.Any(m => m.meterId == meterId.Value && m.removeStatus == 0))
+                        meterIds.Add(new MetersIdsMember()
+                        {
+                            meterId = meterId.Value
+                        });
                 }
             }
 
@@ -78,13 +82,18 @@ namespace OperatorApp.Infrastructure.Connectivity
             {
                 repeat = true;
                 timerInterval = 5;
+                var number = ++timerNumber;
                 // The timer period is fixed at 5 seconds when it starts. Setting timerInterval to
                 // 20 afterwards does not change that period.
                 Microsoft.Maui.Dispatching.DispatcherExtensions.StartTimer(Microsoft.Maui.Controls.Application.Current.Dispatcher, System.TimeSpan.FromSeconds(timerInterval), () =>
                 {
-                    // Loop is started without being awaited, so a slow pass can overlap the next
-                    // tick; both passes work on their own snapshot.
-                    var _ = Loop();
+                    // A timer that a later start has replaced stops here.
+                    if (number != timerNumber)
+                        return false;
+                    // Loop is started without being awaited; a tick that comes while the last
+                    // pass still runs starts no second pass.
+                    if (loopPass == null || loopPass.IsCompleted)
+                        loopPass = Loop();
                     timerInterval = 20;
                     // Returning false stops the dispatcher timer. repeat is cleared by Loop only
                     // after the list becomes empty, so the timer may fire once more before it

@@ -36,8 +36,8 @@ namespace OperatorApp.Infrastructure.DataAccess
         public DbSet<DbReplaceValue> ReplaceValues { get; set; }
         /// <summary>
         /// Creates the schema on first construction; an existing database file is left as it is,
-        /// and creation errors are swallowed, so the context is returned even if the database could
-        /// not be created.
+        /// and a creation error is thrown to the caller rather than returning a context that cannot
+        /// be used.
         /// </summary>
         public OperatorDbContext(DbContextOptions<OperatorDbContext> options) : base(options)
         {
@@ -48,6 +48,7 @@ namespace OperatorApp.Infrastructure.DataAccess
             catch (Exception ex)
             {
                 var msg = ex.Message;
+                throw;
             }
         }
 
@@ -60,6 +61,7 @@ namespace OperatorApp.Infrastructure.DataAccess
             catch (Exception ex)
             {
                 var msg = ex.Message;
+                throw;
             }
         }
 

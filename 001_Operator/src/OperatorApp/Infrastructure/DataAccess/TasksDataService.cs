@@ -251,6 +251,7 @@ public class TasksDataService : ITasksDataService
             catch (Exception ex)
             {
                 string m = ex.Message;
+                throw;
             }
             // SaveParam saves at once, so the sync time is written before the task changes, and it
             // stays written even if the following save throws.
@@ -260,6 +261,7 @@ public class TasksDataService : ITasksDataService
         catch (Exception ex)
         {
             string msg = ex.Message;
+            throw;
         }
     }
     public void SaveToDb(TrackOperator @operator)
@@ -309,6 +311,7 @@ public class TasksDataService : ITasksDataService
         catch (Exception ex)
         {
             var msg = ex.Message;
+            throw;
         }
     }
 
@@ -440,8 +443,8 @@ public class TasksDataService : ITasksDataService
 
     public bool isTaskComplete(TrackTask trackTask)
     {
-        // Only passed meters are compared with MetersCount, so completed ones do not count toward
-        // this check.
+        // PassedCount counts every meter that is passed or completed, so a task whose meters are
+        // all passed, completed or a mix of both is complete.
         return trackTask.PassedCount == trackTask.MetersCount;
     }
     /// <summary>
@@ -522,14 +525,14 @@ public class TasksDataService : ITasksDataService
     }
 
     /// <summary>
-    /// The in-memory current replacement is updated even if no database row matches meterId. This
-    /// lookup uses MeterId, not DbMeterReplaceId.
+    /// The in-memory current replacement is updated when it is that meter, even if no database row
+    /// matches meterId. This lookup uses MeterId, not DbMeterReplaceId.
     /// </summary>
     public async Task UpdateReadState(int meterId, int readState)
     {
-        if (CurrentMeterReplace != null) CurrentMeterReplace.ReadDataStep = readState;
+        if (CurrentMeterReplace != null && CurrentMeterReplace.MeterId == meterId) CurrentMeterReplace.ReadDataStep = readState;
         var dbMeter = await _operatorDb.ReplaceMeters.FirstOrDefaultAsync(m => m.MeterId == meterId);
-        dbMeter.ReadDataStep = readState;
+        dbMeter?.ReadDataStep = readState;
         await _operatorDb.SaveChangesAsync();
     }
 }

@@ -6,6 +6,7 @@ namespace Operator.Infrastructure.Dto
     /// A tree node that also carries meter details. Only members with [DataMember] are included by
     /// the DataContract serializer.
     /// </summary>
+    [DataContract]
     public class JsonMeterInfo : JsonOptimizedTreeNode
     {
         /// <summary>

@@ -27,11 +27,10 @@ namespace Operator.Infrastructure.Dto
 
             var permissions = this.PermissionDtos;
 
-            // A profile whose permission list was never filled grants every permission; an empty
-            // list grants none.
+            // A profile whose permission list was never filled, like an empty list, grants none.
             if (permissions is null)
             {
-                return true;
+                return false;
             }
 
             return permissions.Any(d => d.Name == permissionName);

@@ -25,7 +25,7 @@ internal static class DateTimeExtensions
     /// <param name="dt"></param>
     /// <returns></returns>
     public static IEnumerable<DateTime> PopulateMonthForYear(this DateTime dt) =>
-        Enumerable.Range(1, 12).Select(d => new DateTime(dt.Year, d, dt.Day));
+        Enumerable.Range(1, 12).Select(d => new DateTime(dt.Year, d, 1));
     /// <summary>
     /// Заполнить последовательность интервалов
     /// </summary>
@@ -34,8 +34,8 @@ internal static class DateTimeExtensions
     /// <returns></returns>
     public static IEnumerable<DateTime> PopulateTimeSpan(this DateTime dt, GroupBy groupBy)
     {
-        // ts is captured and advanced inside the lambda, so each new enumeration keeps counting
-        // from where the last one stopped instead of starting again at midnight.
+        // ts is captured and advanced inside the lambda; the sequence is built once into a list,
+        // so every enumeration of it starts at midnight.
         TimeSpan ts = new(0, 0, 0);
         TimeSpan deltaTs = new(0, 30, 0);
         if (groupBy == GroupBy.HalfAnHour)
@@ -46,7 +46,7 @@ internal static class DateTimeExtensions
                 DateTime result = new(dt.Year, dt.Month, dt.Day, ts.Hours, ts.Minutes, ts.Seconds);
                 ts = ts.Add(deltaTs);
                 return result;
-            });
+            }).ToList();
         }
         // Any grouping other than HalfAnHour gives 24 hourly steps from 00:00 to 23:00.
         deltaTs = new(hours: 1, 0, 0);
@@ -55,7 +55,7 @@ internal static class DateTimeExtensions
             DateTime result = new(dt.Year, dt.Month, dt.Day, ts.Hours, ts.Minutes, ts.Seconds);
             ts = ts.Add(deltaTs);
             return result;
-        });
+        }).ToList();
     }
     /// <summary>
     /// Дата в будущем

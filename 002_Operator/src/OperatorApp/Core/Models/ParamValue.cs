@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using OperatorApp.Resources;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 
@@ -47,8 +48,8 @@ namespace OperatorApp.Core.Models
             float newCoef, prevCoef;
             if (PrevUnit != null &&
                 unit.ID_Units != PrevUnit.ID_Units &&
-                float.TryParse(PrevUnit.CoeffToBase, out prevCoef) &&
-                float.TryParse(unit.CoeffToBase, out newCoef))
+                float.TryParse(PrevUnit.CoeffToBase, NumberStyles.Float, CultureInfo.InvariantCulture, out prevCoef) &&
+                float.TryParse(unit.CoeffToBase, NumberStyles.Float, CultureInfo.InvariantCulture, out newCoef))
             {
                   
                 // With a previous coefficient of 1000 and a new one of 1, the factor is 1000.

@@ -97,7 +97,7 @@ public partial class TariffValue
                         OnSetValue.Invoke();
                         // The Color is converted to a brush on assignment. This resets the border
                         // to the same default colour that _valueBorderColor starts with.
-                        ValueBorderColor = Color.FromUint(0x95A8DA);
+                        ValueBorderColor = Color.FromUint(0xFF95A8DA);
                     }
                 }
             }
@@ -200,7 +200,7 @@ public partial class TariffValue
         set => SetProperty(ref _paramNameVisible, value);
     }
 
-    private Brush _valueBorderColor = new SolidColorBrush(Color.FromUint(0x95A8DA));
+    private Brush _valueBorderColor = new SolidColorBrush(Color.FromUint(0xFF95A8DA));
 
     public Brush ValueBorderColor
     {
@@ -287,7 +287,7 @@ public partial class TariffValue
             if (OnSetValue != null)
             {
                 OnSetValue.Invoke();
-                ValueBorderColor = Color.FromUint(0x95A8DA);
+                ValueBorderColor = Color.FromUint(0xFF95A8DA);
             }
         }
     }

@@ -151,12 +151,11 @@ public class TrackMeter : TrackMeterBase
                         value.UnitsList = unitCodes.Select(code => ParamValue.UnitsReference.FirstOrDefault(x => x.ID_Units == code)).ToList();
                         try
                         {
-                            // An index of 0, or -1 when the previous unit is not among the
-                            // choices, both fall back to the second unit. For example, a previous
-                            // unit of "55" in ["56","60","55"] selects index 2, while "56" selects
-                            // index 1.
+                            // An index of -1, when the previous unit is not among the choices,
+                            // falls back to the second unit. For example, a previous unit of "55"
+                            // in ["56","60","55"] selects index 2, while "56" selects index 0.
                             var idx = Array.IndexOf(unitCodes, dbValue.PrevIdUnits.ToString());
-                            value.UnitSelectedIndex = idx > 0 ? idx : 1;
+                            value.UnitSelectedIndex = idx >= 0 ? idx : 1;
                         }
                         catch (Exception)
                         {
@@ -197,7 +196,7 @@ public class TrackMeter : TrackMeterBase
         {
             // Marks each tariff value that has not been entered with a red border. ParamValues
             // must not be null here, which the parameterless constructor does not ensure.
-            pv.Values.Where(v => v.Value == null).ForEach(v => v.ValueBorderColor = Color.FromUint(0xF60616));
+            pv.Values.Where(v => v.Value == null).ForEach(v => v.ValueBorderColor = Color.FromUint(0xFFF60616));
         });
     }
 }

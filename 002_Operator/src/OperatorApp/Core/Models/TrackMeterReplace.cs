@@ -139,16 +139,17 @@ namespace OperatorApp.Core.Models
 
         public void InitMountDT()
         {
-            // DateTime.Now is read separately for the date and the time when initMountDT is null,
-            // so a call across midnight can pair one day's date with the next day's time.
-            MountDate = (initMountDT ?? DateTime.Now).Date;
-            MountTime = (initMountDT ?? DateTime.Now).TimeOfDay;
+            // DateTime.Now is read once for both the date and the time when initMountDT is null.
+            var mountDT = initMountDT ?? DateTime.Now;
+            MountDate = mountDT.Date;
+            MountTime = mountDT.TimeOfDay;
         }
 
         public void InitDismounDT()
         {
-            DismountDate = (initDismountDT ?? DateTime.Now).Date;
-            DismountTime = (initDismountDT ?? DateTime.Now).TimeOfDay;
+            var dismountDT = initDismountDT ?? DateTime.Now;
+            DismountDate = dismountDT.Date;
+            DismountTime = dismountDT.TimeOfDay;
         }
 
         private bool CheckMountDT(DateTime mountDT)

@@ -21,10 +21,11 @@ namespace Operator.Infrastructure.Dto.Reporting
         }
 
         /// <summary>
-        /// The id is not stored, so EntryId stays null for entries made through this constructor.
+        /// The id is stored as its text in EntryId.
         /// </summary>
         protected JsonReportListEntryBase(long id, string name)
         {
+            EntryId = id.ToString();
             Name = name;
         }
     }
@@ -56,7 +57,7 @@ namespace Operator.Infrastructure.Dto.Reporting
         public IEnumerable<Metadata.ReportFormat> SupportedFormats { get; set; }
 
         /// <summary>
-        /// EntryId is not set by this constructor.
+        /// EntryId is set from the id by this constructor.
         /// </summary>
         public JsonReportListReportEntry(long id, string name) : base(id, name) {}
     }

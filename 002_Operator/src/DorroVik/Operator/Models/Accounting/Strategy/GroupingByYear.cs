@@ -11,7 +11,7 @@ namespace DorroVik.Operator.Models.Accounting.Strategy;
 /// Year grouping: a period is one year and each point is one month; this is the coarsest level, so
 /// PrevStrategy returns null.
 /// </summary>
-public class GroupingByYear
+public class GroupingByYear : IGroupingStrategy
 {
     public GroupBy GroupBy => GroupBy.Year;
     

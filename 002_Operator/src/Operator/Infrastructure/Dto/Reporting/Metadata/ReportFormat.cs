@@ -29,10 +29,9 @@ namespace Operator.Infrastructure.Dto.Reporting.Metadata
         private static readonly byte[] Excel2007Prefix = StringToByteArray("504B03041400");
 
         /// <summary>
-        /// This signature holds a full PDF version, so only files beginning with exactly these
-        /// bytes are matched.
+        /// This signature stops before the PDF version, so a file of any PDF version is matched.
         /// </summary>
-        private static readonly byte[] PdfPrefix = Encoding.ASCII.GetBytes("%PDF-1.3");
+        private static readonly byte[] PdfPrefix = Encoding.ASCII.GetBytes("%PDF-");
 
         /// <summary>
         /// The prefix fields above must be initialized before these Create calls, or null prefixes
