@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (Android.Graphics, Android.Graphics.Drawables), not the real
-// one: written from the app's callers in 004_OperatorAppUI/src/Droid, with only the members they call.
+// one: written from the app's callers in src/OperatorApp.UI/Droid, with only the members they call.
 using System.Collections.Generic;
 using AndroidStandIn;
 

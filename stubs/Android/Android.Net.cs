@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (Android.Net, Android.Net.Wifi), not the real one: written
-// from the app's callers in 004_OperatorAppUI/src/Droid, with only the members they call.
+// from the app's callers in src/OperatorApp.UI/Droid, with only the members they call.
 namespace Android.Net
 {
     /// <summary>A URI (FileService hands a content URI from FileProvider to an intent).</summary>

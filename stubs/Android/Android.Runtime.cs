@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (Xamarin.Android's Android.Runtime), not the real one: written
-// from the app's callers in 004_OperatorAppUI/src/Droid, with only the members they call.
+// from the app's callers in src/OperatorApp.UI/Droid, with only the members they call.
 namespace Android.Runtime
 {
     /// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (Android.Views, Android.Views.InputMethods, Android.Widget),
-// not the real one: written from the app's callers in 004_OperatorAppUI/src/Droid, with only the
+// not the real one: written from the app's callers in src/OperatorApp.UI/Droid, with only the
 // members they call.
 using System;
 using System.Threading;

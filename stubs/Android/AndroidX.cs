@@ -1,6 +1,6 @@
 // Stand-in for the Android API surface (AndroidX.AppCompat.App, AndroidX.Core.App,
 // AndroidX.Core.Content), not the real one: written from the app's callers in
-// 004_OperatorAppUI/src/Droid, with only the members they call.
+// src/OperatorApp.UI/Droid, with only the members they call.
 using System;
 using System.Collections.Generic;
 using System.IO;

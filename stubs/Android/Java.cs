@@ -1,5 +1,5 @@
 // Stand-in for the Java API surface (as bound by Xamarin.Android), not the real one: written from the
-// app's callers in 004_OperatorAppUI/src/Droid, with only the members they call.
+// app's callers in src/OperatorApp.UI/Droid, with only the members they call.
 
 namespace Java.Lang
 {

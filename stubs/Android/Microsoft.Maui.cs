@@ -1,5 +1,5 @@
 // Stand-in for the android-only part of MAUI (MauiApplication, MauiAppCompatActivity), not the real
-// one: written from the app's callers in 004_OperatorAppUI/src/Droid, with only what they use and
+// one: written from the app's callers in src/OperatorApp.UI/Droid, with only what they use and
 // what Android itself calls on them.
 using System;
 using Android.Runtime;

@@ -1,6 +1,6 @@
 // Stand-in for the Android API surface (the android.view.View members that MainApplication's handler
 // mappers call on handler.PlatformView), not the real one: written from the app's callers in
-// 004_OperatorAppUI/src/Droid. On net10.0 a handler's PlatformView is typed object, so these are C# 14
+// src/OperatorApp.UI/Droid. On net10.0 a handler's PlatformView is typed object, so these are C# 14
 // extension members on object, in the Droid code's namespace: each records the call, and the
 // properties keep what was set on that platform view.
 using System.Runtime.CompilerServices;

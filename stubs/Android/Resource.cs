@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (the app's generated Resource ids), not the real one: a
-// hand-written class with the drawables that the app's callers in 004_OperatorAppUI/src/Droid name.
+// hand-written class with the drawables that the app's callers in src/OperatorApp.UI/Droid name.
 // It sits in the Droid code's namespace, where the generated class would be.
 using System.Linq;
 using System.Reflection;

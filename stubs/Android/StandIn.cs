@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface, not the real one: written from the app's callers in
-// 004_OperatorAppUI/src/Droid. This file holds the stand-in's own plumbing (no Android type):
+// src/OperatorApp.UI/Droid. This file holds the stand-in's own plumbing (no Android type):
 // the app-data root setting and the record of what the "device" was asked to do.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Android API surface (Xamarin.Android.Net), not the real one: written from the
-// app's callers in 004_OperatorAppUI/src/Droid, with only the members they call.
+// app's callers in src/OperatorApp.UI/Droid, with only the members they call.
 using System.Net.Http;
 
 namespace Xamarin.Android.Net
