@@ -71,7 +71,7 @@ namespace Operator.Infrastructure.Connectivity
         {
             // The address comes from a helper because it needs the same profile lookup as the
             // other requests.
-            var url = await GetMeterDateEntryUrl(nodeId);
+            var url = await GetMeterDataEntryUrl(nodeId);
             return await GetData<ClientMeterDataEntryDto>(url, forceUpdate);
         }
 
@@ -313,7 +313,7 @@ namespace Operator.Infrastructure.Connectivity
         /// Resolves the profile on every call, so a profile change takes effect on the next
         /// request.
         /// </summary>
-        private async Task<string> GetMeterDateEntryUrl(long nodeId)
+        private async Task<string> GetMeterDataEntryUrl(long nodeId)
             => _urlBuilder.GetMeterDataEntryMetadataUrl(nodeId, await _userProfileService.GetProfile());
 
         #endregion

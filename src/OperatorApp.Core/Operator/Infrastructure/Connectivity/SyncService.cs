@@ -82,7 +82,7 @@ public class SyncService : ISyncService
     /// <returns></returns>
     public async Task<ConnectionResult> SendMountDetail(DbMeterReplace dbMeterMount)
     {
-      var (sendValue, error, connectionResult) = await SendToServer((DbMeterReplace)dbMeterMount);
+      var (sendValue, error, connectionResult) = await SendToServer(dbMeterMount);
       if (sendValue == -1)
         _notificationManager.ScheduleNotification(MainResourceFile.ErrorOnServer, error + " " + MainResourceFile.ErrorAddMessage);
 
@@ -121,11 +121,11 @@ public class SyncService : ISyncService
             // non-empty and triggers the confirmation post.
             if (!meterIds.IsNullOrEmpty())
             {
-              ServerDataAccessResult<JsonOperationResult> r
+              ServerDataAccessResult<JsonOperationResult> confirmResult
                   = await _dataProvider.PostConfirmReceiveData(meterIds.SelectMany(ids => ids, (_, meterId) => meterId).ToList()); //отсылаем на сервер подтверждение о получении для данных задач                                       
 
               // When a confirmation is sent, its connection result replaces the load result.
-              return r.ConnectionResult;
+              return confirmResult.ConnectionResult;
             }
           }
         }
@@ -194,7 +194,7 @@ public class SyncService : ISyncService
           {
             MeterSendPhoto photoDto = new MeterSendPhoto
             {
-              TaskDetailId = (int)meter.MeterId,
+              TaskDetailId = meter.MeterId,
               FileName = photo.MeterPhotoPath,
               Document = new FileStream(photo.MeterPhotoPath, FileMode.Open, FileAccess.Read),
               Comment = photo.Comment

@@ -38,9 +38,9 @@ namespace Operator.Infrastructure.Infrastructure
                 await _persistentCacheProvider.ClearItems((_, timestamp) => timestamp < DateTime.Now.AddMonths(-2)));
         }
 
-        private void DoSave(CancellationToken ctx)
+        private void DoSave(CancellationToken cancellationToken)
         {
-            while (!ctx.IsCancellationRequested)
+            while (!cancellationToken.IsCancellationRequested)
                 if (_queue.TryDequeue(out var t))
                 {
                     // Items are saved one at a time in the order they were enqueued, which keeps

@@ -51,7 +51,7 @@ namespace OperatorApp.Infrastructure.Connectivity
 
         public async Task<ServerDataAccessResult<ClientMeterDataEntryDto>> LoadMeterDataEntryMetadata(long nodeId, bool forceUpdate = false)
         {
-            var url = await GetMeterDateEntryUrl(nodeId);
+            var url = await GetMeterDataEntryUrl(nodeId);
             return await GetData<ClientMeterDataEntryDto>(url, forceUpdate);
         }
 
@@ -141,7 +141,7 @@ namespace OperatorApp.Infrastructure.Connectivity
         /// <summary>
         /// Builds the metadata URL for a node with the current profile.
         /// </summary>
-        private async Task<string> GetMeterDateEntryUrl(long nodeId)
+        private async Task<string> GetMeterDataEntryUrl(long nodeId)
         {
             return _urlBuilder.GetMeterDataEntryMetadataUrl(nodeId, await _userProfileService.GetProfile());
         }

@@ -125,14 +125,14 @@ namespace OperatorApp.Infrastructure.Connectivity
                         //запрос завершен, запрашиваем текущие показания
                         meter.removeStatus = 1;
                         await _tasksDataService.UpdateReadState(meter.meterId, ReadDataStep.Success);
-                        _eventAggregator.Send(new FoundCurrentData((meter.meterId, (int)ReadDataStep.Success)));
+                        _eventAggregator.Send(new FoundCurrentData((meter.meterId, ReadDataStep.Success)));
                     }
                     else if(status.Value.ReadCurrentState == ReadDataStep.NotSuccess)
                     {
                         //сервер ответил об ошибке
                         meter.removeStatus = 1;
                         await _tasksDataService.UpdateReadState(meter.meterId, ReadDataStep.NotSuccess);
-                        _eventAggregator.Send(new FoundCurrentData((meter.meterId, (int)ReadDataStep.NotSuccess)));
+                        _eventAggregator.Send(new FoundCurrentData((meter.meterId, ReadDataStep.NotSuccess)));
                     }
                 }
             }

@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Serilog;
 using Microsoft.EntityFrameworkCore;
+using Operator.Infrastructure.Models.Enums;
 using OperatorApp.Core.Dto.TrackTypes;
 using OperatorApp.Core.Entities;
 using OperatorApp.Core.Interfaces;
@@ -39,7 +40,7 @@ public class TasksDataService : ITasksDataService
     #region methods
     public TrackOperator? Operator { get; set; }
 
-    public void LoadTasksFromServer()
+    public void LoadOperatorFromResource()
     {
         using Stream? stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("OperatorApp.Data.TrackManData.json");
         using StreamReader reader = new StreamReader(stream);
@@ -84,7 +85,7 @@ public class TasksDataService : ITasksDataService
 
     public IList<TrackPoint> GetObjects(TrackTask task)
     {
-        return _operatorDb.Points.Where(meter => meter.Task.TaskId == task.TaskId)
+        return _operatorDb.Points.Where(point => point.Task.TaskId == task.TaskId)
             .Select(treeDbObject => new TrackPoint()
             {
                 ObjectId = treeDbObject.ObjectId,
@@ -95,7 +96,7 @@ public class TasksDataService : ITasksDataService
     /// Unlike GetObjects, this preloads the related sets so the TrackPoint built from dbPoint sees
     /// its meters, replacements, values and properties.
     /// </summary>
-    public IList<TrackPoint> GetObjects2(TrackTask task)
+    public IList<TrackPoint> GetObjectsWithMeters(TrackTask task)
     {
         _operatorDb.Points.Load();
         _operatorDb.Meters.Load();
@@ -130,7 +131,7 @@ public class TasksDataService : ITasksDataService
         {
             t.Objects?.ForEach(o =>
             {
-                if (t.TypeOfTask == 0)
+                if (t.TypeOfTask == (int)TaskType.GetValues)
                 {
                     // A meter counts when it is completed or passed and not yet sent, so one that
                     // was neither completed nor passed stays behind.
@@ -143,10 +144,10 @@ public class TasksDataService : ITasksDataService
                 else
                 {
                     if (o.MetersReplace != null)
-                        foreach (DbMeterReplace? by in o.MetersReplace)
-                            if (by.Completed || by.Passed)
-                                if (!by.Sended)
-                                    metersSend.Add(by);
+                        foreach (DbMeterReplace? meterReplace in o.MetersReplace)
+                            if (meterReplace.Completed || meterReplace.Passed)
+                                if (!meterReplace.Sended)
+                                    metersSend.Add(meterReplace);
                 }
             });
         });
@@ -237,13 +238,13 @@ public class TasksDataService : ITasksDataService
 
             // Tasks marked for removal are still in the set while this runs, so they are never
             // re-added here. New tasks are added in Id order.
-            var tasksCollectExists = (from tdto in tasksCollect
+            var tasksToAdd = (from tdto in tasksCollect
                                       where !_operatorDb.Tasks.ToList().Any(task => task.TaskId == tdto.Id)
                                       select tdto).ToList();
             _operatorDb.Tasks.RemoveRange(tasksToRemove);
             try
             {
-                tasksCollectExists.OrderBy(t => t.Id).ForEach(t =>
+                tasksToAdd.OrderBy(t => t.Id).ForEach(t =>
                 {
                     _operatorDb.Tasks.Add(new DbTask(t));
                 });
@@ -358,7 +359,7 @@ public class TasksDataService : ITasksDataService
     /// </summary>
     public async Task SaveParam<T>(string key, T param)
     {
-        var dbParameter = _operatorDb.Parameters.FirstOrDefault(dbProp => dbProp.ParamKey.Equals(key));
+        var dbParameter = _operatorDb.Parameters.FirstOrDefault(dbParam => dbParam.ParamKey.Equals(key));
         if (dbParameter is not null)
         {
             dbParameter.ParamValue = JsonConvert.SerializeObject(param);
@@ -430,7 +431,7 @@ public class TasksDataService : ITasksDataService
     /// </summary>
     public async Task<T?> GetParam<T>(string key)
     {
-        var dbParameter = await _operatorDb.Parameters.FirstOrDefaultAsync(dbProp => dbProp.ParamKey.Equals(key));
+        var dbParameter = await _operatorDb.Parameters.FirstOrDefaultAsync(dbParam => dbParam.ParamKey.Equals(key));
         return dbParameter is not null ? JsonConvert.DeserializeObject<T>(dbParameter.ParamValue) : default(T);
     }
 
@@ -483,8 +484,8 @@ public class TasksDataService : ITasksDataService
         else if (meterBase is DbMeterReplace meterReplace)
         {
             List<DbMeterPhoto> photos = _operatorDb.Photos.Where(p => p.MeterId == meterReplace.MeterRemove.DbMeterId && p.Sended == false).ToList();
-            List<DbMeterPhoto> photos1 = _operatorDb.Photos.Where(p => p.MeterId == meterReplace.MeterInstall.DbMeterId && p.Sended == false).ToList();
-            photos.AddRange(photos1);
+            List<DbMeterPhoto> installPhotos = _operatorDb.Photos.Where(p => p.MeterId == meterReplace.MeterInstall.DbMeterId && p.Sended == false).ToList();
+            photos.AddRange(installPhotos);
             return photos;
 
         }
