@@ -230,7 +230,7 @@ namespace OperatorApp.UI.ViewModels
 
             // Messages for other meters are ignored in UpdateReadState, so this registration can
             // stay active while any meter's readings are being polled.
-            EventAggregator.Register<FoundCurrentData>(this, (obj, id) => this.UpdateReadState(id.Value.ixFound, id.Value.ixMenuCommand));
+            EventAggregator.Register<FoundCurrentData>(this, (obj, message) => this.UpdateReadState(message.Value.meterId, message.Value.readDataStep));
         }
 
         protected override async Task ReloadData(bool forceUpdate = false)

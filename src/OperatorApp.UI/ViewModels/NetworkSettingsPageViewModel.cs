@@ -224,11 +224,10 @@ namespace OperatorApp.UI.ViewModels
             // the converter update and the rebuild, does not run during construction.
             _precisionTypeIndex = 2;
 
-            // The server reports progress for a meter through FoundCurrentData. Item1 is the meter
-            // id and Item2 is the data state.
-            EventAggregator.Register<FoundCurrentData>(this, (obj, id) =>
+            // The server reports progress for a meter through FoundCurrentData.
+            EventAggregator.Register<FoundCurrentData>(this, (obj, message) =>
             {
-                UpdateReadState(id.Value.Item1, id.Value.Item2);
+                UpdateReadState(message.Value.meterId, message.Value.readDataStep);
             });
 
             LoadCategories();

@@ -166,9 +166,9 @@ namespace OperatorApp.UI.ViewModels
                 _syncService.Syncronize();
             });
 
-            eventAggregator.Register<FoundCurrentData>(this, (obj, id) =>
+            eventAggregator.Register<FoundCurrentData>(this, (obj, message) =>
             {
-                UpdateReadState(id.Value.ixFound, id.Value.ixMenuCommand);
+                UpdateReadState(message.Value.meterId, message.Value.readDataStep);
             });
 
             _requestService = requestService;

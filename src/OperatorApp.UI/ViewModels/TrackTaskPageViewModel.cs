@@ -121,11 +121,10 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
         ObjectSelectedCommand = new Command<TrackPoint>(ObjectSelectedExecute);
         MeterSelectedCommand = new Command<TrackMeterBase>(MeterSelectedExecute);
         ShowLocatioCommand = new Command<TrackPoint>(ShowLocationExecute);
-        // Item1 of the message is the meter id and Item2 is the new read state. Both are passed
-        // straight to UpdateReadState.
-        EventAggregator.Register<FoundCurrentData>(this, (obj, id) =>
+        // The message's meter id and new read state are passed straight to UpdateReadState.
+        EventAggregator.Register<FoundCurrentData>(this, (obj, message) =>
         {
-            UpdateReadState(id.Value.Item1, id.Value.Item2);
+            UpdateReadState(message.Value.meterId, message.Value.readDataStep);
         });
 
     }

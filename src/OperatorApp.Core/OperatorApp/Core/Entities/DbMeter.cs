@@ -98,7 +98,7 @@ public class DbMeter : DbMeterBase
         // added without a check.
         Properties = meter.Properties?.Select(pDto => new DbProperty
         {
-            PropertyType = 1,
+            PropertyType = DbPropertyType.CommonProp,
             PropertyName = pDto.Key,
             PropertyValue = pDto.Value,
             ParentId = meter.Id
@@ -108,7 +108,7 @@ public class DbMeter : DbMeterBase
         {
             Properties.Add(new DbProperty
             {
-                PropertyType = 1,
+                PropertyType = DbPropertyType.CommonProp,
                 PropertyName = "Потребитель",
                 PropertyValue = meter.CustomerName,
                 ParentId = meter.Id

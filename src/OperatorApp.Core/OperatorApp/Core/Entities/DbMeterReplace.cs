@@ -86,7 +86,7 @@ public class DbMeterReplace : DbMeterBase
         {
             Properties?.Add(new DbProperty
             {
-                PropertyType = 1,
+                PropertyType = DbPropertyType.CommonProp,
                 PropertyName = "Потребитель",
                 PropertyValue = meterReplaceDto.CustomerName,
                 ParentId = meterReplaceDto.Id

@@ -36,7 +36,6 @@ public class DbReadCurrent
 		TariffName = valueDto.TariffName;
         // Data type 3 is also what DbTrackValue uses for readings built from server data.
         DataType = 3;
-		// Convert.ToInt32 throws if the parameter id cannot be converted.
-		ParamCode = Convert.ToInt32(paramDto.ParamId);
+		ParamCode = paramDto.ParamId;
     }
 }

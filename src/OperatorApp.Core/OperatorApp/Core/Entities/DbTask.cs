@@ -1,6 +1,7 @@
 namespace OperatorApp.Core.Entities;
 
 using Dto.TrackTypes;
+using Operator.Infrastructure.Models.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,11 +63,11 @@ public class DbTask
         TypeOfTask = t.TaskType;
 
         // A result of null from the cast fails below, so the DTO must be a TaskDto.
-        var taskDtoReplace = t as TaskDto;
+        var taskDto = t as TaskDto;
         // Task type 0 lists ordinary meters; any other type lists meter replacements.
-        if (t.TaskType == 0)
+        if (t.TaskType == (int)TaskType.GetValues)
         {
-            Objects = taskDtoReplace.TaskDetails?.Select(point => new DbPoint
+            Objects = taskDto.TaskDetails?.Select(point => new DbPoint
             {
                 ObjectId = point.Id,
                 Name = point.Name,
@@ -78,7 +79,7 @@ public class DbTask
         {
             // Meters with result state 99 are left out, and sites with no other meters are
             // dropped.
-            Objects = taskDtoReplace.TaskDetails?
+            Objects = taskDto.TaskDetails?
                 .Where(td => td.Meters.Any(m => m.ResultState != 99)).Select(point => new DbPoint
             {
                 ObjectId = point.Id,

@@ -53,8 +53,7 @@ public class DbTrackValue
         TariffNumber = valueDto.TariffNumber;
         TariffName = valueDto.TariffName;
         DataType = 3;
-        // Convert.ToInt32 throws if the parameter id cannot be converted.
-        ParamCode = Convert.ToInt32(paramDto.ParamId);
+        ParamCode = paramDto.ParamId;
 		ParamTypeName = paramDto.ParamName;
         PrevDateValue = valueDto.PrevDate;
         PrevValue = valueDto.PrevValue;

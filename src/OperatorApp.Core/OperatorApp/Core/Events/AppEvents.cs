@@ -3,11 +3,11 @@ using OperatorApp.Core.Models;
 namespace OperatorApp.Core.Events
 {
     /// <summary>
-    /// Carries a pair of indices as the message value.
+    /// Carries a meter id and its new read state (a ReadDataStep value) as the message value.
     /// </summary>
-    public class FoundCurrentData : CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<(int ixFound,int ixMenuCommand)>
+    public class FoundCurrentData : CommunityToolkit.Mvvm.Messaging.Messages.ValueChangedMessage<(int meterId, int readDataStep)>
     {
-        public FoundCurrentData((int ixFound, int ixMenuCommand) status) : base(status)
+        public FoundCurrentData((int meterId, int readDataStep) status) : base(status)
         {
         }
     }

@@ -176,9 +176,9 @@ public class TrackMeter : TrackMeterBase
             });
         }
 
-        // Only properties of type 1 become TrackProperty items, while Communication below receives
+        // Only properties of type CommonProp become TrackProperty items, while Communication below receives
         // the full unfiltered list.
-        Properties = meter.Properties?.Where(p => p.PropertyType == 1).Select(dbProperty => new TrackProperty(dbProperty)).ToList();
+        Properties = meter.Properties?.Where(p => p.PropertyType == DbPropertyType.CommonProp).Select(dbProperty => new TrackProperty(dbProperty)).ToList();
 
         Communication = new(meter.Properties);
     }

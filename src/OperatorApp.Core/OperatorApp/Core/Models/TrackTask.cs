@@ -63,11 +63,11 @@ public partial class TrackTask
         CompletedCount = 0;
         SynchronizedTime = DateTime.Now;
 
-        if (t is TaskDto _t)
+        if (t is TaskDto taskDto)
         {
             TypeOfTask = TaskType.GetValues;
             // Only a GetValues DTO yields points; a replacement DTO leaves Objects null.
-            Objects = _t.TaskDetails?.Select(point =>
+            Objects = taskDto.TaskDetails?.Select(point =>
             new TrackPoint
             {
                 ObjectId = point.Id,
@@ -127,8 +127,7 @@ public partial class TrackTask
                 {
                     if (!x.MetersReplace.IsNullOrEmpty())
                     {
-                        var val = x.MetersReplace.Max(m => m.ReadDataStep);
-                        return val;
+                        return x.MetersReplace.Max(m => m.ReadDataStep);
                     }
                     else
                         return 0;
@@ -167,9 +166,8 @@ public partial class TrackTask
                     // Takes the highest step among meters still below 4, so meters already at step
                     // 4 or beyond are ignored; with steps 1, 3 and 4 the result is 3, and when
                     // every meter is at 4 or more it falls back to 0.
-                    int temp = Objects.Where(p => p.MetersReplace.Any(m => m.ReadDataStep < 4))
+                    ReadDataStep = Objects.Where(p => p.MetersReplace.Any(m => m.ReadDataStep < 4))
                                  .Max(x => x.MetersReplace.Where(m => m.ReadDataStep < 4).Max(m => m.ReadDataStep));
-                    ReadDataStep = temp;
                 }
                 else
                     ReadDataStep = 0;

@@ -184,16 +184,16 @@ public class Tariff
         // rate the entries' ShowDetailCommand stays as the caller set it.
         if (rateNumber == 0)
         {
-            Entries.ForEach(_ =>
+            Entries.ForEach(entry =>
                     {
-                        _.ShowDetailCommand = new Command(
+                        entry.ShowDetailCommand = new Command(
                             execute: () =>
                             {
                                 // The tariff's ShowDetailCommand is read when the entry command
                                 // runs, not when it is built, so it may be assigned after
                                 // construction; the entry passes its own DateTime as the
                                 // parameter.
-                                ShowDetailCommand.Execute(_.DateTime);
+                                ShowDetailCommand.Execute(entry.DateTime);
                             }
                         );
                     }
@@ -223,9 +223,9 @@ public class TariffEntry
         DateName = dateName;
         DateTime = dateTime;
         Consumption = consumption;
-        Deep = new Command(deepezxec); ;
+        Deep = new Command(DeepExecute); ;
     }
-    void deepezxec() { }
+    void DeepExecute() { }
 
     void showDetailCommandExecute()
     {
