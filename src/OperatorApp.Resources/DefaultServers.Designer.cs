@@ -75,7 +75,7 @@ namespace OperatorApp.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to http://127.0.0.1:5000.
+        ///   Looks up a localized string similar to http://127.0.0.1:5080.
         /// </summary>
         public static string EsDemoUrl {
             get {
