@@ -37,10 +37,9 @@ namespace OperatorApp.UI.Services
 		{
 			if(serverInformation is not null)
             {
-				ServerInformation info = serverInformation;
 				// Version parsing throws on a null or malformed string. A null argument leaves the
 				// previous version in place.
-				this.CurrentVersion = new Version(info.ServerVersion);
+				this.CurrentVersion = new Version(serverInformation.ServerVersion);
 			}
 		}
 

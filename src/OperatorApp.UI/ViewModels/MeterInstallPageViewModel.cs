@@ -15,6 +15,7 @@ using OperatorApp.UI.Services;
 using OperatorApp.UI.Validation;
 using Operator.Infrastructure.Models;
 using Operator.Infrastructure.Models.Enums;
+using OperatorApp.Infrastructure.Connectivity;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Input;
 using CommunityToolkit.Mvvm.Messaging.Messages;
@@ -321,7 +322,7 @@ namespace OperatorApp.UI.ViewModels
                 IsSending = false;
                 if (pointResult.Status == ConnectionStatus.Success)
                 {
-                    MeterReplace.ReadDataStep = 1;
+                    MeterReplace.ReadDataStep = ReadDataStep.RequestSent;
                     _tasksDataService.UpdateReadState(MeterReplace);
                     await _tasksDataService.SaveChangesAsync();
                     _requestService.StartLoop(MeterReplace.MeterId);

@@ -19,6 +19,7 @@ using OperatorApp.UI.Converters;
 using OperatorApp.UI.Services;
 using OperatorApp.Core.Dto.TrackTypes;
 using Operator.Core.Dto.TrackTypes;
+using OperatorApp.Infrastructure.Connectivity;
 namespace OperatorApp.UI.ViewModels
 {
 	public class NetworkSettingsPageViewModel : ServerConnectionAwareBaseViewModel
@@ -199,8 +200,8 @@ namespace OperatorApp.UI.ViewModels
             PeriodTypeList = new List<string> { "Сутки", "Неделя", "Месяц", "Квартал", "Год", "Другой (указать вручную)" };
 
             // The PeriodTypeIndex setter runs getInitialPeriod, which resets TimeBegin and TimeEnd
-            // to the current month. That makes the two assignments above redundant for index 2.
-            PeriodTypeIndex = 2;
+            // to the current month. That makes the two assignments above redundant for the month period.
+            PeriodTypeIndex = (int)Enums.MeasurePeriodType.Mounth;
             _cKTNCoeff = true;
             // This flag starts as true so that period changes made during construction do not
             // trigger RefreshView before ReloadData has run.
@@ -242,13 +243,13 @@ namespace OperatorApp.UI.ViewModels
 
             MeterDataId = -1;
 
-            var response1 =
+            var meterData =
                 await GetServerDataGuarded(() => _dataProvider.GetMountMeterData(Meter));
                 
             // A null response leaves _data and the screen unchanged from the previous load.
-            if (response1 != null)
+            if (meterData != null)
             {
-                _data = response1.ToList();
+                _data = meterData.ToList();
                 extract_Structure();
             }
             _isRefreshing = false;
@@ -339,19 +340,18 @@ namespace OperatorApp.UI.ViewModels
                 IsThreePhases = true;
                 if (IsThreePhases)
                 {
-                    var rr = new NetworkParam[0];
                     // A parameter is kept only if it has data. It is then shown if it is required
                     // or its total value is a number, not NaN.
-                    rr = ResourceParams["ThreePhase"].Select(b => getNetworkParam(b)).Where(b => (b != null) && (b.isRequired || !float.IsNaN(b.Value3Phase))).ToArray();
+                    var presentParams = ResourceParams["ThreePhase"].Select(b => getNetworkParam(b)).Where(b => (b != null) && (b.isRequired || !float.IsNaN(b.Value3Phase))).ToArray();
 
-                    NetworkParams = new ObservableCollection<NetworkParam>(rr);
+                    NetworkParams = new ObservableCollection<NetworkParam>(presentParams);
                     UParam = NetworkParams.FirstOrDefault(b => b.Id == 121);
                     IParam = NetworkParams.FirstOrDefault(b => b.Id == 123);
                     AngleParam = NetworkParams.FirstOrDefault(b => b.Id == 89);//89 - непонятно есть такой параметр в ресурсе
                     LoadTypeByPhase = GetLoadTypeByPhase(AngleParam);
 
                     // Only the parameters with GroupId 1 feed the PQ chart.
-                    PQChartValues = new ObservableCollection<NetworkParam>(rr.Where(b => b.GroupId == 1));
+                    PQChartValues = new ObservableCollection<NetworkParam>(presentParams.Where(b => b.GroupId == 1));
                 }
                 else
                 {
@@ -394,7 +394,7 @@ namespace OperatorApp.UI.ViewModels
             {
                 IsLoadCurrentWait = true;
                 _requestService.StartLoop(Meter.MeterId);
-                Meter.ReadDataStep = 1;
+                Meter.ReadDataStep = ReadDataStep.RequestSent;
             }
         }
         private async void acceptData()
@@ -415,9 +415,9 @@ namespace OperatorApp.UI.ViewModels
             // meter.
             if (Meter.MeterId == meterId)
             {
-                // Only states 2 and 3 end the wait and reload. Any other state keeps the wait
+                // Only the Success and NotSuccess steps end the wait and reload. Any other state keeps the wait
                 // indicator on.
-                if ((dataState == 2) || (dataState == 3))
+                if ((dataState == ReadDataStep.Success) || (dataState == ReadDataStep.NotSuccess))
                 {
                     IsLoadCurrentWait = false;
                     await RefreshView(true);

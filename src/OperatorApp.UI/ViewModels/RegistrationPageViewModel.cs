@@ -35,7 +35,7 @@ namespace OperatorApp.UI.ViewModels
         private readonly IExceptionHandler _exceptionHandler;
         private readonly IPlatformFunc _platformFunc;
 
-        private string _connectionTest;
+        private string _connectionResult;
         private bool _connectionSuccess;
         private ICommand _testConnectionCommand;
         private ICommand _cancelCommand;
@@ -60,7 +60,7 @@ namespace OperatorApp.UI.ViewModels
 
         private UserProfile _runningProfile;
         private Task<ConnectionResult> _runningConnectionAttempt;
-        private System.Threading.CancellationTokenSource _runningCancellationToken;
+        private System.Threading.CancellationTokenSource _runningCancellationSource;
         private bool _connectionAttemptRunning;
         private string _serverVersion;
         private bool _connectionFailure;
@@ -119,8 +119,8 @@ namespace OperatorApp.UI.ViewModels
 
         public string ConnectionResult
         {
-            get => _connectionTest;
-            set => SetProperty(ref _connectionTest, value);
+            get => _connectionResult;
+            set => SetProperty(ref _connectionResult, value);
         }
 
         public bool ConnectionSuccess
@@ -198,16 +198,16 @@ namespace OperatorApp.UI.ViewModels
         {
             if (_runningConnectionAttempt != null)
             {
-                _runningCancellationToken.Cancel();
-                _runningCancellationToken.Dispose();
+                _runningCancellationSource.Cancel();
+                _runningCancellationSource.Dispose();
 
                 _runningConnectionAttempt = null;
-                _runningCancellationToken = null;
+                _runningCancellationSource = null;
             }
 
             _runningProfile = profile;
-            _runningCancellationToken = new System.Threading.CancellationTokenSource();
-            _runningConnectionAttempt = _serverAccess.TestConnection(_runningProfile, _runningCancellationToken.Token);
+            _runningCancellationSource = new System.Threading.CancellationTokenSource();
+            _runningConnectionAttempt = _serverAccess.TestConnection(_runningProfile, _runningCancellationSource.Token);
 
             return _runningConnectionAttempt;
         }
@@ -225,7 +225,7 @@ namespace OperatorApp.UI.ViewModels
 
         private async void TestConnectionCommandExecute()
         {
-            var pf = _mapper.Map<UserProfile>(this);
+            var profile = _mapper.Map<UserProfile>(this);
 
             ConnectionSuccess = false;
             ConnectionFailure = false;
@@ -233,7 +233,7 @@ namespace OperatorApp.UI.ViewModels
             
             ConnectionResult = null;
 
-            ConnectionResult result = await GetOrCreateConnectionTask(pf);
+            ConnectionResult result = await GetOrCreateConnectionTask(profile);
             ConnectionAttemptRunning = false;
 
             switch (result.Status)
@@ -544,7 +544,7 @@ namespace OperatorApp.UI.ViewModels
 
         public void Dispose()
         {
-            _runningCancellationToken?.Dispose();
+            _runningCancellationSource?.Dispose();
         }
 
         public bool ChooseDefaultServer

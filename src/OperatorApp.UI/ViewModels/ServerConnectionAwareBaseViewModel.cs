@@ -49,9 +49,9 @@ public abstract class ServerConnectionAwareBaseViewModel : BaseViewModel
 
     public ServerAccessProblemsViewModel ServerAccessStatus { get; }
 
-    protected void UpdateServerAccessStatus(ConnectionResult cr)
+    protected void UpdateServerAccessStatus(ConnectionResult connectionResult)
     {
-        ServerAccessStatus.ConnectionResult = cr;
+        ServerAccessStatus.ConnectionResult = connectionResult;
     }
 
     protected void ShowSettings()

@@ -236,14 +236,14 @@ namespace OperatorApp.UI.ViewModels
 
             _tasks = await _tasksDataService.GetTasks();
 
-            var nCount = 0;
+            var metersCount = 0;
             var passedCount = 0;
             var completedCount = 0;
 
             // Totals are summed across all tasks; a null task list leaves every total at zero and
             // the summary shows 0/0.
             _tasks?.ForEach(task => {
-                nCount += task.MetersCount;
+                metersCount += task.MetersCount;
                 passedCount += task.PassedCount;
                 completedCount += task.CompletedCount;
                 // Tasks with no meters show dashes instead of a 0/0 ratio.
@@ -270,13 +270,13 @@ namespace OperatorApp.UI.ViewModels
             UpdateListContent();
 
             SynchronizedTime = await _tasksDataService.GetParam<DateTime>("SynchronizeTime");
-            Passed = $"{passedCount}/{nCount}ПУ";
-            Completed = $"{completedCount}/{nCount}ПУ";
-            var notPassCount = nCount - passedCount;
+            Passed = $"{passedCount}/{metersCount}ПУ";
+            Completed = $"{completedCount}/{metersCount}ПУ";
+            var notPassCount = metersCount - passedCount;
 
             // Percentage uses integer division and is truncated, e.g. 7 not passed out of 30 gives
             // 7*100/30 = 23%. The zero check avoids division by zero when no task has meters.
-            NotPassed = nCount != 0 ? $"{notPassCount}ПУ / {notPassCount * 100 / nCount}%" : $"0ПУ / 0%";
+            NotPassed = metersCount != 0 ? $"{notPassCount}ПУ / {notPassCount * 100 / metersCount}%" : $"0ПУ / 0%";
         }
 
         protected override async Task ApplyParameters(NavigationParameters parameters)
@@ -391,16 +391,16 @@ namespace OperatorApp.UI.ViewModels
 
                     // Flattens every meter id from every task detail of every task, so the server
                     // can be told exactly which meters arrived in this download.
-                    var outCollection =
+                    var meterIdsPerDetail =
                         operatorDto.Tasks.SelectMany(
-                            task => task.TaskDetails, (taskVal, childVal) =>
-                                childVal.Meters.Select(m => m.Id));
+                            task => task.TaskDetails, (task, taskDetail) =>
+                                taskDetail.Meters.Select(m => m.Id));
 
                     // Confirmation is only sent when at least one meter id exists; a download with
                     // no meters skips the second request entirely.
-                    if (!outCollection.IsNullOrEmpty()) {
+                    if (!meterIdsPerDetail.IsNullOrEmpty()) {
                         ICollection<int> counterIds = new List<int>();
-                        outCollection.ForEach(item => {
+                        meterIdsPerDetail.ForEach(item => {
                             item.ForEach(c => counterIds.Add(c));
                         });
                         // The connection result of the confirmation overwrites the server access

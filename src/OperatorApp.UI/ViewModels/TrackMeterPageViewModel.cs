@@ -72,7 +72,7 @@ namespace OperatorApp.UI.ViewModels
         /// <summary>
         /// Throws when the parameter has no tariff 0 entry.
         /// </summary>
-        private void SetSeroRateValue(ParamValue paramValue, double value) => paramValue.Values.FirstOrDefault(v => v.TariffNumber == 0).Value = value;
+        private void SetZeroRateValue(ParamValue paramValue, double value) => paramValue.Values.FirstOrDefault(v => v.TariffNumber == 0).Value = value;
         public bool ExistsManyParameters
         {
             get => _existsManyParameters;
@@ -186,7 +186,7 @@ namespace OperatorApp.UI.ViewModels
             _validator = validator;
             // Joins labels with units by parameter code, so both lists stay in code order 2, 4, 6,
             // 8, matching ParamCodeList.
-            ParamTypeList = ParamTypeListInit.Join(unitsDict, p => p.Key, u => u.Key, (p, u) => new { p = p.Key, c = p.Value + " " + u.Value }).Select(b => b.c).ToList();
+            ParamTypeList = ParamTypeListInit.Join(unitsDict, p => p.Key, u => u.Key, (p, u) => new { Code = p.Key, Label = p.Value + " " + u.Value }).Select(b => b.Label).ToList();
             ParamCodeList = ParamTypeListInit.Select(b => b.Key).ToList();
             // Lets the bindings reach MediaAssets from other threads; every access is serialized
             // by locking on the collection itself.
@@ -225,12 +225,12 @@ namespace OperatorApp.UI.ViewModels
                 OnPropertyChanged(nameof(Meter));
                 MeterProperties = _tasksDataService.GetProperties(Meter);
                 // A meter already sent only needs closing, not completing.
-                CompleteButtonText = ((TrackMeterBase)Meter).Sended ? "Закрыть" : "Завершить";
+                CompleteButtonText = Meter.Sended ? "Закрыть" : "Завершить";
                 // Photos load on the main thread without being awaited, so validation below does
                 // not wait for them.
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
-                   await LoadImagesFromDb(((TrackMeterBase)Meter).DbMeterId);
+                   await LoadImagesFromDb(Meter.DbMeterId);
                 });
                 OnPropertyChanged(nameof(ParamTypeList));
                 // A meter already passed or completed counts as entered, so saving updates its
@@ -305,24 +305,24 @@ namespace OperatorApp.UI.ViewModels
             // saving again never counts a meter twice.
             if (IsEntered)
             {
-                ((TrackMeterBase)Meter).Sended = false;
-                if (!((TrackMeterBase)Meter).Passed)
+                Meter.Sended = false;
+                if (!Meter.Passed)
                     {
-                        ((TrackMeterBase)Meter).Passed = true;
+                        Meter.Passed = true;
                         _tasksDataService.CurrentTask.PassedCount++;
                     }
                     // A meter with denied access can be marked passed but never completed.
                     if (!(Meter.AccessDeniedCustomer || Meter.AccessDeniedObjective))
                     {
-                        if (complete && !((TrackMeterBase)Meter).Completed)
+                        if (complete && !Meter.Completed)
                         {
-                            ((TrackMeterBase)Meter).Completed = true;
+                            Meter.Completed = true;
                             _tasksDataService.CurrentTask.CompletedCount++;
                         }
                     }
             }
             OnPropertyChanged("Meter.ProcessStatus");
-            await _tasksDataService.UpdateDbMeter((Core.Models.TrackMeterBase)Meter);
+            await _tasksDataService.UpdateDbMeter(Meter);
             await _tasksDataService.SaveChangesAsync();
         }
 
@@ -363,8 +363,8 @@ namespace OperatorApp.UI.ViewModels
                 // overwritten.
                 if (value is not null && value.TariffNumber > 0 && zeroRate is not null && !zeroRate.IsUserEnter)
                 {
-                    var exRate = GetExpectedZeroRate(paramValue);
-                    if (exRate.HasValue) zeroRate.Value = exRate.GetValueOrDefault();
+                    var expectedZeroRate = GetExpectedZeroRate(paramValue);
+                    if (expectedZeroRate.HasValue) zeroRate.Value = expectedZeroRate.GetValueOrDefault();
                 }
                 await Validate();
             }

@@ -364,7 +364,7 @@ public class TrackTaskPageViewModel : ServerConnectionAwareBaseViewModel
             TrackPoint curPoint = null;
             // Only task types above the enum's zero value are searched, and only in their
             // replacement meters.
-            if(CurrentTask.TypeOfTask > 0)
+            if(CurrentTask.TypeOfTask > TaskType.GetValues)
             {
                 _treeObjects.ForEach(p =>
                 {

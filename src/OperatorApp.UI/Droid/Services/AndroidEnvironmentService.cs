@@ -6,18 +6,16 @@ namespace OperatorApp.UI.Droid.Services
     {
         public string GetDatabasePath()
         {
-            var externalStoragePath = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DataDirectory.Name).Path;
             // The database file lives in the same external folder as the other files, under the
             // name ESMain.db3.
             return GetFilePath("ESMain.db3");
         }
         /// <summary>
         /// Files go to the app's external files directory, in the subfolder named after
-        /// DataDirectory; the MyDocuments path is not used.
+        /// DataDirectory.
         /// </summary>
         public string GetFilePath(string fileName)
         {
-            var desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             var androidPath = Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DataDirectory.Name).Path;
             return Path.Combine(androidPath, fileName);
         }

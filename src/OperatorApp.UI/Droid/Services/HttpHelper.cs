@@ -16,9 +16,7 @@ namespace OperatorApp.UI.Droid.Services
             {
                 CookieContainer = cookieContainer
             };
-            var client = new HttpClient(handler);
-
-            return client;
+            return new HttpClient(handler);
         }
     }
 }

@@ -8,7 +8,6 @@ namespace OperatorApp.UI.Droid.Services
     {
         public static ILogger CreateLogger()
         {
-            var loggingPath = Path.GetTempPath();
             var logFilenamePath = Path.Combine(Android.App.Application.Context.GetExternalFilesDir(Android.OS.Environment.DataDirectory.Name).Path, "ESAndroid.txt");
             // Sets the global Serilog logger to write daily-rolling files of up to 1 GiB each
             // (1024·1024·1024 bytes), keeping the 10 most recent files.

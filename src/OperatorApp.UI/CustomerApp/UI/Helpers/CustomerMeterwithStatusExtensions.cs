@@ -52,15 +52,15 @@ public static class CustomerMeterwithStatusExtensions
         };
     }
     /// <summary>
-    /// Returns null when there are no named relays or every one is on, so a meter with all relays
-    /// on shows no row.
+    /// The rules of GetMeterLoadState, for load states in the MeterLoadState_v2 numbering: returns
+    /// null when there are no named relays or none is configured, so such a meter shows no row.
     /// </summary>
     public static MeterStatusProperty GetMeterLoadState_v2(this CustomerMeterWithStatus meter)
     {
         IEnumerable<RelayLoadStateDescription> loadStates = meter.LoadStates?
             .Where(b => !b.RelayName.IsNullOrEmpty());
 
-        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == (int)MeterLoadState.On))
+        if (loadStates == null || !loadStates.Any() || loadStates.All(b => b.LoadState == (int)MeterLoadState_v2.None))
         {
             return null;
         }
@@ -68,20 +68,20 @@ public static class CustomerMeterwithStatusExtensions
         var loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerUnknown;
         var isBadStatus = true;
 
-        if (loadStates.All(b => b.LoadState == (int)MeterLoadState.Off))
+        if (loadStates.All(b => b.LoadState == (int)MeterLoadState_v2.On))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOn;
             isBadStatus = false;
         }
-        else if (loadStates.All(b => b.LoadState == (int)MeterLoadState.None))
+        else if (loadStates.All(b => b.LoadState == (int)MeterLoadState_v2.Off))
         {
             loadStateValue = Resources.MeterStatus.LoadStateDisplayValuePowerOff;
         }
-        else if (loadStates.Any(b => b.LoadState == (int)MeterLoadState.None))
+        else if (loadStates.Any(b => b.LoadState == (int)MeterLoadState_v2.Off))
         {
             loadStateValue = string.Join("; ",
                 loadStates
-                    .Where(b => b.LoadState == (int)MeterLoadState.None)
+                    .Where(b => b.LoadState == (int)MeterLoadState_v2.Off)
                     .Select(b => b.RelayName + " " + Resources.MeterStatus.LoadStateDisplayValuePowerOff + " " + b.Timestamp?.ToString("dd.MM.yyyy HH:mm:ss")));
         }
 
