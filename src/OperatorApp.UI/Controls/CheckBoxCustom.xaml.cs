@@ -42,21 +42,20 @@ public partial class CheckBoxCustom : ContentView
     }
     static void IsCheckedPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
-        CheckBoxCustom notification = (CheckBoxCustom)bindable;
+        CheckBoxCustom checkBox = (CheckBoxCustom)bindable;
 
         // Reads the stored property rather than newvalue; both hold the same value by the time
         // this callback runs.
-        bool _ischecked = notification.IsChecked;
-        if (_ischecked == true)
+        if (checkBox.IsChecked == true)
         {
             // Fire-and-forget: both fades start together over 100 ms and are not awaited, so the
             // property setter returns before the images finish changing. A quick second tap starts
             // new fades from the current opacity.
-            _ = Task.WhenAll(notification.aciveImage.FadeTo(1d, 100), notification.inActiveImage.FadeTo(0, 100));
+            _ = Task.WhenAll(checkBox.aciveImage.FadeTo(1d, 100), checkBox.inActiveImage.FadeTo(0, 100));
         }
         else
         {
-            _ = Task.WhenAll(notification.aciveImage.FadeTo(0, 100), notification.inActiveImage.FadeTo(1d, 100));
+            _ = Task.WhenAll(checkBox.aciveImage.FadeTo(0, 100), checkBox.inActiveImage.FadeTo(1d, 100));
         }
 
     }

@@ -22,9 +22,9 @@ namespace OperatorApp.UI.Controls
 
         public static readonly BindableProperty IsScrollingDisabledProperty =
             BindableProperty.Create(nameof(IsScrollingDisabled), typeof(bool), typeof(NonSelectableListView),
-                false, BindingMode.TwoWay, propertyChanged: OnIsScrollingEnabledChanged);
+                false, BindingMode.TwoWay, propertyChanged: OnIsScrollingDisabledChanged);
 
-        private static void OnIsScrollingEnabledChanged(BindableObject bindable, object oldvalue, object newvalue)
+        private static void OnIsScrollingDisabledChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
 
         }

@@ -57,7 +57,7 @@ namespace OperatorApp.UI.Controls
                             photo = await MediaPicker.Default.CapturePhotoAsync(PhotoOpt);
                             if (photo != null)
                             {
-                                MediaAssest MediaAssets = new MediaAssest()
+                                MediaAssest newAsset = new MediaAssest()
                                 {
                                     Path = photo.FullPath
                                 };
@@ -65,12 +65,12 @@ namespace OperatorApp.UI.Controls
                                 {
                                     // On iOS the read stream is opened right away and kept on the
                                     // asset.
-                                    MediaAssets.streamPhotoIos = await photo.OpenReadAsync();
+                                    newAsset.streamPhotoIos = await photo.OpenReadAsync();
                                 }
-                                Model.SelectedAssets.Add(MediaAssets);
+                                Model.SelectedAssets.Add(newAsset);
                             }
                             // Raised whether or not a photo was taken.
-                            ApplyClicked(sender, (System.EventArgs)e);
+                            ApplyClicked(sender, e);
                         }
                         catch (Exception)
                         {

@@ -41,13 +41,11 @@ namespace OperatorApp.UI.Droid
                     // origin to 100 px past its right edge; RawX/RawY are screen coordinates to
                     // match GetLocationOnScreen.
                     var r = new Rect(location[0], location[1], v.Width + extraMargin, v.Height);
-                    var x = e.RawX;
-                    var y = e.RawY;
-                    if (!r.Contains((double)x, (double)y))
+                    if (!r.Contains(e.RawX, e.RawY))
                     {
                         v.ClearFocus();
                         var imm = GetSystemService(Android.Content.Context.InputMethodService) as Android.Views.InputMethods.InputMethodManager;
-                        imm?.HideSoftInputFromWindow(v.WindowToken, 0);
+                        imm?.HideSoftInputFromWindow(v.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
                     }
                 }
             }

@@ -62,15 +62,15 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
 		Add("LabelValueStyle3", labelValueStyle3);
 
 		var consumptionPopup = new ControlTemplate();
-		consumptionPopup.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cy().LoadDataTemplate);
+		consumptionPopup.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.ConsumptionPopupTemplateLoader().LoadDataTemplate);
 		Add("ConsumptionPopup", consumptionPopup);
 
 		var consumptionPopupDetailTemplate = new ControlTemplate();
-		consumptionPopupDetailTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.cz() { parentValues = new object[] { consumptionPopupDetailTemplate, this } }.LoadDataTemplate);
+		consumptionPopupDetailTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.ConsumptionPopupDetailTemplateLoader() { parentValues = new object[] { consumptionPopupDetailTemplate, this } }.LoadDataTemplate);
 		Add("ConsumptionPopupDetailTemplate", consumptionPopupDetailTemplate);
 
 		var periodSelectTemplate = new ControlTemplate();
-		periodSelectTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.dc().LoadDataTemplate);
+		periodSelectTemplate.LoadTemplate = new global::System.Func<object>(new GridControlTemplates.PeriodSelectTemplateLoader().LoadDataTemplate);
 		Add("PeriodSelectTemplate", periodSelectTemplate);
 	}
 
@@ -84,7 +84,7 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
 		throw new global::Microsoft.Maui.Controls.Xaml.XamlParseException($"StaticResource not found for key {key}");
 	}
 
-    private sealed partial class cy
+    private sealed partial class ConsumptionPopupTemplateLoader
     {
         /// <summary>
         /// Builds one cell per call, so every row gets its own label, line and bindings; the cell's
@@ -163,7 +163,7 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
         }
     }
 
-    private sealed partial class cz {
+    private sealed partial class ConsumptionPopupDetailTemplateLoader {
 
         internal object[] parentValues;
 
@@ -360,7 +360,7 @@ public partial class GridControlTemplates : global::Microsoft.Maui.Controls.Reso
         }
     }
 
-    private sealed partial class dc
+    private sealed partial class PeriodSelectTemplateLoader
     {
         /// <summary>
         /// Builds the period filter template. Every binding goes through the templated parent's

@@ -23,7 +23,6 @@ public partial class MeterInstallPage : BaseContentPage
 	protected override void OnAppearing()
 	{
 		base.OnAppearing();
-		var h = mainAbsLayout2.Height;
 
 		ToolTipFrame.TranslationX = 0;
 		ToolTipFrame.TranslationY = StatusImageButton.Y + 18;
@@ -37,7 +36,7 @@ public partial class MeterInstallPage : BaseContentPage
 	{
 		base.OnNavigatedTo(args);
 
-		var h = mainAbsLayout2.Height;
+		var h = mainAbsLayout.Height;
 		// Zero duration moves the gallery panel instantly below the bottom edge, hiding it before
 		// the user can open it.
 		await GalleryFrame.TranslateTo(0, h - GalleryFrame.Y, 0);
@@ -47,7 +46,7 @@ public partial class MeterInstallPage : BaseContentPage
 	{
 		if (await Model.CheckAndRequestFilesPermission() is PermissionStatus.Granted)
 		{
-			var h = mainAbsLayout2.Height;
+			var h = mainAbsLayout.Height;
 			// The page content stays disabled until the selection is applied, so the gallery is
 			// the only interactive part meanwhile.
 			MeterPageContent.IsEnabled = false;
@@ -69,7 +68,7 @@ public partial class MeterInstallPage : BaseContentPage
 
 	async void SelectImagesApply_Clicked(object sender, EventArgs e)
 	{
-		var h = mainAbsLayout2.Height;
+		var h = mainAbsLayout.Height;
 		// Slide-down and fade run together; the overlay is hidden only after both finish so it
 		// does not vanish mid-fade.
 		await Task.WhenAll(

@@ -18,7 +18,7 @@ public partial class MeterRemovalPage : BaseContentPage
 
     OperatorApp.UI.ViewModels.MeterRemovalPageViewModel Model => (MeterRemovalPageViewModel)BindingContext;
 
-    private AbsoluteLayout mainAbsLayout2;
+    private AbsoluteLayout mainAbsLayout;
     private ContentView MeterPageContent;
     private Frame HeaderFrame;
     private Image StatusImageButton;
@@ -49,7 +49,7 @@ public partial class MeterRemovalPage : BaseContentPage
     protected override async void OnNavigatedTo(NavigatedToEventArgs args)
     {
         base.OnNavigatedTo(args);
-        var height = mainAbsLayout2.Height;
+        var height = mainAbsLayout.Height;
         // A zero-length translate parks the gallery panel just below the bottom edge of the layout
         // before it is ever shown, so it can slide up later.
         await GalleryFrame.TranslateTo(0, height - GalleryFrame.Y, 0);
@@ -57,7 +57,7 @@ public partial class MeterRemovalPage : BaseContentPage
 
     private async void SelectImagesApply_Clicked(object sender, EventArgs e)
     {
-        var height = mainAbsLayout2.Height;
+        var height = mainAbsLayout.Height;
         // The slide-down and fade-out run together; the content is re-enabled and the selection
         // passed on only once both finish.
         await Task.WhenAll(GalleryFrame.TranslateTo(0, height - GalleryFrame.Y, 300), GrayFrame.FadeTo(0, 300));
@@ -73,7 +73,7 @@ public partial class MeterRemovalPage : BaseContentPage
         var permissionResult = await Model.CheckAndRequestFilesPermission();
         if (permissionResult == Microsoft.Maui.ApplicationModel.PermissionStatus.Granted)
         {
-            var height = mainAbsLayout2.Height;
+            var height = mainAbsLayout.Height;
             MeterPageContent.IsEnabled = false;
             GrayFrame.IsVisible = true;
             // The panel slides up to 40% of the layout height, e.g. on a 1000-unit layout its top
@@ -563,13 +563,13 @@ public partial class MeterRemovalPage : BaseContentPage
         AbsoluteLayout.SetLayoutBounds(ToolTipFrame, new Rect(0, 33, 1, 35));
         AbsoluteLayout.SetLayoutFlags(ToolTipFrame, AbsoluteLayoutFlags.XProportional | AbsoluteLayoutFlags.WidthProportional);
 
-        mainAbsLayout2 = new AbsoluteLayout
+        mainAbsLayout = new AbsoluteLayout
         {
             VerticalOptions = LayoutOptions.FillAndExpand,
             Children = { MeterPageContent, GrayFrame, GalleryFrame, FullTitleFrame, ToolTipFrame }
         };
 
-        Content = mainAbsLayout2;
+        Content = mainAbsLayout;
     }
 
     private static DataTrigger CreateDataTrigger(Type targetType, string path, object value, params Setter[] setters)

@@ -102,8 +102,6 @@ public partial class NetworkSettingsPage : BaseContentPage
 		canvas.Clear();
 
 		float strokeWidth = 6;
-		float centerX = (info.Width - strokeWidth) / 2;
-		float centerY = (info.Height - strokeWidth) / 2;
 		// Метал парамері қыламыз
 		using SKPaint MetalPaintParam = new()
 			{
@@ -163,7 +161,6 @@ public partial class NetworkSettingsPage : BaseContentPage
 
 			float strokeWidth = 2;
 			// Draw the metal circle
-			float centerX = (info.Width - strokeWidth) / 2;
 			float UMetalRadius = (info.Height - strokeWidth) / 4;
 			float IMetalRadius = (info.Height - strokeWidth) / 2;
 			// Метал парамері қыламыз
@@ -244,8 +241,8 @@ public partial class NetworkSettingsPage : BaseContentPage
 										// the inner one, each relative to its own phase maximum;
 										// with MaxUp 230 and a phase at 115, lU is half of
 										// IMetalRadius.
-										float lU = (float)Math.Abs(UParam.PhaseValues[i].fValue) / MaxUp * IMetalRadius;
-										float lI = (float)Math.Abs(IParam.PhaseValues[i].fValue) / MaxIp * UMetalRadius;
+										float lU = Math.Abs(UParam.PhaseValues[i].fValue) / MaxUp * IMetalRadius;
+										float lI = Math.Abs(IParam.PhaseValues[i].fValue) / MaxIp * UMetalRadius;
 										// Screen y grows downward, so the sine term is subtracted
 										// to keep counter-clockwise angles pointing up on screen.
 										var endPointU = new SKPoint(centerPoint.X + (float)(lU * Math.Cos(AngleRAD)), centerPoint.Y - (float)(lU * Math.Sin(AngleRAD)));
@@ -276,10 +273,10 @@ public partial class NetworkSettingsPage : BaseContentPage
 						double AngleRADI = (Angle[0] - (AngleParam?.Value3Phase ?? 0)) * Math.PI / 180;
 
 						var startPoint = new SKPoint(centerPoint.X, centerPoint.Y);
-						float lU = (float)IMetalRadius;
+						float lU = IMetalRadius;
 						var endPointU = new SKPoint(centerPoint.X + (float)(lU * Math.Cos(AngleRAD)), centerPoint.Y - (float)(lU * Math.Sin(AngleRAD)));
 
-						float lI = (float)UMetalRadius;
+						float lI = UMetalRadius;
 						var endPointI = new SKPoint(centerPoint.X + (float)(lI * Math.Cos(AngleRADI)), centerPoint.Y - (float)(lI * Math.Sin(AngleRADI)));
 
 

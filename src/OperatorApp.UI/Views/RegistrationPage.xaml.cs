@@ -23,7 +23,7 @@ namespace OperatorApp.UI.Views
         {
         }
 
-        private void Button_OnClicked(object? sender, TappedEventArgs e)
+        private void ServerDropdown_OnTapped(object? sender, TappedEventArgs e)
         {
             MainThread.BeginInvokeOnMainThread(() =>
             {

@@ -37,10 +37,6 @@ public partial class TrackMeterPage : BaseContentPage
 	{
 		base.OnAppearing();
 
-		var _ = mainAbsLayout.Width;
-
-		var headerH = mainAbsLayout.Height;
-
 		ToolTipFrame.TranslationX = 0;
 		ToolTipFrame.TranslationY = StatusImageButton.Y + 18;
 		ToolTipFrame.WidthRequest = HeaderFrame.Width;
@@ -124,9 +120,9 @@ public partial class TrackMeterPage : BaseContentPage
 
 	private void enterCompleted(object sender)
 	{
-		if(sender is Entry _enty && _enty.BindingContext is TariffValue _sender)
+		if(sender is Entry entry && entry.BindingContext is TariffValue tariffValue)
 		{
-			Model.EntryValueCompleted(_sender);
+			Model.EntryValueCompleted(tariffValue);
 		}
 	}
 
